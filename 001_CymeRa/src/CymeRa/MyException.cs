@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+
+namespace CymeRa {
+    /// <summary>
+    /// Constructing this type logs, then throws itself, so callers write "new MyException(...)"
+    /// without a throw; the constructors never return normally.
+    /// </summary>
+    [Serializable()]
+    class MyException : Exception {
+        string MyMess;
+
+        public override string Message {
+            get { return MyMess; }
+        }
+
+        internal MyException(string msg, uint hResult) {
+
+            LogException(msg);
+            HResult = (int)hResult;
+            MyMess = Source = "CymeRa Says: " + msg;
+            throw this;
+        }
+
+
+        internal MyException(string msg) {
+            LogException(msg);
+            MyMess = Source = "CymeRa Says: " + msg;
+            throw this;
+        }
+
+
+
+        void LogException(string fc) {
+            long ticks = System.Environment.TickCount;
+            // Each failure appends a line to ASCOMCalls.txt under the data path, tagged with the
+            // millisecond tick count at logging time.
+            StreamWriter sw = File.AppendText(MyUtils.CNST.DataPath + "ASCOMCalls.txt");
+            sw.WriteLine("");
+            sw.WriteLine("Exception Message=" + fc + " " + ticks);
+            sw.Close();
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System.Runtime.InteropServices;
+using System;
+using System.Runtime.InteropServices.ComTypes;
+using System.Collections;
+
+namespace MaxIm
+{
+internal sealed partial class _ApplicEvents_EventProvider : _ApplicEvents_Event , IDisposable 
+{
+	private IConnectionPointContainer m_ConnectionPointContainer;
+	private ArrayList m_aEventSinkHelpers;
+	private IConnectionPoint m_ConnectionPoint;
+	
+	private void Init ()
+	{
+		IConnectionPoint tmp=null;
+		// Selects the application event interface this provider subscribes to through the
+		// container.
+		Guid guid = new Guid ( new byte[] {181, 12, 43, 228, 40, 46, 67, 66, 137, 212, 42, 14, 80, 238, 139, 66} );
+		m_ConnectionPointContainer.FindConnectionPoint ( ref guid, out tmp );
+		m_ConnectionPoint = (IConnectionPoint) tmp;
+		m_aEventSinkHelpers = new ArrayList ();
+	}
+	public event _ApplicEvents_NotifyEventHandler Notify
+	{
+		add
+		{
+			// The lock serialises add and remove, so the sink list and the connection point always
+			// change together.
+			lock ( this )
+			{
+				if ( null == m_ConnectionPoint ) Init ();
+				_ApplicEvents_SinkHelper eventSink = new _ApplicEvents_SinkHelper ();
+				int cookie=0;
+				// Advise runs before the delegate is set; the sink's null check drops any event
+				// arriving in between.
+				m_ConnectionPoint.Advise ( eventSink, out cookie );
+				eventSink.m_dwCookie = cookie;
+				eventSink.m_NotifyDelegate = value;
+				m_aEventSinkHelpers.Add ( eventSink );
+			}
+		}
+		remove
+		{
+			lock ( this )
+			{
+				int la = m_aEventSinkHelpers.Count;
+				for (int i=0;i<la;i++)
+				{
+					_ApplicEvents_SinkHelper eventSink = (_ApplicEvents_SinkHelper) m_aEventSinkHelpers[i];
+					// Only the first matching sink is removed, so a handler added twice needs two
+					// removes.
+					if ( eventSink.m_NotifyDelegate != null && eventSink.m_NotifyDelegate.Equals (value))
+					{
+						m_aEventSinkHelpers.RemoveAt (i);
+						m_ConnectionPoint.Unadvise (eventSink.m_dwCookie);
+						// When the last sink goes, the connection point is released and the next
+						// add looks it up again.
+						if ( la == 1 )
+						{
+							Marshal.ReleaseComObject ( m_ConnectionPoint );
+							m_ConnectionPoint = null;
+							m_aEventSinkHelpers = null;
+						}
+						break;
+					}
+				}
+			}
+		}
+	}
+
+	public _ApplicEvents_EventProvider ( Object container)
+	{
+		m_ConnectionPointContainer = (IConnectionPointContainer) container;
+	}
+public void  Dispose()
+{
+        Finalize();
+        System.GC.SuppressFinalize( this);
+}
+}
+}

@@ -1,0 +1,24 @@
+using System.Runtime.InteropServices;
+
+namespace MaxIm
+{
+   [ClassInterface(ClassInterfaceType.None)] 
+   public sealed class _CameraEvents_SinkHelper : _CameraEvents 
+   {
+      public _CameraEvents_NotifyEventHandler m_NotifyDelegate;
+      public int m_dwCookie;
+      /// <summary>
+      /// The camera calls this; events arriving before a delegate is attached are dropped.
+      /// </summary>
+      public void Notify (short eventCode)
+      {
+         if ( m_NotifyDelegate != null ) 
+            m_NotifyDelegate (eventCode);
+      }
+      internal _CameraEvents_SinkHelper()
+      {
+         m_dwCookie = 0;
+         m_NotifyDelegate = null;
+      }
+   }
+}

@@ -71,5 +71,6 @@ namespace MaxIm
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
 		[DispId(35)]
 		public virtual extern void LogMessage([MarshalAs(UnmanagedType.BStr)] string Text, [MarshalAs(UnmanagedType.Struct), Optional] object MessageType);
+		public virtual extern event _ApplicEvents_NotifyEventHandler Notify;
 	}
 }

@@ -89,5 +89,6 @@ namespace MaxIm
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
 		[DispId(125)]
 		public virtual extern void RestoreCachedExposureSettings();
+		public virtual extern event _CameraEvents_NotifyEventHandler Notify;
 	}
 }

@@ -167,11 +167,9 @@ namespace MaxIm
 	/// Hidden from COM and used only on the managed side, so event subscribers can attach a handler
 	/// taking the event code.
 	/// </summary>
-	[TypeLibType(TypeLibTypeFlags.FHidden)]
 	[ComVisible(false)]
 	public delegate void _ApplicEvents_NotifyEventHandler([In] short EventCode);
 	
-	[TypeLibType(TypeLibTypeFlags.FHidden)]
 	[ComVisible(false)]
 	public delegate void _CameraEvents_NotifyEventHandler([In] short EventCode);
 	

@@ -73,6 +73,20 @@ internal sealed partial class _ApplicEvents_EventProvider : _ApplicEvents_Event 
 	{
 		m_ConnectionPointContainer = (IConnectionPointContainer) container;
 	}
+	/// <summary>
+	/// Unadvises every sink and releases the connection point, as Dispose asks.
+	/// </summary>
+	public void Finalize()
+	{
+		lock ( this )
+		{
+			if ( null == m_ConnectionPoint ) return;
+			foreach ( _ApplicEvents_SinkHelper eventSink in m_aEventSinkHelpers ) m_ConnectionPoint.Unadvise ( eventSink.m_dwCookie );
+			m_aEventSinkHelpers.Clear ();
+			Marshal.ReleaseComObject ( m_ConnectionPoint );
+			m_ConnectionPoint = null;
+		}
+	}
 public void  Dispose()
 {
         Finalize();

@@ -72,6 +72,20 @@ internal sealed partial class _CameraEvents_EventProvider : _CameraEvents_Event 
 	{
 		m_ConnectionPointContainer = (IConnectionPointContainer) container;
 	}
+	/// <summary>
+	/// Unadvises every sink and releases the connection point, as Dispose asks.
+	/// </summary>
+	public void Finalize()
+	{
+		lock ( this )
+		{
+			if ( null == m_ConnectionPoint ) return;
+			foreach ( _CameraEvents_SinkHelper eventSink in m_aEventSinkHelpers ) m_ConnectionPoint.Unadvise ( eventSink.m_dwCookie );
+			m_aEventSinkHelpers.Clear ();
+			Marshal.ReleaseComObject ( m_ConnectionPoint );
+			m_ConnectionPoint = null;
+		}
+	}
 public void  Dispose()
 {
         Finalize();

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ASCOM.Controls;
-using ASCOM.Interface;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using STelescopeDef;

@@ -49,7 +49,6 @@ namespace HPGLToScript
 			InitializeComponent();
             this.Text = "Make a CymeRa Script File from an HPGL file. V0.9B";
 			cla = System.Environment.GetCommandLineArgs();
-			if (cla.GetLength (0) > 1) TBSourceHPGLFile.Text = cla[ 1 ];
 			Telly = null;
 			// Config values are in degrees. Out-of-range widths and speed fall back to hard-coded
 			// text. An out-of-range cover delay keeps the designer's "0.5".
@@ -62,6 +61,8 @@ namespace HPGLToScript
 			string HPGLFile = MyUtil.GetStringFromFile("HPGLFile=",CNST.HomeDir+"HPGLToScript.cfg");
 			if (System.IO.File.Exists(HPGLFile)) TBSourceHPGLFile.Text = HPGLFile;
 			else TBSourceHPGLFile.Text = "";
+			// A file named on the command line wins over the saved one.
+			if (cla.GetLength (0) > 1) TBSourceHPGLFile.Text = cla[ 1 ];
 			if ((CDelay>0.09)&&(CDelay<10.1)) TBCoverDelay.Text = System.Convert.ToString( CDelay );
 			if ((RAW>0.04)&&(RAW<45.0)) TBRAWidth.Text = ToStrings.Rads2Degs( RAW*0.01745329251994 );
 			else TBRAWidth.Text = "02:56:00"; 
@@ -585,6 +586,7 @@ namespace HPGLToScript
 
 		private void HPGLToScriptForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			Directory.CreateDirectory(CNST.HomeDir);
 			StreamWriter outFile=new StreamWriter(CNST.HomeDir+"HPGLToScript.cfg");
 			// All angles, including StartRA, are saved in degrees. The constructor converts them
 			// back with π/180.

@@ -33,10 +33,10 @@ namespace MyUtils
 		internal const double SOT2R = 7.27220521664304E-05;
 		internal const double AS2R = 0.00000484813681109536;
 
-		private static string localpath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonProgramFiles);
+		private static string localpath = System.Environment.GetFolderPath(System.IO.Path.DirectorySeparatorChar == '/' ? System.Environment.SpecialFolder.CommonApplicationData : System.Environment.SpecialFolder.CommonProgramFiles);
 		/// <summary>
-		/// Ends with a backslash so file names can be appended directly.
+		/// Ends with a separator so file names can be appended directly.
 		/// </summary>
-		internal static string HomeDir = localpath + "\\ASCOM\\Telescope\\CymeRa\\";
+		internal static string HomeDir = System.IO.Path.Combine(localpath, "ASCOM", "Telescope", "CymeRa") + System.IO.Path.DirectorySeparatorChar;
 	}
 }

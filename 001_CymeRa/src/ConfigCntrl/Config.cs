@@ -5,7 +5,7 @@ using System.IO;
 
 namespace ConfigCntrl
 {
-    class Config
+    partial class Config
     {
         internal double AzEncSupervisory;
         internal double AlEncSupervisory;
@@ -409,7 +409,7 @@ namespace ConfigCntrl
             // The port form depends on the OS: a device name on Linux, a bare number elsewhere.
             // WriteConfig and ReadConfig keep this difference.
             if (MyUtils.MyUtil.IsLinux)
-                ComPort = "COM1";
+                ComPort = "/dev/ttyUSB0";
             else
                 ComPort = "1";
             FRCommPort = 1;
@@ -659,7 +659,7 @@ namespace ConfigCntrl
             MyFile.WriteLine("OptionBits=131073");
 
             if (MyUtils.MyUtil.IsLinux)
-                MyFile.WriteLine("ComPort=COM1");
+                MyFile.WriteLine("ComPort=/dev/ttyUSB0");
             else
                 MyFile.WriteLine("ComPort=1");
             MyFile.WriteLine("FRCommPort=1");
@@ -699,9 +699,9 @@ namespace ConfigCntrl
             MyFile.WriteLine("IndiPortNum=8079");
             MyFile.WriteLine("LX200PortNum=5050");
             MyFile.WriteLine("SiPiPortNum=8078");
-            MyFile.WriteLine("http://wwws.minorplanetcenter.net/iau/Ephemerides/Comets/Soft00Cmt.txt");
+            MyFile.WriteLine("URLToComets=http://wwws.minorplanetcenter.net/iau/Ephemerides/Comets/Soft00Cmt.txt");
             MyFile.WriteLine("URLToAsteroids=ftp://ftp.lowell.edu/pub/elgb/astorb.dat");
-            MyFile.WriteLine("/home/user/Astrometry/bin/solve-field");
+            MyFile.WriteLine("SolveFieldCommand=/home/user/Astrometry/bin/solve-field");
             MyFile.WriteLine("LimitAnglePrimaryCCW=-2114483647");
             MyFile.WriteLine("LimitAnglePrimaryCW=2114483647");
             MyFile.WriteLine("CalPointsPoleDistance=12.0");
@@ -816,9 +816,8 @@ namespace ConfigCntrl
             if (FileName == null)
                 FileName = MyUtils.CNST.DataPath + FILE_NAME;
 
-            // Any name that does not start with "C:" is placed under the data directory. An empty
-            // name makes FileName[0] throw.
-            if (FileName[0] != 'C' || FileName.Length < 2 || FileName[1] != ':')
+            // A name without a root is placed under the data directory.
+            if (!Path.IsPathRooted(FileName))
                 FileName = MyUtils.CNST.DataPath + FileName;
 
             StreamWriter MyFile = new StreamWriter(FileName);

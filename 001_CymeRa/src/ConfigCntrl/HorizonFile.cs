@@ -270,7 +270,7 @@ namespace ConfigCntrl
             SortHoriz();
         }
 
-        internal void SaveHorizonFile(string FN, bool Compatable)
+        internal void SaveHorizonFile(string FN, bool Compatable = false)
         {
             // create new horizon profile
             try

@@ -46,6 +46,12 @@ namespace Cymera
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
+		// An empty dialog that is never shown; the selection menu replaces it with a filled one.
+		internal AsteroidSort()
+		{
+			InitializeComponent();
+		}
+
 		internal AsteroidSort(Orbits.Asteroid[] AstArr,TelControlns.TelControl telcn,double Latit,double Longit,int len)
 		{
 			//

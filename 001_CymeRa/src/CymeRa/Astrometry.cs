@@ -4,7 +4,6 @@ using System.IO;
 using MyUtils;
 using System.Threading;
 using System.Collections.Generic;
-using PointingAlg;
 
 
 namespace Cymera

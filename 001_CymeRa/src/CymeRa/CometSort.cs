@@ -36,6 +36,12 @@ namespace Cymera
         private Button BTOK;
         private IContainer components = null;
 
+        // An empty dialog that is never shown; the selection menu replaces it with a filled one.
+        internal CometSort()
+        {
+            InitializeComponent();
+        }
+
         internal CometSort(Orbits.Comet[] ComArr, TelControlns.TelControl telcn, double Latit, double Longit,
             int len)
         {

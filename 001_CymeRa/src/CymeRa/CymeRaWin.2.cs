@@ -6,9 +6,6 @@ using System.Runtime.InteropServices;
 using System.Net.Sockets;
 using System.IO.Ports;
 
-using ASCOM.DriverAccess;
-using ASCOM.Astrometry;
-using ASCOM.Astrometry.AstroUtils;
 
 
 namespace CymeRa

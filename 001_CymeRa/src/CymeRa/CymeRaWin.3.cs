@@ -7,8 +7,6 @@ using System.IO;
 using System.Runtime.Remoting;
 
 using MyUtils;
-using MyUtils.ControlUtils;
-using MyUtils.WorldStuff;
 
 namespace CymeRa {
 	internal partial class CymeRaWin : System.Windows.Forms.Form

@@ -4,14 +4,12 @@ using System.Threading;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using RSLib;
 using MyUtils;
 using Cymera;
 using TelControlns;
 using ScriptNS;
 using ConfigCntrl;
 using MaximCamNS;
-using POINTXPAXLib;
 
 using static MyUtils.CNST;
 using static MyUtils.MyUtil;
@@ -915,7 +913,7 @@ namespace CymeRa
                 if (TelCon == null || TelCon.ShutDown) return;
                 if ((cfg.Option2Bits & 64) > 0)
                 {
-                    try { AArtCam = new AArtDll(); }
+                    try { AArtCam = new Cymera.AArtDll(); }
                     catch { MessageBoxShow("Couldn't start Astro Art", "", MessageBoxIcon.Error); }
                 }
                 if ((cfg.Option2Bits & 32) > 0)

@@ -102,7 +102,7 @@ namespace CymeRa
 				{
 					TelCon.ScopeInitialized = false ;
 					if ( TelCon.Logging && TelCon.Tracking )
-						CymeRa.MyUtils.MyUtil.AddDebugLine( "Tracking Off 'cuz new config" ) ;
+						MyUtils.MyUtil.AddDebugLine( "Tracking Off 'cuz new config" ) ;
 					TelCon.Tracking = false ;
 					TelCon.StopScopeMotors( 20 ) ;
 					// Mode 0 uses the site latitude itself and mode 3 uses its co-latitude (90 -

@@ -193,7 +193,7 @@ namespace CymeRa
         private RateAdjust RateWin;
         private static Script ScriptWin;
         private static MaximCam MaxCam;
-        private static AArtDll AArtCam;
+        private static Cymera.AArtDll AArtCam;
         private static double OldLat;
         private static double OldLon;
         private static int OldAlign;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MyUtils;
 using PointXP6;
-using PointingXP;
 using ConfigCntrl;
 using TelControlns;
 namespace CymeRa

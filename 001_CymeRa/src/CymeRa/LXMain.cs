@@ -1175,7 +1175,7 @@ namespace Cymera
 					// at home
 					if ( sData == "h?" )
 					{
-						if( RTelescope.TelCon.PrimHomeState > 0 ||  RTelescope.TelCon.PrimHomeState > 0 )
+						if( RTelescope.TelCon.PrimHomeState > 0 ||  RTelescope.TelCon.SecHomeState > 0 )
 						{
 							logLX( sData, "Finding Home");
 							return "2";

@@ -7,7 +7,7 @@ namespace Cymera {
   /// Plate-solve window. A background thread does the solving, and the 250 ms timer polls its
   /// state. Worker results pass to the UI through the string fields named after each text box.
   /// </summary>
-  public class PlateSolve3 : System.Windows.Forms.Form {
+  public partial class PlateSolve3 : System.Windows.Forms.Form {
     private static bool ConsoleDebugMode = false;
 
     /// <summary>

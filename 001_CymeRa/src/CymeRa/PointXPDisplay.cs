@@ -9,7 +9,7 @@ using TelControlns;
 
 namespace Cymera
 {
-	public class PointXPDisplay : System.Windows.Forms.Form
+	public partial class PointXPDisplay : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.GroupBox groupBox2;

@@ -24,7 +24,7 @@ namespace CymeRa
     /// building its own.
     /// </summary>
     [Serializable]
-    public class RTelescope
+    public partial class RTelescope
     {
         private RTelescope MyHandle = null;
 

@@ -2918,6 +2918,29 @@ namespace Cymera
             }
         }
 
+        /// <summary>Cfg.AlignmentMode 2 is a German equatorial mount (0 alt-az, 1 equatorial).</summary>
+        private static class AlignMode
+        {
+            internal const int algGermanPolar = 2;
+        }
+
+        /// <summary>
+        /// Controller X bits (scXBits, sent back with "XXN"). 0x80 is the hand pad's guide mode,
+        /// the slowest of its speeds (the status frame's X bits, CymeRaServo.cs:402). The
+        /// satellite-tracking flag takes the next free bit; the code names no other X bit.
+        /// </summary>
+        private static class scXBit
+        {
+            internal const int Fast = 0x80;
+            internal const int SatelliteTrackingBit = 0x40;
+        }
+
+        /// <summary>Hand-pad key bits (scKeyBits): 0x10 is the pan (middle) speed (CymeRaServo.cs:403).</summary>
+        private static class scKeyBit
+        {
+            internal const int Med = 0x10;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

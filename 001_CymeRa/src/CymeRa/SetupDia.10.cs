@@ -3,7 +3,6 @@ using MyUtils;
 using System;
 using System.Windows.Forms;
 using static MyUtils.MyUtil;
-using static TheSkyXLib.DevThread;
 
 namespace CymeRa
 {

@@ -1,4 +1,3 @@
-using CymeRa.com.CymeRaServo.ASCOM;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using MyUtils;
 using Cymera;
-using ISite;
 using CymeRa;
 using System.Security.Cryptography;
 using System.Xml.Serialization;

@@ -4,11 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO.Ports;
 using System.IO;
-using MountControl;
 using MyUtils;
-using ASCOM.CymeRaLib;
-using ASCOM.DriverAccess;
-using static MyUtils.SkyViewDataCollect;
 
 namespace CymeRa
 {

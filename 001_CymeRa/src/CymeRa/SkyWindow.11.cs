@@ -280,7 +280,7 @@ namespace Cymera
                             // this will decode elliptic orbit if needed
                             // Load up elements array for this comet
                             Orbits.Ephem.DoOrbit(stg5, TmpJul,
-                            cfg.SiteLatitude, cfg.SiteLongitude, cfg.SiteElevation ,true, true, ref tmpElem);  // Get updated positions
+                            cfg.SiteLatitude * 0.01745329251994, cfg.SiteLongitude * 0.01745329251994, cfg.SiteElevation ,true, true, ref tmpElem);  // Get updated positions
                             CopyElemToArray(CometArray, i, tmpElem);
                         }
                     }

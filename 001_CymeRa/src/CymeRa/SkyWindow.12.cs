@@ -76,7 +76,8 @@ namespace Cymera{
 			OTHERTYPE,ASTEROIDS,COMETS,							// 10-12		Mostly Again, other stuff
 			// more detailed star types start here
 			Nothing=100,SingleStar=102,DoubleStar,TripleStar,Asterism,
-			GalaxyCloud=107,HIIRegion=109,SupernovaRemnant=114,MilkyWayCloud
+			GalaxyCloud=107,HIIRegion=109,SupernovaRemnant=114,MilkyWayCloud,
+			OBJTYPE_NEBULA_NOT_PN=10,OBJTYPE_GALAXY=100,OBJTYPE_BLAZAR=115	// bounds of TypeArray1 (0-10) and TypeArray2 (100-115)
 		};
 		static string FieldOfViewFileName = "FOV.cfg";		// place to save color and sizes of field of view Indicator
 		internal static double	TrajDefaultValue = -0.1;

@@ -2,7 +2,6 @@ using System;
 using System.Media;
 using System.Windows.Forms;
 using System.Drawing;
-using Settings = Cymera.CalreBex.Properties.Settings;
 using MyUtils;
 using ConfigCntrl;
 using TelControlns;
@@ -20,7 +19,7 @@ namespace Cymera
         /// angle) to cc.HrAz and altitude to cc.DecAlt, both in radians. The returned err is a
         /// progress marker: after an exception it tells how far the calculation got.
         /// </summary>
-        private int MouseToAltAz(int err, Coordinates cc, MouseEventArgs e, bool UseCenter)
+        private int MouseToAltAz(int err, Coordinates cc, MouseEventArgs e, bool UseCenter = false)
         {
             try
             {

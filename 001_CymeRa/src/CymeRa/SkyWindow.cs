@@ -12,8 +12,6 @@ using System.Security.Cryptography;
 using Orbits;
 using System.Threading;
 using System.Diagnostics.Eventing.Reader;
-using FunctionPointers;
-using OptimizerBox;
 #pragma warning disable CS8073
 namespace Cymera
 {

@@ -1,6 +1,5 @@
 using System;
 using MyUtils;
-using MTUtils;
 using ConfigCntrl;
 using System.Windows.Forms;
 using System.Drawing;

@@ -8,7 +8,6 @@ using FindThingsNS;
 using ConfigCntrl;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.TreeView;
-using PointingModel;
 
 namespace FindThingsNS
 {
@@ -744,7 +743,7 @@ namespace FindThingsNS
                 // The catalogue coordinates are J2000 radians and are converted to current-epoch
                 // radians in the range 0 to 2pi. They are turned into hours and degrees only when
                 // the output is formatted.
-                MyUtil.FullyCookFrom2000toNow(RtAsc, Declin, out RtAsc, out Declin); // All cooked in 0-2pi and radians. Needs to convert to hours for outside
+                MyUtil.FullyCookFrom2000toNow(RtAsc, Declin, ref RtAsc, ref Declin); // All cooked in 0-2pi and radians. Needs to convert to hours for outside
                 Constellation = ReadBufferSectionAsString(StarBuff, 127, 3);
 
                 HIP_Num = ",HIP=" + BitConverter.ToInt32(StarBuff, 36);
@@ -793,7 +792,7 @@ namespace FindThingsNS
                 RtAsc = BitConverter.ToDouble(DSOBuff, 4);
                 // Dec sits at offset 12, the same position as in the star record.
                 Declin = BitConverter.ToDouble(DSOBuff, StarIndexFileHRNum);
-                MyUtil.FullyCookFrom2000toNow(RtAsc, Declin, out RtAsc, out Declin);
+                MyUtil.FullyCookFrom2000toNow(RtAsc, Declin, ref RtAsc, ref Declin);
                 // The type code byte is mapped to text. Codes 0-7 and 100-115 have names, and
                 // anything else shows as "?".
                 string objTypeString = GetObjectType((ObjectType)DSOBuff[20]);
@@ -960,7 +959,7 @@ namespace FindThingsNS
             // LST 0.5 rad with RA 6.0 rad gives HA = 0.5 - 6.0 + 2pi, about 0.783 rad.
             double HA = telCon.LocalSiderealTime - RA;
             while (HA < 0) HA += Math.PI * 2;
-            MyUtil.RaDec2AltAz(HA, Dec, cfg.SiteLatitude * deg2rad, out alt, out az);
+            MyUtil.RaDec2AltAz(HA, Dec, cfg.SiteLatitude * deg2rad, ref alt, ref az);
 
             return CymeRa.RTelescope.cfg.IsAbove(alt, az);
         }
@@ -1034,7 +1033,7 @@ namespace FindThingsNS
 
 
         /// <summary>
-        /// Builds the DSO index by taking the record number plus the 60 text bytes from offset 36
+        /// Builds the DSO index by taking the record number plus the 56 text bytes from offset 36
         /// (name, NGC/IC, second catalogue, equivalent ID). The text is upper-cased in memory
         /// before it is written.
         /// </summary>
@@ -1050,9 +1049,9 @@ namespace FindThingsNS
             string Buf33 = "";
             string bufKey40 = "";
             bool IsVal = false;
-            for (int i = 0; i < DSOFileRecords; i++) // this is 227284 records in the file
+            for (int i = 0; i < DSOBuffer.Length / DSOFileRecordLen; i++) // 227284 records in the full file
             {
-                buffer = ReadBufferSectionAsString(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 60);
+                buffer = ReadBufferSectionAsString(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 56);
                 buffer = buffer.ToUpper();
                 IsVal = false;
                 // A name made up only of '~' counts as unnamed.
@@ -1070,16 +1069,16 @@ namespace FindThingsNS
                 {
                     Console.WriteLine(buffer);
                     writer.Write(i);
-                    for (int j = 0; j < 60; j++)
+                    for (int j = 0; j < 56; j++)
                     {
                         DSOBuffer[i * DSOFileRecordLen + DSProperNameStart + j] = (byte)(buffer[j]);
                     }
-                    writer.Write(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 60);
+                    writer.Write(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 56);
                 }
             }
-            for (int i = 0; i < DSOFileRecords; i++) // this is size of the dso database file 
+            for (int i = 0; i < DSOBuffer.Length / DSOFileRecordLen; i++) // this is size of the dso database file 
             {
-                buffer = ReadBufferSectionAsString(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 60);
+                buffer = ReadBufferSectionAsString(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 56);
                 buffer = buffer.ToUpper();
                 IsVal = false;
                 for (int j = 0; j < 24; j++)
@@ -1094,11 +1093,11 @@ namespace FindThingsNS
                 {
                     Console.WriteLine(buffer);
                     writer.Write(i);
-                    for (int j = 0; j < 60; j++)
+                    for (int j = 0; j < 56; j++)
                     {
                         DSOBuffer[i * DSOFileRecordLen + DSProperNameStart + j] = (byte)(buffer[j]);
                     }
-                    writer.Write(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 60);
+                    writer.Write(DSOBuffer, i * DSOFileRecordLen + DSProperNameStart, 56);
                 }
             }
 
@@ -1117,7 +1116,7 @@ namespace FindThingsNS
             byte[] fullLine = new byte[135];
             int i = 0;
             bool found = false;
-            for (i = 0; i < StarFileRecords; i++) // this is 119,613 records in the file
+            for (i = 0; i < StarBufferFullFile.Length / StarFileRecordLen; i++) // 119,613 records in the full file
             {
                 found = false;
 
@@ -1155,7 +1154,7 @@ namespace FindThingsNS
                     Console.WriteLine("i=" + i);
                 }
             }
-            for (i = 0; i < StarFileRecords; i++) // this is 119,613 records in the file
+            for (i = 0; i < StarBufferFullFile.Length / StarFileRecordLen; i++) // 119,613 records in the full file
             {
                 found = false;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace MyUtils
 {
-    class CNST
+    partial class CNST
     {
         /// <summary>
         /// Sentinel for a double that has no valid value; compare against this constant rather than

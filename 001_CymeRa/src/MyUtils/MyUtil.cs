@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using static CNST;
+using static MyUtils.CNST;
 using System.Threading;
 using TelControlns;
 using System.Diagnostics;
@@ -11,7 +11,7 @@ using static TelControlns.TelControl;
 
 namespace MyUtils
 {
-    internal class MyUtil
+    internal partial class MyUtil
     {
         internal static bool StopPlaySound = false;
         private static bool RunningPlaySoundThread = false;
@@ -34,10 +34,10 @@ namespace MyUtils
         private static bool InAddDebug = false;
         private const double AbConst = 9.936508497453379e-05;
         private static double[] POm = new double[] { 125.0445222, -1934.1362608, 0.00207833, 2.22e-06 };
-        private static double[] PMMoon = new double[] { 357.5277233, 35999.05034, -0.0001603, -3.33e-06 };
+        private static double[] PMMoon = new double[] { 134.96298, 477198.867398, 0.0086972, 1.0 / 56250 };
         private static double[] PMSun = new double[] { 357.5277233, 35999.05034, -0.0001603, -3.33e-06 };
-        private static double[] PF = new double[] { 357.5277233, 35999.05034, -0.0001603, -3.33e-06 };
-        private static double[] PD = new double[] { 357.5277233, 35999.05034, -0.0001603, -3.33e-06 };
+        private static double[] PF = new double[] { 93.27191, 483202.017538, -0.0036825, 1.0 / 327270 };
+        private static double[] PD = new double[] { 297.85036, 445267.11148, -0.0019142, 1.0 / 189474 };
         private static double[] OblPoly = new double[] { 84381.448, -4680.93, -1.55, 1999.25, -51.38, -249.67, -39.05, 7.12, 27.87, 5.79, 2.45 };
         internal static double SiderealConstant = 0.00038942519;
         internal static bool FromSiPi = false;
@@ -367,9 +367,7 @@ namespace MyUtils
             double ab = (double)Math.Floor(YYYY / (double)100);
             // This is the Gregorian calendar correction. For 2024 ab=20 and B=2-20+5=-13.
             double B = 2 - ab + Math.Floor(ab / (double)4);
-            // This uses 365.242199 where the other Julian-day routines use 365.25. The day count
-            // here can therefore differ from GetJulDayFromTime by a day or more for the same date.
-            double C = (double)Math.Floor((double)365.242199 * YYYY);
+            double C = (double)Math.Floor((double)365.25 * YYYY);
             double D = (double)Math.Floor((double)30.6001 * (Mon + 1));
             // The sum is the Julian day at 0h of the date. 1720994.5 puts it on the half-day
             // boundary, so a date at midnight ends in .5.
@@ -1048,7 +1046,7 @@ namespace MyUtils
         /// <param name="start">Start within string</param>
         /// <param name="len">Number of chars to read, or -1 to go to the end</param>
         /// <returns>Int from string</returns>
-        internal static int atoi(string s, int Start, int len)
+        internal static int atoi(string s, int Start = 0, int len = -1)
         {
             string ret = "";
             try
@@ -2456,7 +2454,7 @@ namespace MyUtils
             return Color.FromArgb(r, g, b);
 
         }
-        internal static void MessageBoxShow(string TitleString, string MessageString, int Secs = 8)
+        internal static void MessageBoxShow(string TitleString, string MessageString = "", int Secs = 8)
         {
             OKWithTimer(TitleString, MessageString, Secs);
         }

@@ -10,11 +10,7 @@ using System.IO.MemoryMappedFiles;          // for mCamera
 using System.Threading;
 
 using SGPClientCameraNS;
-using CCDSharp;
 using TelControlns;
-using tpc;
-using PS3Controlns;                         // for PS3 astrometry
-using AstrometryCommNS;                     // for Astrometry client
 using PointXP6;
 
 using System.Linq;

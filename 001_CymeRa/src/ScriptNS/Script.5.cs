@@ -4,7 +4,6 @@ namespace ScriptNS
 	using System.Threading;
 	using MyUtils;
 	using MyClipboard=MyUtils.MyClipboard;
-	using AASComCli;
 	using System.Drawing;
 	using System.Windows.Forms;
 	using System.IO;

@@ -9,8 +9,6 @@ using System.IO;
 using MyUtils;
 using Cymera;
 using TelControlns;
-using ScriptCommandsNS;
-using ClassMyLittleXml;
 using TalviNia;
 using System.Linq;
 using System.Drawing.Text;
@@ -235,7 +233,7 @@ namespace ScriptNS
         int UseSubFrame = 0;
         int WaitForRotator = 0;
 
-        CymeRaTCPFocuserNS.CymeRaTCPFocuser TCPFocuser = null;
+        CymeRaTCPFocuser TCPFocuser = null;
 
         // For Playback from inside an application
         bool TextWinChanged = false;

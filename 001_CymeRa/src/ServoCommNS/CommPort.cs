@@ -19,7 +19,7 @@ namespace ServoCommNS
         internal bool PortOpen = false;
         private ZALRERIX.CommBase.CommLine.CommLineSettings cls;
         private uint RBytesLen = 0;
-        private byte[] RBytes = new byte[333];
+        private byte[] RBytes = new byte[1024];
         internal double AlError;
         internal double AzError;
 
@@ -227,7 +227,7 @@ namespace ServoCommNS
                     sc.scScpReceiveTime = DateTime.Now - (new TimeSpan((long)(d * 10000)));
                 }
 
-                // RBytes holds 333 bytes, so cnt must not exceed that or BlockCopy throws.
+                // RBytes holds 1024 bytes, room for the 514-byte config block.
                 Buffer.BlockCopy(b, 0, RBytes, 0, (int)cnt);
                 RBytesReady = true;
                 RBytesLen = cnt;

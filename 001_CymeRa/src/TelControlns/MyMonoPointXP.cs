@@ -7,7 +7,7 @@ namespace TelControlns
 class MyMonoPointXP: object
 {
     internal PointXP6.fPXP PXP6;
-    internal string Version;
+    internal string Version = "";
 
     bool DoPXPLog = false;
     private System.IO.StreamWriter pxpDebug;

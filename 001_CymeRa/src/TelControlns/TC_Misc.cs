@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using System.IO.Ports;
 using MyUtils;
-using ScopeBoxNS;
-using PointingNS;
 
 
 namespace TelControlns

@@ -1,5 +1,4 @@
 using System;
-using CalreBex;
 using MyUtils;
 
 namespace TelControlns

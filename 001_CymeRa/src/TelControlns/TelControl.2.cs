@@ -42,7 +42,7 @@ namespace TelControlns
         internal double TCPRotatorDestinationFromRotatorLeft = 0;
         internal String StartingDecimalSeparator = ".";
         internal bool JogMode = false;
-        internal MyMonoPointXP PointXP = null;
+        internal PointXP PointXP = null;
         internal bool UsingPXP528 = false;
         private string PXPVersion = "NoVersion";
         internal bool ScopeManualTimer = false;
@@ -346,7 +346,7 @@ namespace TelControlns
 			try
 			{
 				Console.WriteLine("Starting MyMonoPointXP by Ned Carver");
-				PointXP = new MyMonoPointXP();
+				PointXP = new PointXP();
 				Console.WriteLine("Started MyMonoPointXP by Ned Carver");
 			}
 			catch(Exception e)

@@ -4,12 +4,7 @@ namespace TelControlns
 	using System.IO;
 	using System.Windows.Forms;
 	using MyUtils;
-	using MainSpace;
-	using PointingModelNS;
-	using ASCOMMonitorAlarmNS;
 	using ConfigCntrl;
-	using Joystick;
-	using CommObjectsLib;
 
 	partial class TelControl:ServoCommNS.ServoComm
 	{

@@ -7,8 +7,6 @@ using Microsoft.Win32;
 using PlanetsNS;
 using ConfigCntrl;
 using ServoCommNS;
-using PointingNS;
-using ScopeBoxNS;
 
 namespace TelControlns
     {

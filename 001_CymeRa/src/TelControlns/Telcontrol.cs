@@ -788,8 +788,7 @@ namespace TelControlns
 				PointXP.RemoveCalPoint(0);
 			}
 
-// ReSharper disable once RedundantAssignment
-			bool res = PointXP.CalibrateAll();
+			PointXP.CalibrateAll();
 
 			if (Cymera.LXMain.DoingLX200)
 			{

@@ -1,0 +1,37 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Windows.Forms;
+using MyUtils;
+
+namespace CymeRa
+{
+    /// <summary>
+    /// The start: builds the one RTelescope (config, engine, main window, LX200 server) and runs
+    /// the main window's message loop.
+    /// </summary>
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            // Config forces en-US on this thread, so the user's separator is taken first.
+            string sds = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            if (MyUtil.IsLinux) CNST.ArrangePathNamesForLinux();
+            Directory.CreateDirectory(CNST.DataPath);
+            // The catalogues shipped beside the program go into the data folder where missing.
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            if (Directory.Exists(shipped))
+                foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+                {
+                    string t = Path.Combine(CNST.CymeRaDataPath, f.Substring(shipped.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(t));
+                    if (!File.Exists(t)) File.Copy(f, t);
+                }
+            new RTelescope(sds);
+            Application.Run(RTelescope.STW);
+            // The LX200 listener and other foreground threads would keep the process alive.
+            Environment.Exit(0);
+        }
+    }
+}

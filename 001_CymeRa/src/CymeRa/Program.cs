@@ -18,8 +18,20 @@ namespace CymeRa
             // Config forces en-US on this thread, so the user's separator is taken first.
             string sds = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             if (MyUtil.IsLinux) CNST.ArrangePathNamesForLinux();
+            InstallData();
+            new RTelescope(sds);
+            Application.Run(RTelescope.STW);
+            // The LX200 listener and other foreground threads would keep the process alive.
+            Environment.Exit(0);
+        }
+
+        /// <summary>
+        /// Makes the data folder and copies into it the catalogues shipped beside the program,
+        /// where they are missing.
+        /// </summary>
+        internal static void InstallData()
+        {
             Directory.CreateDirectory(CNST.DataPath);
-            // The catalogues shipped beside the program go into the data folder where missing.
             string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
             if (Directory.Exists(shipped))
                 foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
@@ -28,10 +40,6 @@ namespace CymeRa
                     Directory.CreateDirectory(Path.GetDirectoryName(t));
                     if (!File.Exists(t)) File.Copy(f, t);
                 }
-            new RTelescope(sds);
-            Application.Run(RTelescope.STW);
-            // The LX200 listener and other foreground threads would keep the process alive.
-            Environment.Exit(0);
         }
     }
 }

@@ -1,0 +1,102 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ConfigCntrl;
+using CymeRa;
+using MyUtils;
+using Xunit;
+
+/// <summary>
+/// The program started in this process as Main starts it (its data folder in a temp folder, the
+/// shipped catalogues copied there), against the servo controller stand-in, with the main window's
+/// message loop on its own thread. RTelescope's state is static, so one run of the tests shares one
+/// program: test classes that need it join the "Program" collection.
+/// </summary>
+public sealed class ProgramFixture : IDisposable
+{
+    public readonly string Root = Path.Combine(Path.GetTempPath(), "cymera" + Guid.NewGuid().ToString("N")) + "/";
+    public readonly string Link;
+    public RTelescope Scope;
+    readonly Process sim;
+    readonly Thread ui;
+
+    public ProgramFixture()
+    {
+        CNST.ArrangePathNamesForLinux();
+        string old = CNST.CymeRaDataPath;
+        foreach (FieldInfo f in typeof(CNST).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+            if (f.FieldType == typeof(string) && !f.IsLiteral && ((string)f.GetValue(null) ?? "").StartsWith(old))
+                f.SetValue(null, Root + ((string)f.GetValue(null)).Substring(old.Length));
+        Program.InstallData();
+        Link = Root + "servo";
+        var psi = new ProcessStartInfo("python3", "\"" + Stubs("servosim.py") + "\" " + Link)
+        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+        sim = Process.Start(psi);
+        sim.StandardOutput.ReadLine();
+        var c = new Config(".");
+        c.CreateDefault();
+        c.WriteConfig("ComPort", Link);
+        Exception failed = null;
+        ui = new Thread(() =>
+        {
+            try
+            {
+                Scope = new RTelescope(".");
+                Application.Run(RTelescope.STW);
+            }
+            catch (Exception e) { failed = e; }
+        });
+        ui.SetApartmentState(ApartmentState.STA);
+        ui.IsBackground = true;
+        ui.Start();
+        WaitFor(() => failed != null || RTelescope.bConnected, 30000);
+        if (failed != null) throw failed;
+        Assert.True(RTelescope.bConnected, "the program did not connect to the controller stand-in");
+    }
+
+    static string Stubs(string f)
+    {
+        for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+            if (File.Exists(Path.Combine(d, "stubs/servo", f))) return Path.Combine(d, "stubs/servo", f);
+        throw new FileNotFoundException(f);
+    }
+
+    /// <summary>Runs f on the main window's thread, as a button handler runs.</summary>
+    public T OnUi<T>(Func<T> f) => (T)RTelescope.STW.Invoke(f);
+    public void OnUi(Action a) => RTelescope.STW.Invoke(a);
+
+    /// <summary>Sends a line to the stand-in's control input (e.g. "az +2000"); returns its answer.</summary>
+    public string Sim(string line)
+    {
+        sim.StandardInput.WriteLine(line);
+        return sim.StandardOutput.ReadLine();
+    }
+
+    public static bool WaitFor(Func<bool> cond, int ms)
+    {
+        var sw = Stopwatch.StartNew();
+        while (!cond())
+        {
+            if (sw.ElapsedMilliseconds > ms) return false;
+            Thread.Sleep(50);
+        }
+        return true;
+    }
+
+    public void Dispose()
+    {
+        // As the ASCOM CommandString "CloseCalreBex" closes it: no question asked.
+        RTelescope.STW.ForceClose = true;
+        ui.Join(20000);
+        if (!sim.HasExited) sim.Kill();
+        try { Directory.Delete(Root, true); } catch { }
+    }
+}
+
+[CollectionDefinition("Program")]
+public class ProgramCollection : ICollectionFixture<ProgramFixture>
+{
+}

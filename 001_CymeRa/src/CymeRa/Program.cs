@@ -1,6 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 using MyUtils;
 
@@ -19,7 +22,10 @@ namespace CymeRa
             string sds = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             if (MyUtil.IsLinux) CNST.ArrangePathNamesForLinux();
             InstallData();
-            new RTelescope(sds);
+            RTelescope scope = new RTelescope(sds);
+            // The ASCOM driver (003) reads the position from here by .NET Remoting.
+            ChannelServices.RegisterChannel(new TcpServerChannel(8000), false);
+            RemotingServices.Marshal(scope, "STelescope", typeof(STelescopeDef.ISTelescope));
             Application.Run(RTelescope.STW);
             // The LX200 listener and other foreground threads would keep the process alive.
             Environment.Exit(0);

@@ -7,6 +7,22 @@ namespace CymeRa
         /// <summary>
         /// Masks of Config.OptionBits, the same bits as the setup dialog's boxes.
         /// </summary>
+        // ISTelescope members that RTelescope holds under another form; the driver (003) reaches
+        // them by .NET Remoting.
+        int STelescopeDef.ISTelescope.OffsetSync(double RightAscension, double Declination) => SyncToCoordinates(RightAscension, Declination, (int)TelControlns.TelControl.INITTYPE.BASE);
+        int STelescopeDef.ISTelescope.LoadStarSync(double RightAscension, double Declination) => SyncToCoordinates(RightAscension, Declination, (int)TelControlns.TelControl.INITTYPE.STANDARD);
+        int STelescopeDef.ISTelescope.SyncToCoordinates(double RightAscension, double Declination) => SyncToCoordinates(RightAscension, Declination, 0);
+        void STelescopeDef.ISTelescope.MoveAxis(int Axis, double dps) => MoveAxis(Axis, dps, false, 2);
+        string STelescopeDef.ISTelescope.eMessage { get => eMess; set => eMess = value; }
+        bool STelescopeDef.ISTelescope.Busy { get => Busy; set => Busy = value; }
+        int STelescopeDef.ISTelescope.SetupDialog() => SetupDialog();
+        double[] STelescopeDef.ISTelescope.TrackingRates() => TrackingRates;
+
+        /// <summary>
+        /// The published object lives as long as the program: the driver keeps its proxy.
+        /// </summary>
+        public override object InitializeLifetimeService() => null;
+
         internal enum cfgOptionBits
         {
             USESMOOTHCMDLIM = CNST.AxisRatesToRADec,   // "ASCOM AxisRates to R/A and Dec"

@@ -24,7 +24,7 @@ namespace CymeRa
     /// building its own.
     /// </summary>
     [Serializable]
-    public partial class RTelescope
+    public partial class RTelescope : MarshalByRefObject, STelescopeDef.ISTelescope
     {
         private RTelescope MyHandle = null;
 

@@ -1,0 +1,48 @@
+extern alias hpgl;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using Xunit;
+
+/// <summary>
+/// Job 14's remoting half: the ASCOM driver of 003 (CymeRa.Telescope) finds the running program
+/// by its process name and reads RA/Dec from the RTelescope that the start publishes.
+/// </summary>
+public class RemotingTests
+{
+    [Fact]
+    public void DriverReadsThePositionFromTheRunningProgram()
+    {
+        string bin = AppDomain.CurrentDomain.BaseDirectory;
+        // Started as cymera.sh starts it: under a copy of mono named CymeRaExe.
+        string dir = Path.Combine(Path.GetTempPath(), "cymeraexe" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        string mono = Path.Combine(dir, "CymeRaExe");
+        File.Copy("/usr/bin/mono", mono);
+        Process.Start("chmod", "+x " + mono).WaitForExit();
+        var program = Process.Start(new ProcessStartInfo(mono, "\"" + Path.Combine(bin, "CymeRaExe.exe") + "\"") { UseShellExecute = false });
+        try
+        {
+            Assert.True(ProgramFixture.WaitFor(() => Listening(8000), 60000), "nothing serves port 8000");
+            var scope = new hpgl::CymeRa.Telescope();
+            // The program answers 0 until its first pass has connected it to the (fake) servos.
+            double ra = 0, dec = 0;
+            Assert.True(ProgramFixture.WaitFor(() => (ra = scope.RightAscension) != 0 && (dec = scope.Declination) != 0, 60000), "the driver read no position");
+            Assert.InRange(ra, 0.0, 24.0);
+            Assert.InRange(dec, -90.0, 90.0);
+        }
+        finally
+        {
+            program.Kill();
+            program.WaitForExit();
+            Directory.Delete(dir, true);
+        }
+    }
+
+    static bool Listening(int port)
+    {
+        try { using (new TcpClient("127.0.0.1", port)) return true; }
+        catch (SocketException) { return false; }
+    }
+}

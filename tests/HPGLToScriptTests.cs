@@ -16,7 +16,7 @@ public class HPGLToScriptTests
         o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
 
     [Fact]
-    public void ConvertsTwoPensIntoSlewPanAndSoundLines()
+    public void ConvertsTwoPensIntoSlewPanAndSoundLines() => Ui.Run(() =>
     {
         string dir = Path.Combine(Path.GetTempPath(), "hpgl" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
@@ -50,10 +50,10 @@ public class HPGLToScriptTests
                 "Sound " + s + "CoverScope.wav", "Wait 0.5",
                 "Sound " + s + "Complete.wav" }, lines);
         }
-    }
+    });
 
     [Fact]
-    public void MissingHpglFileIsReportedAndNothingIsConverted()
+    public void MissingHpglFileIsReportedAndNothingIsConverted() => Ui.Run(() =>
     {
         using (var form = new HForm())
         using (var closer = new Timer { Interval = 200 })
@@ -62,7 +62,7 @@ public class HPGLToScriptTests
             closer.Tick += (o, e) =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f != form) { message = string.Join("|", Controls(f)); f.Close(); return; }
+                    if (f != form && f.GetType().Name.Contains("MessageBox")) { message = string.Join("|", Controls(f)); f.Close(); return; }
             };
             closer.Start();
             Field<TextBox>(form, "TBSourceHPGLFile").Text = "/nonexistent/drawing.hpgl";
@@ -70,7 +70,7 @@ public class HPGLToScriptTests
             Assert.Contains("couldn't find file /nonexistent/drawing.hpgl", message);
             Assert.Equal("Output Script File", Field<TextBox>(form, "TBOutput").Text);
         }
-    }
+    });
 
     // The text a message box shows, whichever field its form keeps it in.
     static System.Collections.Generic.IEnumerable<string> Controls(Form f)

@@ -15,7 +15,6 @@ using Xunit;
 /// images rendered from the catalogue that the solver matches against (astrometry.net's Tycho-2
 /// index, read with its query-starkd tool).
 /// </summary>
-[Collection("WinForms")]
 public class PlateSolveTests
 {
     const double D2R = Math.PI / 180, AS2R = D2R / 3600;
@@ -79,18 +78,18 @@ public class PlateSolveTests
         Directory.CreateDirectory(Path.Combine(cat, "UC4"));
         File.WriteAllText(Path.Combine(cat, "UC4", "Index.UC4"), "add_path /usr/share/astrometry\nautoindex\n");
         PlateSolve3.PlateSolveCatPath = cat + "/";
-        ps.CatalogExists = true;
-        ps.SetStartCoordinates(raHint, decHint, false);
-        ps.SetStartFOV(fovX, fovX * H / W);
-        ps.LoadImageFileName(file);
-        Assert.True(ps.PlateSolveStart());
+        Assert.Equal(File.Exists(file), Ui.Run(() =>
+        {
+            ps.CatalogExists = true;
+            ps.SetStartCoordinates(raHint, decHint, false);
+            ps.SetStartFOV(fovX, fovX * H / W);
+            ps.LoadImageFileName(file);
+            return ps.PlateSolveStart();
+        }));
         var sw = Stopwatch.StartNew();
         int state;
-        while ((state = ps.GetSolvingState()) == 2 && sw.Elapsed.TotalSeconds < 150)
-        {
-            Application.DoEvents();
+        while ((state = Ui.Run(() => ps.GetSolvingState())) == 2 && sw.Elapsed.TotalSeconds < 150)
             Thread.Sleep(20);
-        }
         return state;
     }
 
@@ -99,7 +98,7 @@ public class PlateSolveTests
     {
         double ra0 = 83.8, dec0 = -5.4, scale = 7.2, rot = 30.0;
         string file = Render(Catalogue(ra0, dec0, 2.0), ra0, dec0, scale, rot);
-        PlateSolve3 ps = new PlateSolve3(null, null, null, 3);
+        PlateSolve3 ps = Ui.Run(() => new PlateSolve3(null, null, null, 3));
         try
         {
             // The hint is off by about a degree, as a mount's position may be.
@@ -109,10 +108,12 @@ public class PlateSolveTests
             Assert.InRange(ps.ImageScale, scale - 0.01, scale + 0.01);
             Assert.InRange(ps.rotAngle / D2R, rot - 0.05, rot + 0.05);
             Assert.InRange(ps.MatchedStars, 10, ps.ExtractedStars);
+            // A missing image fails: the previous one is not solved again.
+            Assert.Equal(0, Solve(ps, file + ".missing", ra0 * D2R, dec0 * D2R, W * scale * AS2R));
         }
         finally
         {
-            ps.Close();
+            Ui.Run(() => ps.Close());
             File.Delete(file);
         }
     }
@@ -121,14 +122,14 @@ public class PlateSolveTests
     public void ImageWithoutStarsFails()
     {
         string file = Render(new List<double[]>(), 83.8, -5.4, 7.2, 0.0);
-        PlateSolve3 ps = new PlateSolve3(null, null, null, 3);
+        PlateSolve3 ps = Ui.Run(() => new PlateSolve3(null, null, null, 3));
         try
         {
             Assert.Equal(0, Solve(ps, file, 83.8 * D2R, -5.4 * D2R, W * 7.2 * AS2R));
         }
         finally
         {
-            ps.Close();
+            Ui.Run(() => ps.Close());
             File.Delete(file);
         }
     }

@@ -6,13 +6,12 @@ using Xunit;
 /// The PointXP model through the program's wrapper MyMonoPointXP, as TelControl uses it with the
 /// "use PointXP" setting: calibration points, then conversions between sky and encoders.
 /// </summary>
-[Collection("WinForms")]
 public class PointXPTests
 {
     const double D2R = Math.PI / 180, AS2R = D2R / 3600;
 
     [Fact]
-    public void IndexOffsetsInTheCalibrationPointsAreRemovedByTheModel()
+    public void IndexOffsetsInTheCalibrationPointsAreRemovedByTheModel() => Ui.Run(() =>
     {
         // pxp learns the mount's errors; plain has no points and gives the error-free encoders.
         var pxp = new MyMonoPointXP { Latitude = 45.0, Longitude = -100.0, MountType = 0 };    // alt-az
@@ -43,5 +42,5 @@ public class PointXPTests
         Assert.InRange(Math.Abs(dec2 - sDec) / AS2R, 0.0, 1.0);
         pxp.ClosePXPAX();
         plain.ClosePXPAX();
-    }
+    });
 }

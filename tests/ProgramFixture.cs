@@ -12,7 +12,7 @@ using Xunit;
 /// <summary>
 /// The program started in this process as Main starts it (its data folder in a temp folder, the
 /// shipped catalogues copied there), against the servo controller stand-in, with the main window's
-/// message loop on its own thread. RTelescope's state is static, so one run of the tests shares one
+/// message loop on the test run's window thread (Ui). RTelescope's state is static, so one run of the tests shares one
 /// program: test classes that need it join the "Program" collection.
 /// </summary>
 public sealed class ProgramFixture : IDisposable
@@ -21,7 +21,6 @@ public sealed class ProgramFixture : IDisposable
     public readonly string Link;
     public RTelescope Scope;
     readonly Process sim;
-    readonly Thread ui;
 
     public ProgramFixture()
     {
@@ -39,27 +38,18 @@ public sealed class ProgramFixture : IDisposable
         var c = new Config(".");
         c.CreateDefault();
         c.WriteConfig("ComPort", Link);
-        Exception failed = null;
-        ui = new Thread(() =>
+        // Made on the test run's window thread, whose message loop then runs the main window.
+        Ui.Run(() =>
         {
-            try
-            {
-                Scope = new RTelescope(".");
-                Application.Run(RTelescope.STW);
-            }
-            catch (Exception e) { failed = e; }
+            Scope = new RTelescope(".");
         });
-        ui.SetApartmentState(ApartmentState.STA);
-        ui.IsBackground = true;
-        ui.Start();
-        WaitFor(() => failed != null || RTelescope.bConnected, 30000);
-        if (failed != null) throw failed;
+        WaitFor(() => RTelescope.bConnected, 30000);
         Assert.True(RTelescope.bConnected, "the program did not connect to the controller stand-in");
     }
 
     static string Stubs(string f)
     {
-        for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+        for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
             if (File.Exists(Path.Combine(d, "stubs/servo", f))) return Path.Combine(d, "stubs/servo", f);
         throw new FileNotFoundException(f);
     }
@@ -90,7 +80,7 @@ public sealed class ProgramFixture : IDisposable
     {
         // As the ASCOM CommandString "CloseCalreBex" closes it: no question asked.
         RTelescope.STW.ForceClose = true;
-        ui.Join(20000);
+        WaitFor(() => RTelescope.STW.IsDisposed, 20000);
         if (!sim.HasExited) sim.Kill();
         try { Directory.Delete(Root, true); } catch { }
     }

@@ -14,7 +14,7 @@ public class RemotingTests
     [Fact]
     public void DriverReadsThePositionFromTheRunningProgram()
     {
-        string bin = AppDomain.CurrentDomain.BaseDirectory;
+        string bin = Path.GetDirectoryName(typeof(Ui).Assembly.Location);
         // Started as cymera.sh starts it: under a copy of mono named CymeRaExe.
         string dir = Path.Combine(Path.GetTempPath(), "cymeraexe" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);

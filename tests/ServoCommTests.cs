@@ -36,7 +36,7 @@ public class ServoCommTests : IDisposable
 
     static string Stubs(string f)
     {
-        for (string d = AppDomain.CurrentDomain.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
+        for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
             if (File.Exists(Path.Combine(d, "stubs/servo", f))) return Path.Combine(d, "stubs/servo", f);
         throw new FileNotFoundException(f);
     }

@@ -19,11 +19,12 @@ namespace SRSLib
 {
     public static class MatchLib
     {
-        public class PlateListType
+        /// <summary>A value, as the callers keep it (never null, passed by ref).</summary>
+        public struct PlateListType
         {
             public int NumPlate, NumMatched, Px, Py;
             public double AveBG, XSize, YSize;
-            public PlateType[] Plate = new PlateType[0];
+            public PlateType[] Plate;
         }
 
         public class PlateType
@@ -49,7 +50,7 @@ namespace SRSLib
         {
             Killed = true;
             try { if (Running != null && !Running.HasExited) Running.Kill(); } catch { }
-            p = null;
+            p = new PlateListType();
         }
 
         static string ConfigFile()
@@ -70,15 +71,14 @@ namespace SRSLib
             ref double rot, ref PlateListType pl)
         {
             Killed = false;
-            PlateListType list = new PlateListType();
-            pl = list;
+            PlateListType list = new PlateListType { Plate = new PlateType[0] };
             string dir = Path.Combine(Path.GetTempPath(), "srslib-" + Guid.NewGuid().ToString("N"));
             try
             {
                 int w, h;
                 float[] img = ReadImage(file, out w, out h);
                 list.Px = w; list.Py = h;
-                FindStars(img, w, h, list);
+                FindStars(img, w, h, ref list);
                 if (list.NumPlate < 5) return false;
 
                 Directory.CreateDirectory(dir);
@@ -127,6 +127,7 @@ namespace SRSLib
             }
             finally
             {
+                pl = list;
                 try { if (Directory.Exists(dir)) Directory.Delete(dir, true); } catch { }
             }
         }
@@ -318,7 +319,7 @@ namespace SRSLib
 
         /// <summary>Local maxima 5 sigma over the background, measured by moments within 6 px;
         /// the list is sorted by flux, brightest first.</summary>
-        static void FindStars(float[] img, int w, int h, PlateListType list)
+        static void FindStars(float[] img, int w, int h, ref PlateListType list)
         {
             int step = Math.Max(1, img.Length / 200000);
             float[] sample = Enumerable.Range(0, img.Length / step).Select(i => img[i * step]).OrderBy(v => v).ToArray();

@@ -8,16 +8,22 @@ the program's cfg.ComPort can name LINK:
   commands (XP#, XR#, XXN#, PEC commands...) are stored and echoed;
   SC\\r[\\\\] gives the 514-byte config block with its sum;
   XXS\\r and YXR\\r + 34 bytes (targets, speeds, adders, checksum) give the 41-byte status frame.
-The encoders move toward the commanded targets at the commanded speeds; the ms clock runs.
+The encoders move toward the commanded targets at the commanded speeds; the ms clock runs. Each
+axis has a home sensor (alarm word bit 0x2000) within 0.15 degree of motor count 0 of a turn.
+The RA (Y) worm has a periodic error of PE arc seconds (sine over one worm turn of WORM motor
+ticks). PEC: YXL/YXI arm recording, which starts at the worm's index (segment 0, alarm bit
+0x1000) and stores for each of the 256 segments the correction (motor ticks) that undoes the
+error across it; YXE,i,v sets an entry, YXE dumps "Ei,v" x256, YXM clears, YXK/XXJ1 play,
+XXJ0 stops. Frame byte 29 is the worm segment (the PEC index).
 
-Usage: servosim.py LINK [--quiet] [--az TICKS] [--al TICKS] [--control PORT]
+Usage: servosim.py LINK [--quiet] [--az TICKS] [--al TICKS] [--control PORT] [--pe ASEC] [--worm TICKS]
 Lines on stdin (or on the TCP port --control PORT at 127.0.0.1) move the encoders from outside:
   az 5000000   az =-5000   al +250000   al -1000   (motor ticks: absolute, or relative with a
   sign; the scope encoders follow)
   quiet 1|0    (stop/resume answering)   key N   (hand pad bits)   status
 Mono's SerialPort needs ptyshim.c (LD_PRELOAD) to open a pty.
 """
-import argparse, os, select, signal, socket, struct, sys, time, tty
+import argparse, math, os, select, signal, socket, struct, sys, time, tty
 
 FREQ = 1953.0           # servo loop, Hz: ticks/s = speed * FREQ / 65536
 BAUD = 19200
@@ -73,6 +79,10 @@ class Sim:
         self.ms0 = a.ms - time.monotonic() * 1000
         self.params = {}
         self.pec = [0] * 256
+        self.worm = a.worm or a.mot_tpr / 360.0     # motor ticks per worm turn
+        self.peamp = a.pe / 1296000.0 * a.mot_tpr   # periodic error amplitude, motor ticks
+        self.segn = int(self.y.pos // (self.worm / 256))
+        self.rec = -1                               # PEC record: -1 idle, 0 armed, >0 segments left
         self.buf = bytearray()
         self.out = []               # (due time, bytes)
         self.free = 0.0             # when the line is free again
@@ -89,7 +99,28 @@ class Sim:
     def line(self, s):
         self.send((s + "\r\n").encode("latin1"))
 
+    def pe(self, i):
+        """The RA worm's periodic error at the start of segment i, in whole motor ticks."""
+        return round(self.peamp * math.sin(2 * math.pi * i / 256))
+
+    def pec_step(self):
+        """Walks the worm segments passed since the last call; while recording, each one gets the
+        correction for the error across it, and after a whole turn recording stops."""
+        n = int(self.y.pos // (self.worm / 256))
+        self.segn = min(max(self.segn, n - 512), n + 512)
+        while self.segn != n:
+            d = 1 if n > self.segn else -1
+            i = (self.segn if d > 0 else self.segn - 1) % 256
+            self.segn += d
+            if self.rec > 0:
+                self.pec[i] = self.pe(i) - self.pe(i + 1)
+                self.rec = self.rec - 1 or -1
+            elif self.rec == 0 and self.segn % 256 == 0:
+                self.rec = 256
+        self.ybits = self.ybits | 2 if self.rec > 0 else self.ybits & ~2
+
     def frame(self):
+        self.pec_step()
         b = bytearray(41)
         b[0] = 0xA9
         x, y = self.x, self.y
@@ -97,8 +128,10 @@ class Sim:
         b[17], b[18], b[19] = self.keybits & 0xff, self.xbits & 0xff, self.ybits & 0xff
         b[20] = (1 if x.stopped() else 0) | (16 if y.stopped() else 0) | (2 if x.manual else 0) | (32 if y.manual else 0)
         pot = lambda a: int((a.pos / a.mtpr) % 1.0 * 4095)      # 12-bit pot A/D
-        struct.pack_into("<HHI", b, 21, pot(y), pot(x), self.ms())
-        b[29] = 72                                              # temperature
+        home = lambda a: 0x2000 if abs((a.pos + a.mtpr / 2) % a.mtpr - a.mtpr / 2) < a.mtpr / 2400 else 0
+        seg = self.segn % 256
+        struct.pack_into("<HHI", b, 21, pot(y) | (0x1000 if seg == 0 else 0) | home(y), pot(x) | home(x), self.ms())
+        b[29] = seg                                             # worm segment (PEC index)
         b[30] = int(y.pos / y.mtpr * 256) & 0xff                # worm phase
         struct.pack_into("<ii", b, 31, x.latched, y.latched)
         s = sum(b[:39])
@@ -187,8 +220,12 @@ class Sim:
             self.x.speed = self.y.speed = 0
         elif ctl and name == "K":                       # PEC playback on (Y bit 0x01)
             self.ybits |= 1
-        elif ctl and name == "J" and arg == "0":
-            self.ybits &= ~1
+        elif ctl and name == "J" and arg:               # J1 plays, J0 stops playing or recording
+            self.ybits, self.rec = (self.ybits | 1, self.rec) if arg == "1" else (self.ybits & ~3, -1)
+        elif ctl and name in ("L", "I"):                # arm PEC record
+            self.rec = 0
+        elif ctl and name == "M":                       # clear the PEC table
+            self.pec = [0] * 256
         elif not ctl and name == "Y" and arg:
             self.ms0 = int(arg) - time.monotonic() * 1000  # clock reload
         elif not ctl and name in ("A", "M"):
@@ -197,7 +234,7 @@ class Sim:
             self.params[key] = arg
             return self.line(name + arg)
         default = {"O": "128", "C": "35", "E": "0", "H": "72", "J": "0", "W": "0"}.get(name, "0")
-        self.line(name + str(self.params.get(key, default)))
+        self.line(name[-1:] + str(self.params.get(key, default)))  # XPP -> P..., XPH -> H...
 
     def control(self, s):
         w = s.split()
@@ -222,6 +259,8 @@ def main():
     ap.add_argument("--scp-tpr", type=float, default=8192)
     ap.add_argument("--ms", type=int, default=100000, help="controller clock at start, ms")
     ap.add_argument("--control", type=int, default=0, help="TCP port on 127.0.0.1 for control lines")
+    ap.add_argument("--pe", type=float, default=10, help="RA worm periodic error, arc seconds")
+    ap.add_argument("--worm", type=float, default=0, help="motor ticks per worm turn (mot-tpr/360)")
     a = ap.parse_args()
     sim = Sim(a)
     master, slave = os.openpty()            # the slave stays open here, so reads never hit EIO

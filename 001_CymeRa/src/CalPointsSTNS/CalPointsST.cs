@@ -38,8 +38,8 @@ namespace CalPointsSTNS
         /// <summary>
         /// Validates the inputs, builds the points, and then orders them for slewing according to
         /// the mount mode, hemisphere and current azimuth. The shared array is returned in every
-        /// case, with messages reported in retStg. The accepted range is 1–204, although the
-        /// message says 205.
+        /// case (null without an engine), with messages reported in retStg. The accepted range is
+        /// 1–204.
         /// </summary>
         internal double[,] CalPointsCal(int nocp, double LowAlLim, double PlDist, double alpha, ref int HowMany, ref string retStg)
         {
@@ -51,12 +51,11 @@ namespace CalPointsSTNS
                 if (TelCon == null)
                 {
                     retStg = "TelCon is null";
-                    // This branch dereferences the same null reference it has just tested.
-                    return TelCon.FutureCalPointsAltAzArray;
+                    return null;
                 }
                 if (NumOfCalPoints < 1 || NumOfCalPoints > 204)
                 {
-                    retStg = "Number of CalPoints is not within range of 1-" + 205 + "!";
+                    retStg = "Number of CalPoints is not within range of 1-" + 204 + "!";
                     return TelCon.FutureCalPointsAltAzArray;
                 }
                 if (!TelCon.ScopeInitialized)

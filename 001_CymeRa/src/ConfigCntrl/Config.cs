@@ -1810,11 +1810,9 @@ namespace ConfigCntrl
             temp = GetDoubleFromFile("TrackingAfterSlewTimePri");
             if (temp >= 0 && temp <= 25)
                 TrackingAfterSlewTimePri = temp;
-            // This entry is read as an integer, so a fractional time written by WriteConfig loads
-            // truncated. Example: 2.5 loads as 2.
-            itemp = GetIntFromFile("TrackingAfterSlewTimeSec");
-            if (itemp >= 0 && itemp <= 25)
-                TrackingAfterSlewTimeSec = itemp;
+            temp = GetDoubleFromFile("TrackingAfterSlewTimeSec");
+            if (temp >= 0 && temp <= 25)
+                TrackingAfterSlewTimeSec = temp;
             temp = GetDoubleFromFile("SlewThresholdPri");
             if (temp >= 0 && temp < 5)
                 SlewThresholdPri = temp;
@@ -2012,7 +2010,7 @@ namespace ConfigCntrl
 
 
             if ((Option2Bits & 0x20000000) != 0)
-                return (Al >= HorFile.GetCurrentAlLimit(Az));
+                return (Al >= alLimit);
             else
                 return Al >= AltitudeLowLimit * (Math.PI / 180.0);
         }

@@ -253,8 +253,9 @@ namespace ConfigCntrl
             }
             else
             {
-                // file missing - create default with one line at zero
-                addLine(0, 0);
+                // file missing - create the default that ClearHorizonFile writes (north at
+                // DefaultHorizonDegs), so the first point added replaces it
+                addLine(0, DefaultHorizonDegs * 0.01745329251994);
             }
         }
 

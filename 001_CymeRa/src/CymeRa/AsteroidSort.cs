@@ -96,6 +96,7 @@ namespace Cymera
 				Azimuths[i] = Math.Round(C.HrAz * 57.29577951308,0);
 			}
 			LBxAsteroidList.Font = new System.Drawing.Font(FontFamily.GenericMonospace, LBxAsteroidList.Font.Size); 
+			if(Finish > AstArrLen) Finish = AstArrLen;
 			LoadAsteroidsToListBox();
 			// This is measured after the list is filled so the resize handler can keep this fixed
 			// gap between form height and list height.

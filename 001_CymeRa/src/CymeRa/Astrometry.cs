@@ -221,6 +221,7 @@ namespace Cymera
             }
 
             IEnumerable<string> sl = System.IO.File.ReadLines(ResultFileName);
+            DoingPlateSolveStatus = -1;     // until the second line tells otherwise
 
             int whc = 0;
             int l = 0;
@@ -623,14 +624,14 @@ namespace Cymera
                 TBImageSizeXSolved.Text = Math.Round(SolvedFOVX,2).ToString();
                 TBImageSizeYSolved.Text = Math.Round(SolvedFOVY,2).ToString();
                 TBImageScale.Text = SolvedImageScale.ToString();
-                // SolvedAngle arrives in degrees and is converted to radians only for this display
-                // call; the raw degree value is what goes to the telescope control.
+                // SolvedAngle arrives in degrees; the display call and the telescope control take
+                // radians.
                 TBRotationAngle.Text = ToStrings.Rads2Degs(SolvedAngle*0.01745329251994, roundValue);
                 TBExtractedStars.Text = SolvedStarsExtracted.ToString();
                 TBMatchedStars.Text = SolvedStarsMatched.ToString();  // How many matched stars were found in the index file....
 
                 if(TelCon != null)
-                    TelCon.PlateSolveCameraAngle = SolvedAngle;
+                    TelCon.PlateSolveCameraAngle = SolvedAngle * 0.01745329251994;
 
                 Console.WriteLine("strra=" + (Math.Round(CoorStart.HrAz * 57.29577951308, 4)).ToString() + "  strde=" + (Math.Round(CoorStart.DecAlt * 57.29577951308, 4)).ToString());
                 Console.WriteLine("slvra=" + (Math.Round(CoorPS.HrAz * 57.29577951308, 4)).ToString() + "  slvde=" + (Math.Round(CoorPS.DecAlt * 57.29577951308, 4)).ToString());
@@ -768,6 +769,7 @@ namespace Cymera
                     DoingPlateSolve = 0;
                 }
             }
+            else DoingPlateSolveStatus = -1;
         }
 
         /// <summary>
@@ -868,7 +870,7 @@ namespace Cymera
 
                         TBStatus.Text = "Looks like 'RunAstrometry' is not running! \r\nPlateSolve Cancelled.";
                     }
-                    DoingPlateSolveStatus = 1;
+                    DoingPlateSolveStatus = DoingPlateSolve > 0 ? 1 : -1;
                 } else if (bFile && !bRes)
                 {
                     // check the time for something that took way too long....

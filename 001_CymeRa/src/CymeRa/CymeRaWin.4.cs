@@ -322,10 +322,10 @@ namespace CymeRa
 
                 cfg.GoToSyncRA = CurrentRADec.HrAz;
                 cfg.GoToSyncDec = CurrentRADec.DecAlt;
-                // Bit 0x8000000 of Option3Bits keeps the J2000 checkbox state for the next start.
+                // Bit 0x2 of Option4Bits keeps the J2000 checkbox state for the next start.
                 if (CBJ2000.Checked)
-                    cfg.Option3Bits |= 0x8000000;
-                else cfg.Option3Bits &= ~0x8000000;
+                    cfg.Option4Bits |= 0x2;
+                else cfg.Option4Bits &= ~0x2;
 
                 // Encoder positions are saved only when the controller is talking. Otherwise the
                 // last saved values stay in place.

@@ -145,8 +145,8 @@ namespace CymeRa
 					TelCon.SetupPointXP() ;
 				}
 
-                // Bit 27 (134217728) of Option3Bits sets the default of the J2000 checkbox.
-                CBJ2000.Checked  = ( cfg.Option3Bits & 134217728 ) > 0 ;
+                // Bit 1 (2) of Option4Bits sets the default of the J2000 checkbox.
+                CBJ2000.Checked  = ( cfg.Option4Bits & 2 ) > 0 ;
 
 				bool PortOK = false ;
 				// The port is reopened only when its name changed. The old port is disabled and a
@@ -437,6 +437,8 @@ namespace CymeRa
 					if ( MyUtils.MyUtil.GetIC( NGCNum, Coords , ref st ) )
 					{
 						string stP = "IC" + NGCNum.ToString() + " " + st ;
+						// The catalogue lookup precesses to the date; UpdateStuff takes J2000.
+						MyUtils.MyUtil.Precess( Coords, Coords, DateTime.Now, new DateTime( 2000, 1, 1 ) ) ;
 						UpdateStuff( Coords, stP ) ;
 						BTGoTo.Focus( ) ;
 					}
@@ -473,6 +475,8 @@ namespace CymeRa
 					if ( MyUtils.MyUtil.GetNGC( NGCNum, Coords , ref st ) )
 					{
 						string stP = "NGC" + NGCNum.ToString() + " " + st ;
+						// The catalogue lookup precesses to the date; UpdateStuff takes J2000.
+						MyUtils.MyUtil.Precess( Coords, Coords, DateTime.Now, new DateTime( 2000, 1, 1 ) ) ;
 						UpdateStuff( Coords, stP ) ;
 						BTGoTo.Focus( ) ;
 					}
@@ -767,6 +771,9 @@ namespace CymeRa
 				BadCoords = MyUtils.MyUtil.GetNGCICOrM( FL, Coords, ref t ) ;
 			else
 				BadCoords = MyUtils.MyUtil.GetCoordFromString( FL, Coords, ref t ) ;
+			// The catalogue lookup precesses to the date; UpdateStuff takes J2000.
+			if ( FL.Length < 9 )
+				MyUtils.MyUtil.Precess( Coords, Coords, DateTime.Now, new DateTime( 2000, 1, 1 ) ) ;
 			if ( BadCoords )
 			{
 				if ( t[ 0 ] != 'M' && t[ 0 ] != 'N' && t[ 0 ] != 'I' )

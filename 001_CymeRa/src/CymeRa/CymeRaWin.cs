@@ -583,7 +583,7 @@ namespace CymeRa
             BTCTIOOverride.Visible = TelCon.TELNELIX_1Meter;
 
             // take actions from the config.
-            CBJ2000.Checked = ((cfg.Option3Bits & 134217728) > 0);
+            CBJ2000.Checked = ((cfg.Option4Bits & 2) > 0);
 
 
             BTDisconnectDome.Enabled = false;

@@ -1,5 +1,6 @@
 using MyUtils;
 using System;
+using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
 using static MyUtils.MyUtil;
@@ -16,12 +17,17 @@ namespace CymeRa
     internal static string StartingPortNum = "COM1";
     /// <summary>
     /// The array has a fixed 99 slots. Slots past the number of ports found stay null, so callers
-    /// get 99 entries, not one per port.
+    /// get 99 entries, not one per port. Each scan starts from an empty array.
     /// </summary>
     private static string[] PortS = new string[99];
     private static void GetAvailableSerialPorts2x()
     {
+      PortS = new string[99];
       string[] PortNames = SerialPort.GetPortNames();
+      // On Linux the port in use may be a device link outside the names scanned (such as a
+      // pseudo-terminal link); it is listed too, so it stays the selected port.
+      if (IsLinux && !string.IsNullOrEmpty(StartingPortNum) && Array.IndexOf(PortNames, StartingPortNum) < 0)
+        PortNames = new List<string>(PortNames) { StartingPortNum }.ToArray();
       int i = 0;
       // Names are padded, sorted, then unpadded so numbers sort by value. For example COM3 becomes
       // COM03, which sorts before COM10, and then goes back to COM3.
@@ -90,9 +96,9 @@ namespace CymeRa
       for (int j = 0; j < s.Length; j++)
       {
 
-        // This reverses the padding by removing a '0' that sits just before the final digit. For
-        // example COM07 becomes COM7.
-        if (IsNum(s[j][s[j].Length - 1]) && s[j][s[j].Length - 2] == '0')
+        // This reverses the padding by removing a '0' that sits just before the final digit and
+        // after a non-digit. For example COM07 becomes COM7, while COM100 stays.
+        if (s[j].Length > 2 && IsNum(s[j][s[j].Length - 1]) && s[j][s[j].Length - 2] == '0' && !IsNum(s[j][s[j].Length - 3]))
         {
           if (s[j].Length > 2)
           {

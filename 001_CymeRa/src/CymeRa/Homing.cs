@@ -10,9 +10,10 @@ namespace Cymera
 	/// Homing window. While TelCon.PrimHomeState or SecHomeState is above 0 (set by the buttons here
 	/// or by the ASCOM FindHome), its timer drives that axis toward its home sensor: at slew rate
 	/// until within 5 degrees of where the motor count puts home, then at pan rate, turning back
-	/// once at a limit switch. When the sensor (HomingAz/HomingAl) is seen the axis stops, its motor
-	/// count is set to the configured home angle (cfg.PrimHomePosition/SecHomePosition, degrees)
-	/// and the state goes back to 0. A second limit or a full turn without the sensor stops the
+	/// once at a limit switch. A sensor passed at slew rate is backed off from by half a degree and
+	/// come to again at pan rate. When the sensor (HomingAz/HomingAl) is seen at pan rate the axis
+	/// stops, its motor count is set to the configured home angle (cfg.PrimHomePosition or
+	/// SecHomePosition, degrees) and the state goes back to 0. A second limit or a full turn without the sensor stops the
 	/// axis, sets HomeFailed and also puts the state back to 0. The engine issues no motor commands
 	/// while a state is above 0.
 	/// </summary>
@@ -38,6 +39,9 @@ namespace Cymera
 		// Per axis, 0 = primary (Az/RA), 1 = secondary (Alt/Dec).
 		private bool[] Searching = new bool[2];
 		private bool[] Reversed = new bool[2];
+		// 0 searching, 1 backing off a sensor passed at slew rate, 2 coming back to it.
+		private int[] Stage = new int[2];
+		private double[] SensorTicks = new double[2];
 		private int[] Dir = new int[2];
 		private double[] StartTicks = new double[2];
 		private double[] Speed = new double[2];
@@ -143,7 +147,7 @@ namespace Cymera
 			// timer1
 			// 
 			this.timer1.Enabled = true;
-			this.timer1.Interval = 250;
+			this.timer1.Interval = 50;
 			this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
 			// 
 			// Homing
@@ -245,13 +249,27 @@ namespace Cymera
 				HomeFailed = false;
 				Searching[ax] = true;
 				Reversed[ax] = false;
+				Stage[ax] = 0;
 				StartTicks[ax] = Ticks(ax);
 				Speed[ax] = 0;
 				Dir[ax] = DegsFromHome(ax) > 0 ? -1 : 1;
 				Status[ax] = "Searching";
 				return;
 			}
-			if (AtSensor(ax))
+			if (AtSensor(ax) && Stage[ax] == 0 && Speed[ax] != PanRate(ax))
+			{
+				Stage[ax] = 1;
+				SensorTicks[ax] = Ticks(ax);
+				Dir[ax] = -Dir[ax];
+				Speed[ax] = 0;
+			}
+			else if (Stage[ax] == 1 && (Ticks(ax) - SensorTicks[ax]) * Dir[ax] > TicksPerRev(ax) / 720)
+			{
+				Stage[ax] = 2;
+				Dir[ax] = -Dir[ax];
+				Speed[ax] = 0;
+			}
+			else if (AtSensor(ax) && Stage[ax] != 1)
 			{
 				Move(ax, 0, 0);
 				double home = HomeDegrees(ax) / 360.0 * TicksPerRev(ax);
@@ -280,7 +298,7 @@ namespace Cymera
 				Fail(ax, "Failed: no home sensor in a full turn");
 				return;
 			}
-			double spd = Math.Abs(DegsFromHome(ax)) > SlowDegrees ? SlewRate(ax) : PanRate(ax);
+			double spd = Math.Abs(DegsFromHome(ax)) > SlowDegrees && Stage[ax] == 0 ? SlewRate(ax) : PanRate(ax);
 			if (spd != Speed[ax])
 			{
 				Speed[ax] = spd;

@@ -646,13 +646,14 @@ namespace Cymera
 
 							RTelescope.STW.TCPConnections = Connections;
 
-							if( HandleClientThread != null )
+							if( HandleClientThread != null && HandleClientThread.IsAlive )
 							{
 								clientNew = newClient;
 								StartNewClient = true;
 							}
 							else
 							{
+								HandleClientThreadFirst = false;
                                 HandleClientThread = new Thread( new ParameterizedThreadStart( HandleClient ) );
 							}
 							
@@ -740,6 +741,7 @@ namespace Cymera
 					if( StartNewClient )
 					{
 						StartNewClient = false;
+						tcpStg = "";
 
 						try 
 						{
@@ -782,7 +784,7 @@ namespace Cymera
 									millisecondLast = System.DateTime.Now.Ticks;
 
 									
-									tcpStg = ReadStrg.Substring( 0, readNum );
+									tcpStg += ReadStrg.Substring( 0, readNum );
 
 									ClientStringFrom[ currentConnection ] = tcpStg;
 
@@ -813,7 +815,7 @@ namespace Cymera
 										ClientStringTo[ currentConnection ] =  retStg;
 
 									}
-									tcpStg = "";
+									tcpStg = sStrings[ sStrings.Length - 1 ].Contains( ":" ) ? sStrings[ sStrings.Length - 1 ] : "";
 
 								}
 
@@ -1249,11 +1251,11 @@ namespace Cymera
 						return RStg;
 					}
 
-					if ( sData.IndexOf( "Sas" ) == 0 )		// is alt above 
+					if ( sData.IndexOf( "Sa" ) == 0 )		// is alt above 
 					{
-						double SetAl = GetDegs( sData );
+						double SetAl = TargetAl = GetDegs( sData );
 						Coordinates theCoords = new Coordinates();
-						RTelescope.TelCon.RaDec2AltAz( RTelescope.TelCon.GetHourAngle( TargetRightAscension * 0.26179938779916 , System.DateTime.Now ) , TargetDeclination * 0.01745329251994 , RTelescope.cfg.SiteLatitude * 0.01745329251994 , theCoords );
+						RTelescope.TelCon.RaDec2AltAz( RTelescope.TelCon.GetHourAngle( DataBaseRightAscension * 0.26179938779916 , System.DateTime.Now ) , DataBaseDeclination * 0.01745329251994 , RTelescope.cfg.SiteLatitude * 0.01745329251994 , theCoords );
 						if ( RTelescope.cfg.IsAbove( theCoords.DecAlt , theCoords.HrAz ) )
 						{
 							logLX( sData, "IsAbove" );
@@ -1281,14 +1283,14 @@ namespace Cymera
 							RStg = "1";
 							TargetAz = SetAz;
 							logLX( sData, "Set Target Azimuth=" + SetAz.ToString() );
-							return "2";
+							return RStg;
 						}
 					}
 
 					// set max slew speed
 					if ( sData.IndexOf( "Sw" ) == 0 )
 					{
-						double setRate=  GetDegs( sData );
+						double setRate=  GetDouble( sData );
 						if ( setRate < 0.5 || setRate > 22.2 )
 						{
 							logLX( sData, "setMaxSlewSpd=" + setRate.ToString());
@@ -1384,11 +1386,11 @@ namespace Cymera
 					{
 						if ( MyTel.Slewing )
 						{
-							double raDist = Math.Abs( TargetRightAscension - MyTel.RightAscension * 0.01745329251994 );
+							double raDist = Math.Abs( DataBaseRightAscension - MyTel.RightAscension );
 							if ( raDist > 12 )
 								raDist = 12;
 							raDist = raDist * 15.0;
-							double decDist = Math.Abs(TargetDeclination - MyTel.Declination * 0.01745329251994 );
+							double decDist = Math.Abs(DataBaseDeclination - MyTel.Declination );
 							double largerDist;
 							if ( raDist > decDist )
 								largerDist = raDist;

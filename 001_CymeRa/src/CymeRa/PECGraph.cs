@@ -98,7 +98,7 @@ namespace Cymera
 			TT1.SetToolTip(BTLoadPECFile,"Loads a PEC File to the File Buffer.");
 			TT1.SetToolTip(BTSaveAverage2File,"Saves the Averaged PEC Buffer to a file.");
 			TT1.SetToolTip(BTReadNSave,"Saves the Controller Buffer to a file.");
-			TT1.SetToolTip(BTLoadPECFile,"Load a PemPro file you've made");
+			TT1.SetToolTip(BTLoadPemPro,"Load a PemPro file you've made");
 			FilePen.DashStyle=System.Drawing.Drawing2D.DashStyle.Dash;
 			AvgBuffLoaded=false;
 			FileBuffLoaded=false;

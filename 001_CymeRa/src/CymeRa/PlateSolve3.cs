@@ -24,6 +24,7 @@ namespace Cymera {
     /// </summary>
     internal bool LoadImageFileName(string FileName) {
       LoadedReturnValues = false;
+      ImageFileName = FileName;
       if (System.IO.File.Exists(FileName)) {
         ImageFileName = FileName;
         TBImagePathNameText = TBImagePathName.Text = ImageFileName;
@@ -912,7 +913,7 @@ namespace Cymera {
             TBStatusText = "PlateSolve Failed!"+PlateSolveClass.FailedPSResult+" :-(";
             PlateSolveClass.PSState = 0;
           }
-          if (PlateSolveClass.PSState == -2) { 
+          else if (PlateSolveClass.PSState == -2) { 
             TBStatusText = "PlateSolve Failed! (GetAngle)"+PlateSolveClass.FailedPSResult+" :-(";
             PlateSolveClass.PSState = 0;
           }

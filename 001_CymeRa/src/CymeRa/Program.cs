@@ -38,7 +38,7 @@ namespace CymeRa
         internal static void InstallData()
         {
             Directory.CreateDirectory(CNST.DataPath);
-            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "data");
             if (Directory.Exists(shipped))
                 foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
                 {

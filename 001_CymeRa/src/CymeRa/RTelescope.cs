@@ -2937,11 +2937,11 @@ namespace CymeRa
                 }
                 else if (retVal == (int)PlateSolve3.SolveState.PS3STATE_STILL_RUNNING)
                 {
-                    myRetVal = (int)MyUtils.CNST.PS3Results.STOPPED;
+                    PlateSolveReturnValues[PlateSolveReturnValues.Length - 1] = myRetVal = (int)MyUtils.CNST.PS3Results.STOPPED;
                 }
                 else if (retVal == (int)PlateSolve3.SolveState.PS3STATE_CANT_MATCH)
                 {
-                    myRetVal = (int)MyUtils.CNST.PS3Results.CANT_MATCH;
+                    PlateSolveReturnValues[PlateSolveReturnValues.Length - 1] = myRetVal = (int)MyUtils.CNST.PS3Results.CANT_MATCH;
                 }
                 else if (retVal == (int)PlateSolve3.SolveState.PS3STATE_PERFECT_MATCH)
                 {

@@ -1009,7 +1009,7 @@ namespace Cymera
                 l += "\r\nR.A. of Ascend Node=" + ToStrings.Rads2Degs(TLE.xnodeo, 0);
                 l += "\r\nArgument of Perigee=" + ToStrings.Rads2Degs(TLE.omegao, 0);
                 l += "\r\nRevs Per Day=" + (Math.Round(1.0 / TLE.RevsPerDay, 7)).ToString();
-                l += "\r\nnMean anomaly at epoch=" + ToStrings.Rads2Degs(TLE.xmo, 0);
+                l += "\r\nMean anomaly at epoch=" + ToStrings.Rads2Degs(TLE.xmo, 0);
                 l += "\r\nOrbit Number at Epoch=" + TLE.revolution_number.ToString();
                 l += "\r\nIsDeep=" + TLE.IsDeep.ToString();
                 string filename = MakeLogFileName(TLE.norad_number) + ".txt";
@@ -1791,20 +1791,21 @@ namespace Cymera
             int cnt = 0;
 
             string NorNum = "";
-            // The file is read in fixed groups of three lines. A file whose name lines are out of
-            // step with the groups never matches.
-            while ((LLine = fileName.ReadLine()) != null)
+            // The file is read through a three-line window that slides one line at a time, as
+            // the list was built, so the name lines need not fall on three-line groups.
+            LLine1 = fileName.ReadLine();
+            LLine2 = fileName.ReadLine();
+            while (LLine2 != null && (LLine = LLine1) != null)
             {
                 cnt++;
-                if ((LLine1 = fileName.ReadLine()) == null) break;
-                cnt++;
+                LLine1 = LLine2;
                 if ((LLine2 = fileName.ReadLine()) == null) break;
                 cnt++;
 
                 char[] trimmer = { ' ' };
                 // The NORAD number is columns 3–7 of line 1. It is zero-padded to 5 digits so it
                 // matches the "Nrd=" tag in the list text.
-                NorNum = LLine1.Substring(2, 5);
+                NorNum = LLine1.Length > 7 ? LLine1.Substring(2, 5) : "";
                 NorNum = NorNum.TrimStart(trimmer);
                 for (; NorNum.Length < 5; NorNum = "0" + NorNum) ;
                 rad = "Nrd=" + NorNum;
@@ -2144,6 +2145,7 @@ namespace Cymera
         /// </summary>
         private bool OffsetLeftRight(ref double RAOff, ref double DecOff)
         {
+            double RAOffWas = RAOff, DecOffWas = DecOff;
             try
             {
                 // Calc rotation of point by desired rate overlap.
@@ -2198,18 +2200,20 @@ namespace Cymera
                 // RAOff is divided by cos(Dec), so near a pole a small sky offset becomes a large
                 // RA offset. The limit is scaled the same way: at Dec 60° the RA limit is 4°,
                 // which is 2° on the sky.
-                if (RAOff == Double.NaN || Math.Abs(RAOff) > 2.0 * MyUtils.CNST.DTOR / cosdec)
+                if (double.IsNaN(RAOff) || Math.Abs(RAOff) > 2.0 * MyUtils.CNST.DTOR / cosdec)
                 {
                     blowupCnt++;
-                    if (RAOff == Double.NaN) { Console.WriteLine("BlowUpRAOffset" + blowupCnt.ToString()); }
+                    if (double.IsNaN(RAOff)) { Console.WriteLine("BlowUpRAOffset" + blowupCnt.ToString()); }
                     else { Console.WriteLine("TooLargeRAOffset" + blowupCnt.ToString()); }
+                    RAOff = RAOffWas; DecOff = DecOffWas;
                     return false;
                 }
-                if (DecOff == Double.NaN || Math.Abs(DecOff) > 2.0 * MyUtils.CNST.DTOR)
+                if (double.IsNaN(DecOff) || Math.Abs(DecOff) > 2.0 * MyUtils.CNST.DTOR)
                 {
                     blowupCnt--;
-                    if (DecOff == Double.NaN) { Console.WriteLine("BlowUpDecOffset" + blowupCnt.ToString()); }
+                    if (double.IsNaN(DecOff)) { Console.WriteLine("BlowUpDecOffset" + blowupCnt.ToString()); }
                     else { Console.WriteLine("TooLargeDecOffset" + blowupCnt.ToString()); }
+                    RAOff = RAOffWas; DecOff = DecOffWas;
 
                     return false;
                 }
@@ -2228,14 +2232,14 @@ namespace Cymera
         {
             // The trackbar value is in arc minutes, so dividing by 60 gives degrees before the
             // conversion to radians.
-            OffsetFwdBkMins = TrkFwdRev.Value / 60.0;
-            OffsetFwdBk = OffsetFwdBkMins * MyUtils.CNST.DTOR;
+            OffsetFwdBkMins = TrkFwdRev.Value;
+            OffsetFwdBk = OffsetFwdBkMins / 60.0 * MyUtils.CNST.DTOR;
         }
 
         private void TrkLeftRight_Scroll(object sender, EventArgs e)
         {
-            OffsetRtLftMins = TrkLeftRight.Value / 60.0;
-            OffsetRtLft = OffsetRtLftMins * MyUtils.CNST.DTOR;
+            OffsetRtLftMins = TrkLeftRight.Value;
+            OffsetRtLft = OffsetRtLftMins / 60.0 * MyUtils.CNST.DTOR;
         }
 
         private void LBFwdRevCorrection_Click(object sender, EventArgs e)

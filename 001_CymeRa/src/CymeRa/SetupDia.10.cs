@@ -80,9 +80,9 @@ namespace CymeRa
     {
       if (StringIsNum(TBFocuserTCP_Port.Text))
       {
-        // StringIsNum is checked first, but Convert.ToInt32 still throws on text that is numeric
-        // yet not an integer or too large for int.
-        int dummy = Convert.ToInt32(TBFocuserTCP_Port.Text);
+        // StringIsNum is checked first; text that still is no number reads as -infinity and
+        // fails the range test.
+        int dummy = (int)MyConvertToDouble(TBFocuserTCP_Port.Text);
         // The accepted port range is 1 to 65000 inclusive.
         if (dummy >= 1 && dummy <= 65000)
         {
@@ -822,7 +822,7 @@ namespace CymeRa
       if (StringIsNum(TBLX200PortNum.Text))
       {
         // Server port numbers follow the same 1 to 65000 rule as the focuser port.
-        int dummy = Convert.ToInt32(TBLX200PortNum.Text);
+        int dummy = (int)MyConvertToDouble(TBLX200PortNum.Text);
         if (dummy >= 1 && dummy <= 65000)
         {
           scfg.LX200PortNum = dummy;
@@ -850,7 +850,7 @@ namespace CymeRa
     {
       if (StringIsNum(TBSiPiPortNum.Text))
       {
-        int dummy = Convert.ToInt32(TBSiPiPortNum.Text);
+        int dummy = (int)MyConvertToDouble(TBSiPiPortNum.Text);
         if (dummy >= 1 && dummy <= 65000)
         {
           scfg.SiPiPortNum = dummy;

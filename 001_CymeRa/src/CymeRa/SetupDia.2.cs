@@ -387,9 +387,9 @@ namespace CymeRa
 
 
     /// <summary>
-    /// Selects the entry whose port name matches whichPort. Text after the first space is ignored,
-    /// so "COM3 (USB)" matches "COM3". The space is only cut when it comes after index 1. Only the
-    /// first 99 entries are searched.
+    /// Selects the entry whose port name matches whichPort. Text after the first space, and a colon
+    /// before it, are ignored, so "COM3 (USB)" and "COM3: Missing" match "COM3". The space is only
+    /// cut when it comes after index 1. Only the first 99 entries are searched.
     /// </summary>
     internal void GetComPortSelection(System.Windows.Forms.ComboBox cb,
       string whichPort)
@@ -405,7 +405,7 @@ namespace CymeRa
             int indx = s.IndexOf(" ");
             if (indx > 1)
             {
-              s = s.Substring(0, indx);
+              s = s.Substring(0, indx).TrimEnd(':');
             }
           }
           if (s == whichPort)

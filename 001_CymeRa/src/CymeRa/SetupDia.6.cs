@@ -1131,7 +1131,7 @@ namespace CymeRa
 
 			scfg.Option2Bits &= ~(256 + 128 + 64 + 32 + 16);
 
-			scfg.Option3Bits &= (~(134217728 + 16777216 + 8388608 + 524288 + 16 + 1));
+			scfg.Option3Bits &= (~(134217728 + 16777216 + 8388608 + 524288 + 1));
 
 			if (RBCameraNone.Checked)
 			{

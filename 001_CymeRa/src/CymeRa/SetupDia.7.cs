@@ -106,9 +106,9 @@ namespace CymeRa
             // is reset to the stored interval below.
             if (StringIsNum(tbCommTime.Text))
             {
-                // Convert.ToInt32 throws on text that is numeric but not an integer, such as
-                // "100.5", if StringIsNum accepts it; this handler has no catch around it.
-                int dum = Convert.ToInt32(tbCommTime.Text);
+                // Text that StringIsNum accepts but that is no number (such as "1.2.") reads as
+                // -infinity and fails the range test; "100.5" is taken as 100.
+                int dum = (int)MyUtil.MyConvertToDouble(tbCommTime.Text);
 
                 if (dum >= 50 && dum <= 1000)
                 {
@@ -289,6 +289,9 @@ namespace CymeRa
 
                     UpdateAltGraphics();
                 }
+                // Without the engine (opened from RTelescope before it exists) the horizon chart
+                // is still shown; the scope mark is skipped by its own catch.
+                else UpdateAltGraphics();
 
                 if (cs != null)
                 {

@@ -35,8 +35,8 @@ namespace CymeRa
             }
             catch
             { MyUtils.MyUtil.MessageBoxShow("1"); eg.DrawEllipse(PenLGreen, 22, 22, 4, 4); }
-            double ScreenRadius = TelCon.pxpW.PointXP.MaxErrorAllRad * 57.29577951308 * 60;
-            ScreenRadius = TelCon.pxpW.PointXP.MaxErrorRad * 57.29577951308 * 60;
+            double ScreenRadius = TelCon == null ? 0 : TelCon.pxpW.PointXP.MaxErrorAllRad * 57.29577951308 * 60;
+            if (TelCon != null) ScreenRadius = TelCon.pxpW.PointXP.MaxErrorRad * 57.29577951308 * 60;
             // Horizon dots use 2.5 * SmallCircle as their full-scale radius, not fsPix. This scale
             // is passed down as the fsPix argument of PutHorizonDegLine.
             double StampScreenRadius = SmallCircle * 2.5;
@@ -46,11 +46,11 @@ namespace CymeRa
             float y = PBAltLimit.Height / 2f - (float)ecH / 2;
 
             DrawAltScaleCircle(eg, System.Drawing.Color.DarkRed, 0);
-            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (15.0) * 57.29577951308 * 0.01745329251994); //15 deg
-            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (30.0) * 57.29577951308 * 0.01745329251994); //30 deg
-            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (45.0) * 57.29577951308 * 0.01745329251994); //45 deg
-            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (60.0) * 57.29577951308 * 0.01745329251994); //60 deg
-            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (75.0) * 57.29577951308 * 0.01745329251994); //75 deg
+            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (15.0) * 0.01745329251994); //15 deg
+            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (30.0) * 0.01745329251994); //30 deg
+            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (45.0) * 0.01745329251994); //45 deg
+            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (60.0) * 0.01745329251994); //60 deg
+            DrawAltScaleCircle(eg, System.Drawing.Color.DarkBlue, (75.0) * 0.01745329251994); //75 deg
 
             float offSet = 10F;
             x = PBAltLimit.Height / 2f;
@@ -294,7 +294,7 @@ namespace CymeRa
                         UpdateHorizon = true;
                     }
                 }
-                else if (e.Button == MouseButtons.Right)
+                else if (e.Button == MouseButtons.Right && TelCon != null)
                 {
                     //goto Ra Dec of this location 
                     TelControlns.Coordinates RCC = new TelControlns.Coordinates();
@@ -303,8 +303,8 @@ namespace CymeRa
                     // into right ascension.
                     TelCon.Altaz2Radec(cc.DecAlt, cc.HrAz, TelCon.pxpW.PointXP.Latitude, RCC);
                     double ra = RCC.HrAz + TelCon.LocalSiderealTime;
-                    if (RCC.HrAz > Util.pi * 2)
-                        RCC.HrAz -= Util.pi * 2;
+                    if (ra > Util.pi * 2)
+                        ra -= Util.pi * 2;
                     string ss = "R/A=" + MyUtils.ToStrings.Rads2Time(ra);
                     ss = ss + " Dec=" + MyUtils.ToStrings.Rads2Degs(RCC.DecAlt);
                     // Stage marker reported in the error message if the prompt or slew throws.
@@ -514,7 +514,8 @@ namespace CymeRa
             cb.Items.Clear();
             // PortS is expected to hold 99 slots. The number parsed from a found port marks that
             // index present, so a later empty slot with the same number is not also listed as
-            // missing. A parsed number of 99 or more would fall outside the array.
+            // missing. Names without a number, or numbered 99 or more, mark nothing. COMn names
+            // only mean something on Windows, so Linux lists the ports found alone.
             bool[] PortsMissing = new bool[99];
             for (int i = 0; i < 99; i++) PortsMissing[i] = false;
 
@@ -524,12 +525,12 @@ namespace CymeRa
                 {
                     cb.Items.Add(PortS[i]);
                     string Number = Str.GetNumberFromString(PortS[i]);
-                    int PortNumM1 = Convert.ToInt32(Number);
-                    PortsMissing[PortNumM1] = true;
+                    if (int.TryParse(Number, out int PortNumM1) && PortNumM1 >= 0 && PortNumM1 < 99)
+                        PortsMissing[PortNumM1] = true;
                 }
                 else
                 {
-                    if (!PortsMissing[i])
+                    if (!PortsMissing[i] && !Util.IsLinux)
                         cb.Items.Add(("COM" + i.ToString()) + ": Missing");
                 }
             }
@@ -572,9 +573,10 @@ namespace CymeRa
         {
             string s = GetNewPortFromIndex(CommPortSelector);
             int i = s.IndexOf(" ");
-            // The text after the first space (": Missing") is dropped, so a missing entry still
-            // gives its port name. An empty result from a failed lookup leaves ComPort unchanged.
-            if (i > 1) s = s.Substring(0, i);
+            // The text after the first space and the colon before it (": Missing") are dropped,
+            // so a missing entry still gives its port name. An empty result from a failed lookup
+            // leaves ComPort unchanged.
+            if (i > 1) s = s.Substring(0, i).TrimEnd(':');
             if (s.Length > 0) scfg.ComPort = s;
         }
 

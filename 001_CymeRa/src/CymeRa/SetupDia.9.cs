@@ -450,14 +450,14 @@ namespace CymeRa
         }
 
         /// <summary>
-        /// Ports 1 to 9999 are accepted; StringIsNum may accept a decimal that Convert.ToInt32
-        /// cannot parse, in which case this throws.
+        /// Ports 1 to 9999 are accepted; text that StringIsNum accepts but that is no number reads
+        /// as -infinity and is refused.
         /// </summary>
         private void TBCameraPortNum_Leave(object sender, EventArgs e)
         {
             if (StringIsNum(TBCameraPortNum.Text))
             {
-                int newval = Convert.ToInt32(TBCameraPortNum.Text);
+                int newval = (int)MyUtil.MyConvertToDouble(TBCameraPortNum.Text);
                 if ((newval >= 1) && (newval <= 9999))
                 {
                     scfg.CameraPortNum = newval;
@@ -638,7 +638,7 @@ namespace CymeRa
         {
             if (StringIsNum(TBPlateSolve2Regions.Text))
             {
-                int newval = Convert.ToInt32(TBPlateSolve2Regions.Text);
+                int newval = (int)MyUtil.MyConvertToDouble(TBPlateSolve2Regions.Text);
                 if ((newval >= 0) && (newval < 3000))
                 {
                     scfg.PlateSolve2Regions = newval;
@@ -691,7 +691,7 @@ namespace CymeRa
                 {
                     bool okrslt;
                     okrslt = MyUtils.MyUtil.YesNo("This option will disable Offset Tracking Rates, and Pulse Guide ASCOM methods.",
-                                   "Are you really sure you want to do this?", 20, TelCon.AllRed, true);
+                                   "Are you really sure you want to do this?", 20, TelCon != null && TelCon.AllRed, true);
                     if (okrslt == true)
                     {
                         scfg.Option3Bits |= 0x100000;
@@ -794,7 +794,7 @@ namespace CymeRa
         {
             if (StringIsNum(TBIndiPortNum.Text))
             {
-                int newval = Convert.ToInt32(TBIndiPortNum.Text);
+                int newval = (int)MyUtil.MyConvertToDouble(TBIndiPortNum.Text);
                 if ((newval >= 1) && (newval <= 65000))
                 {
                     scfg.IndiPortNum = newval;
@@ -819,7 +819,7 @@ namespace CymeRa
         /// </summary>
         private void BTMemorizeLimitCCW_Click(object sender, EventArgs e)
         {
-            if (MyUtil.YesNo("Do you want to Put CCW Limit of " + TelCon.AzMotEncRaw.ToString() + " Into CCW Limit?", "Ok, let's see...", 10, false, false))
+            if (TelCon != null && MyUtil.YesNo("Do you want to Put CCW Limit of " + TelCon.AzMotEncRaw.ToString() + " Into CCW Limit?", "Ok, let's see...", 10, false, false))
             {
                 scfg.LimitAnglePrimaryCCW = (int)TelCon.AzMotEncRaw;
                 TBLimitAnglePrimaryCCW.Text = scfg.LimitAnglePrimaryCCW.ToString();
@@ -832,7 +832,7 @@ namespace CymeRa
         /// </summary>
         private void BTMemorizeLimitCW_Click(object sender, EventArgs e)
         {
-            if (MyUtil.YesNo("Do you want to Put CW Limit of " + TelCon.AzMotEncRaw.ToString() + " Into CW Limit?", "Ok, let's see...", 10, false, false))
+            if (TelCon != null && MyUtil.YesNo("Do you want to Put CW Limit of " + TelCon.AzMotEncRaw.ToString() + " Into CW Limit?", "Ok, let's see...", 10, false, false))
             {
                 scfg.LimitAnglePrimaryCW = (int)TelCon.AzMotEncRaw;
                 TBLimitAnglePrimaryCW.Text = scfg.LimitAnglePrimaryCW.ToString();

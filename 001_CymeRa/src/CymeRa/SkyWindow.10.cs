@@ -915,15 +915,15 @@ namespace Cymera
             Close();
         }
         /// <summary>
-        /// Moves each comet forward linearly from the time its position was calculated, using rates
-        /// per minute. For a comet calculated 2 hours ago, RA grows by 120 * RARate. Only the *Cur
+        /// Moves each comet linearly from the time its position was calculated to the chart's time,
+        /// using rates per minute. For a comet calculated 2 hours before, RA grows by 120 * RARate. Only the *Cur
         /// fields change, and the base position stays as it was.
         /// </summary>
         private void UpdateCometsRADec()
         {
             if (CometsLoaded)
             {
-                var CurrTime = MyUtil.GetJulDayFromTime(DateTime.Now);
+                var CurrTime = UseStaticTime ? MyUtil.GetCurrentJulDay(StaticTime) : MyUtil.GetJulDayFromTime(DateTime.Now);
                 for (var i = 0; i < NumOfComets; i++)
                 {
                     var deltaMin = (CurrTime - CometArray[i].JulDayOfCalc) * 24.0d * 60.0d;

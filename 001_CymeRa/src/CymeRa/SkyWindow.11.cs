@@ -563,9 +563,7 @@ namespace Cymera
                                 MyPlanetoidRateDec = DecRate * 4.84813681109536E-06;
                                 MyPlanetoidRateRA = RARate * 4.84813681109536E-06;
 
-                                // The negative id is passed here for a comet as well. The menu
-                                // path below uses which+1.
-                                string stgReply = GetSlewFailReason(SlewToCoordinates(RtAsc, Decl, true, 0 - which - 1, true) );     // Slew...
+                                string stgReply = GetSlewFailReason(SlewToCoordinates(RtAsc, Decl, true, which + 1, true) );     // Slew...
                                 if (stgReply.Length > 1)
                                     stgrRet = stgrRet + ", " + stgReply;
                             }
@@ -578,7 +576,7 @@ namespace Cymera
                                 TelCon.PlanetoidPositionInUse = false;
                                 WhichOrbitWereTracking = 0;
 
-                                string stgReply = GetSlewFailReason(SlewToCoordinates(RtAsc, Decl, true, 0 - which - 1, true));     // Slew...
+                                string stgReply = GetSlewFailReason(SlewToCoordinates(RtAsc, Decl, true, which + 1, true));     // Slew...
                                 if (stgReply.Length > 1)
                                     stgrRet = stgrRet + ", " + stgReply;
                             }

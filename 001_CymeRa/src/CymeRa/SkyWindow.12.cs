@@ -135,11 +135,8 @@ namespace Cymera{
 				ReadAstError = false;
 			}		// end of "StartLoadingAsteroids"
 	
-			internal void UpdateAsteroidRADec() {						// should refresh Ra, Dec of asteroids from the reference orbit date J.D.
+			internal void UpdateAsteroidRADec(double MyJulDay) {						// should refresh Ra, Dec of asteroids from the reference orbit date J.D. to the chart's J.D.
 				if (AsteroidsLoaded) {
-					// This always uses the wall clock, even when a static time was used for the
-					// load.
-					double MyJulDay = MyUtils.MyUtil.GetJulDayFromTime(DateTime.Now);		// get J.DAY today (not static time)
 					for (int i=0; i < NumOfAsteroids; ++i) {
 						// The difference in Julian days is converted to minutes (1440 per day), so
 						// RARate and DecRate are used as change per minute. For example, 0.5 day
@@ -414,6 +411,7 @@ namespace Cymera{
 						AstMess = "Download Cancelled...";
 					} else {
 						AstMess = "Asteroids Downloaded";
+						StartLoadingAsteroids(StaticTime, UseStaticTime);		// read the new file
 					}
 		
 				} catch (Exception ec) {

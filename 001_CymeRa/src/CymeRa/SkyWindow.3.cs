@@ -321,7 +321,7 @@ namespace Cymera
                     // reload still runs.
                     if (AstClass != null)
                     {
-                        AstClass.UpdateAsteroidRADec();
+                        AstClass.UpdateAsteroidRADec(UseStaticTime ? MyUtils.MyUtil.GetCurrentJulDay(StaticTime) : MyUtils.MyUtil.GetJulDayFromTime(DateTime.Now));
                     }
                 }
                 catch
@@ -473,7 +473,7 @@ namespace Cymera
             }
         }
         /// <summary>
-        /// Reads the fixed 119612 records of the binary star file into StarData. Each record starts
+        /// Reads the records of the binary star file (119612 at most) into StarData. Each record starts
         /// at StarFileRecordLen times its index, so bytes past the fields read here are skipped by
         /// the seek.
         /// </summary>
@@ -495,7 +495,7 @@ namespace Cymera
 
                 binReader = new System.IO.BinaryReader(System.IO.File.Open(StarsFileName2, System.IO.FileMode.Open, System.IO.FileAccess.Read));
                 i = 0;
-                for (i = 0; i < 119612; i++)
+                for (i = 0; i < 119612 && i < binReader.BaseStream.Length / StarFileRecordLen; i++)
                 {
                     StarData[i] = new StarStruct();
                     filepos = StarFileRecordLen * i;
@@ -591,7 +591,7 @@ namespace Cymera
             try
             {
                 i = 0;
-                while (i < 119612)
+                while (i < 119612 && StarData[i] != null)
                 {
                     if (ImpendingPaint != 0 && DrewScreenFirstTime)
                         return;
@@ -801,7 +801,7 @@ namespace Cymera
 
 
         /// <summary>
-        /// Reads DSOFileRecords fixed-length records into DSOData, correcting each J2000 position
+        /// Reads the fixed-length records (DSOFileRecords at most) into DSOData, correcting each J2000 position
         /// to the present. Seeking per record skips any trailing bytes.
         /// </summary>
         void LoadDeepSkyFromFile()
@@ -830,7 +830,7 @@ namespace Cymera
                 binReader = new System.IO.BinaryReader(System.IO.File.Open(@DeepSkyFileName2, System.IO.FileMode.Open, System.IO.FileAccess.Read));
                 string Desc = "";
                 i = 0;
-                for (i = 0; i < DSOFileRecords; i++)
+                for (i = 0; i < DSOFileRecords && i < binReader.BaseStream.Length / DSOFileRecordLen; i++)
                 {
                     DSOData[i] = new DSOClass();
                     filepos = DSOFileRecordLen * i;

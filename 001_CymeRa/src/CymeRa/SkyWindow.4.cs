@@ -45,7 +45,7 @@ namespace Cymera
 
             try
             {
-                for (i = 0; i < DSOFileRecords; i++)
+                for (i = 0; i < DSOFileRecords && DSOData[i] != null; i++)
                 {//if there's some thread trouble and it has nothing to do. and a new paint is soming don't do this...
                     // Abandon the load when another paint is queued, but only after the first full
                     // draw, so the first screen is always complete.

@@ -257,8 +257,8 @@ namespace Cymera
                                     TelCon.PlanetoidPositionAtCalcDec = AstClass.AsteroidArray[WhichOrbit].Declination;
                                     TelCon.PlanetoidPositionAtCalcRA = AstClass.AsteroidArray[WhichOrbit].RightAsc;
                                     TelCon.PlanetoidCalcJulDay = AstClass.AsteroidArray[WhichOrbit].JulDayOfCalc;
-                                    TelCon.PlanetoidRateRA = AstClass.AsteroidArray[WhichOrbit].RARate;
-                                    TelCon.PlanetoidRateDec = AstClass.AsteroidArray[WhichOrbit].DecRate;
+                                    TelCon.PlanetoidRateRA = AstClass.AsteroidArray[WhichOrbit].RARate / 60;     // radians per second
+                                    TelCon.PlanetoidRateDec = AstClass.AsteroidArray[WhichOrbit].DecRate / 60;     // radians per second
                                     TelCon.PlanetoidPositionInUse = true;
                                 }
                                 else
@@ -292,8 +292,8 @@ namespace Cymera
                                         TelCon.PlanetoidPositionAtCalcDec = CometArray[WhichOrbit].Declination;
                                         TelCon.PlanetoidPositionAtCalcRA = CometArray[WhichOrbit].RightAsc;
                                         TelCon.PlanetoidCalcJulDay = CometArray[WhichOrbit].JulDayOfCalc;
-                                        TelCon.PlanetoidRateRA = CometArray[WhichOrbit].RARate;
-                                        TelCon.PlanetoidRateDec = CometArray[WhichOrbit].DecRate;
+                                        TelCon.PlanetoidRateRA = CometArray[WhichOrbit].RARate / 60;     // radians per second
+                                        TelCon.PlanetoidRateDec = CometArray[WhichOrbit].DecRate / 60;     // radians per second
                                         TelCon.PlanetoidPositionInUse = true;
                                     }
                                     else

@@ -149,9 +149,9 @@ namespace Cymera
 						if (idField.IndexOf("IC") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("IC") + 2);
-							// Convert.ToInt32 throws if the text after "IC" is not a plain number.
-							// Only the second Messier pass and the NGC scans catch that here.
-							if (Convert.ToInt32(idNumber) == icNumber)
+							// atoi stops at the '~' padding and gives 0 for text that is not a
+							// number, which never equals a searched number.
+							if (MyUtil.atoi(idNumber) == icNumber)
 							{
 								// GetDeepSkyFromBinFile reads the whole record at this offset and
 								// returns its coordinates through the ref arguments. The reader is
@@ -175,7 +175,7 @@ namespace Cymera
 						if (idField.IndexOf("IC") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("IC") + 2);
-							if (Convert.ToInt32(idNumber) == icNumber)
+							if (MyUtil.atoi(idNumber) == icNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -210,7 +210,7 @@ namespace Cymera
 						if (idField.IndexOf("M") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("M") + 1);
-							if (Convert.ToInt32(idNumber) == messierNumber)
+							if (MyUtil.atoi(idNumber) == messierNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -236,7 +236,7 @@ namespace Cymera
 							int messierInRecord;
 							try
 							{
-								messierInRecord = Convert.ToInt32(idNumber);
+								messierInRecord = Convert.ToInt32(idNumber.Replace("~", ""));
 							}
 							catch
 							{
@@ -275,7 +275,7 @@ namespace Cymera
 						if (idField.IndexOf("Col") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Col") + 3);
-							if (Convert.ToInt32(idNumber) == colNumber)
+							if (MyUtil.atoi(idNumber) == colNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -296,7 +296,7 @@ namespace Cymera
 						if (idField.IndexOf("Col") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Col") + 3);
-							if (Convert.ToInt32(idNumber) == colNumber)
+							if (MyUtil.atoi(idNumber) == colNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -329,7 +329,7 @@ namespace Cymera
 						if (idField.IndexOf("PGC") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("PGC") + 3);
-							if (Convert.ToInt32(idNumber) == pgcNumber)
+							if (MyUtil.atoi(idNumber) == pgcNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -350,7 +350,7 @@ namespace Cymera
 						if (idField.IndexOf("PGC") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("PGC") + 3);
-							if (Convert.ToInt32(idNumber) == pgcNumber)
+							if (MyUtil.atoi(idNumber) == pgcNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -383,7 +383,7 @@ namespace Cymera
 						if (idField.IndexOf("Pal") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Pal") + 3);
-							if (Convert.ToInt32(idNumber) == palNumber)
+							if (MyUtil.atoi(idNumber) == palNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -404,7 +404,7 @@ namespace Cymera
 						if (idField.IndexOf("Pal") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Pal") + 3);
-							if (Convert.ToInt32(idNumber) == palNumber)
+							if (MyUtil.atoi(idNumber) == palNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -437,7 +437,7 @@ namespace Cymera
 						if (idField.IndexOf("Ter") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Ter") + 3);
-							if (Convert.ToInt32(idNumber) == terNumber)
+							if (MyUtil.atoi(idNumber) == terNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -458,7 +458,7 @@ namespace Cymera
 						if (idField.IndexOf("Ter") >= 0)
 						{
 							idNumber = idField.Substring(idField.IndexOf("Ter") + 3);
-							if (Convert.ToInt32(idNumber) == terNumber)
+							if (MyUtil.atoi(idNumber) == terNumber)
 							{
 								var objectText = GetDeepSkyFromBinFile(offset, binaryReader, ref searchDec, ref searchRA, fromAscom);
 								binaryReader.Close();
@@ -581,7 +581,7 @@ namespace Cymera
 						// searches use), byte 40 (HD) and byte 44 (HR), and a 24-character name at
 						// byte 91.
 						binaryReader = new BinaryReader(File.Open(StarsFileName2, FileMode.Open, FileAccess.Read));
-						for (var i = 0; i < 119613; i++)
+						for (var i = 0; i < binaryReader.BaseStream.Length / 135; i++)
 						{
 							var offset = (long)(135 * i);
 							_ = binaryReader.BaseStream.Seek(offset + 36L, SeekOrigin.Begin);
@@ -610,7 +610,7 @@ namespace Cymera
 					else if (hdNumber > 0 && hdNumber <= 358432)
 					{
 						binaryReader = new BinaryReader(File.Open(StarsFileName2, FileMode.Open, FileAccess.Read));
-						for (var i = 0; i < 119613; i++)
+						for (var i = 0; i < binaryReader.BaseStream.Length / 135; i++)
 						{
 							var offset = (long)(135 * i);
 							_ = binaryReader.BaseStream.Seek(offset + 40L, SeekOrigin.Begin);
@@ -639,7 +639,7 @@ namespace Cymera
 					else if (hrNumber > 0 && hrNumber <= 9111)
 					{
 						binaryReader = new BinaryReader(File.Open(StarsFileName2, FileMode.Open, FileAccess.Read));
-						for (var i = 0; i < 119613; i++)
+						for (var i = 0; i < binaryReader.BaseStream.Length / 135; i++)
 						{
 							var offset = (long)(135 * i);
 							_ = binaryReader.BaseStream.Seek(offset + 44L, SeekOrigin.Begin);

@@ -305,11 +305,11 @@ namespace Cymera
 								GotZeroFilterAz=true;
 							}
 					}
-					else
+					else if(GotZeroFilterAl)
 					{
-						// GotAll is set only in this branch, when every Y value is in. It lets the
-						// sliders send changes. The break ends the thread, so a later Read has to
-						// start a new one.
+						// GotAll is set only in this branch, when every X and Y value is in. It
+						// lets the sliders send changes. The break ends the thread, so a later Read
+						// has to start a new one.
 						GotAll=true;
 						break;
 					}
@@ -395,7 +395,7 @@ namespace Cymera
 			GotPropTrackAz=GotPropSlewAz=GotIntTrackAz=GotIntSlewAz=GotDerTrackAz=GotDerSlewAz=GotZeroFilterAz=GotPropTrackAl=GotPropSlewAl=GotIntTrackAl=GotIntSlewAl=GotDerTrackAl=GotDerSlewAl=GotZeroFilterAl=false;
 
 			ReadingParms=true;
-
+			StopThread=false;	// closing the window stopped the reader
 		}
 
 

@@ -418,7 +418,7 @@ namespace FindThingsNS
                 {
                     if (IsNum(search[pkLoc + 2]))
                     {
-                        StartRec = 231686;
+                        StartRec = 0;
                         EndRecord = DSOFileRecords;
                         WhichFileToSearch = DataFileWhich.DeepSky;
                         CatWNum = true;
@@ -438,7 +438,7 @@ namespace FindThingsNS
                 {
                     if (IsNum(search[terLoc + 3]))
                     {
-                        StartRec = 231686;
+                        StartRec = 0;
                         EndRecord = DSOFileRecords;
                         WhichFileToSearch = DataFileWhich.DeepSky;
                         CatWNum = true;
@@ -506,7 +506,7 @@ namespace FindThingsNS
                         Console.WriteLine("SearchDSO=" + search + "  Start=" + StartRec + "  finish=" + EndRecord);
                         int Found_IndexDSO = 0;
 
-                        for (int i = StartRec; i < EndRecord; i++) // this is size of the dso database index file 
+                        for (int i = StartRec; i < EndRecord && i * DSO_IndexRecordLen < DSO_CommentIndexBuff?.Length; i++) // this is size of the dso database index file 
                         {
                             Found_IndexDSO = FindStringInBufferDSO(DSO_CommentIndexBuff, i * DSO_IndexRecordLen, DSO_IndexRecordLen, search, CatWNum);
 
@@ -572,7 +572,7 @@ namespace FindThingsNS
                         Console.WriteLine("\r\nSearchStars=" + search + "  Start=0 finish=" + StarFileRecords);
                         int StarIndex = -1;
                         string Target = "";
-                        for (int i = 0; i < StarFileRecords; i++) // this is size of the star database index file 
+                        for (int i = 0; i < StarFileRecords && (Star_IndexBuff == null || i * StarIndexRecordLength < Star_IndexBuff.Length); i++) // this is size of the star database index file 
                         {
                             {
                                 if (Star_IndexBuff == null)

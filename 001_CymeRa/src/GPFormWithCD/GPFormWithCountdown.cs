@@ -96,9 +96,10 @@ namespace GPFormWithCD {
         /// Clean up any resources being used.
         /// </summary>
         protected override void Dispose(bool disposing) {
-            // An empty string stops any prompt speech still playing when the form goes away.
-            MyUtils.MyUtil.PlayString("");  // stop whatever might be playing
+            // An empty string stops any prompt speech still playing when the form goes away; not
+            // from the finalizer, where starting pkill hangs the program's exit.
             if (disposing) {
+                MyUtils.MyUtil.PlayString("");  // stop whatever might be playing
                 if (components != null) {
                     components.Dispose();
                 }

@@ -176,6 +176,7 @@ namespace IPCameraClientNS
 		{
 			IsLocal = isLocal;
 			KillMe = false;
+			DidConnect = 0;		// a new client (the script window opened again) makes its own connection
 
 			camLogFilename = MyUtils.CNST.DataPathLogActions + "CamLogClient.txt";
 			try
@@ -546,7 +547,7 @@ namespace IPCameraClientNS
 						CamLog("Timeout while receiving a ReceiveAPacket! Exceptions=" + Exceptions.ToString(), true, true);
 						return null;        // return back
 					}
-					memStream = new System.IO.MemoryStream();     
+					if(TCPCamReads == 0) memStream = new System.IO.MemoryStream();     
 
 					byte[] rBytes = brStream.ReadBytes(available);
 					TCPCamReads++;
@@ -560,7 +561,7 @@ namespace IPCameraClientNS
 						{
 							pktLen = BitConverter.ToInt32(targ, index + PacketHeaderString.Length);
 						}
-						if((index >=0) && ((targ.Length + index) >= (pktLen)))
+						if((index >=0) && ((targ.Length - index) >= (pktLen)))
 						{
 							int BytesInPkt = pktLen - (PacketHeaderString.Length + 4);
 							if(BytesInPkt < 1)
@@ -571,7 +572,7 @@ namespace IPCameraClientNS
 								memStream.Dispose();
 								return null;
 							}
-							memStream.Seek(PacketHeaderString.Length + 4, SeekOrigin.Begin);
+							memStream.Seek(index + PacketHeaderString.Length + 4, SeekOrigin.Begin);
 							byte[] returnBytes = new byte[BytesInPkt];
 							memStream.Read(returnBytes, 0, BytesInPkt);
 							memStream.Close();
@@ -581,7 +582,7 @@ namespace IPCameraClientNS
 						}
 					}
 				}
-				while(memStream.Length < pktLen)
+				while(memStream.Length < index + pktLen)
 				{
 					readTime = DateTime.Now.Ticks;  // Reset readTime for timeout count
 					available = senderTCP.Available;
@@ -613,7 +614,7 @@ namespace IPCameraClientNS
 					return null;
 				}
 				byte[] returnBytes2 = new byte[BytesInPkt2];
-				memStream.Seek(PacketHeaderString.Length + 4, SeekOrigin.Begin);
+				memStream.Seek(index + PacketHeaderString.Length + 4, SeekOrigin.Begin);
 				memStream.Read(returnBytes2, 0, BytesInPkt2);
 				memStream.Close();
 				memStream.Dispose();

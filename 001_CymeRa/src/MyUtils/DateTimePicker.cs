@@ -569,6 +569,9 @@ namespace MyUtils
             CpyStg = cpytxt;
             mcThread = new System.Threading.Thread(new System.Threading.ThreadStart(CopySTA));
             mcThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            // The thread waits on itself to keep the copied data owned; as a background thread it
+            // does not hold the process open at exit.
+            mcThread.IsBackground = true;
             mcThread.Start();
         }
         private static void CopySTA()

@@ -2391,10 +2391,9 @@ namespace MyUtils
                     }
                 }
             }
-            // The end of the file also returns true, even though c is left untouched when nothing
-            // matched.
+            // The end of the file means the number is not in it.
             sr.Close();
-            return true;
+            return false;
         }
         /// <summary>
         /// Returns true if string is a number, incl decs

@@ -695,10 +695,9 @@ namespace SatSelector
                 // is then rewound and the header skipped again.
                 while ((updated = sr.ReadLine()) != null)
                     counts++;
-                // Seeking BaseStream without discarding the reader's buffer can leave
-                // already-buffered text in front of the new position. The second pass therefore
-                // relies on the reader refilling from the start.
+                // The reader's buffer is dropped with the seek, so the second pass starts afresh.
                 sr.BaseStream.Seek(0, SeekOrigin.Begin);
+                sr.DiscardBufferedData();
                 updated = sr.ReadLine(); // read comment
 
                 SatMags = new int[counts, 2];
@@ -706,9 +705,7 @@ namespace SatSelector
                 int mag = 0;
                 int norad;
                 string magst = "";
-                // Reads counts - 1 lines, so the final data line is never loaded and its row stays
-                // 0,0.
-                for (int i = 0; i < (counts - 1); i++)
+                for (int i = 0; i < counts; i++)
                 {
                     if ((line = sr.ReadLine()) == null)
                     {
@@ -886,9 +883,8 @@ namespace SatSelector
             td.ShowDialog();
             TimeStart = td.RetDateTime;
             BTTimeStart.Text = "StartTime=" + TimeStart.ToString();
-            // Only TimeEnd is moved; LBTimeEnd still shows the old end time until the minutes
-            // textbox changes.
             TimeEnd = TimeStart + System.TimeSpan.FromMinutes(TimeEndMinutesAdder);
+            LBTimeEnd.Text = "End Time=" + TimeEnd.ToString();
         }
 
         private void TBMinutesForEndTime_TextChanged(object sender, EventArgs e)

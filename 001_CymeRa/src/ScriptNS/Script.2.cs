@@ -87,10 +87,12 @@ namespace ScriptNS
         string GetFilePathNameFromString(string fs)
         {
             // Steps back one character so the drive letter comes before the colon, e.g. "camera x
-            // C:\img.fits" gives "C:\img.fits". With no colon the result is empty.
+            // C:\img.fits" gives "C:\img.fits". With no colon the path starts at the first '/'
+            // ("camera x /tmp/img.fits"); with neither the result is empty.
             int pos = fs.IndexOf(":");
             // this is for the drive letter
             if (pos > 1) pos--;
+            if (pos < 0) pos = fs.IndexOf("/");
             if (pos < 0) return "";
             fs = fs.Substring(pos);
             return fs;

@@ -395,7 +395,7 @@ namespace ScriptNS
                                     // advances before the name is built, so each exposure gets a
                                     // new file name.
                                     if (FitsFileNumber >= 0) FitsFileNumber++;
-                                    bool nDidExposure = DoExposure((double)NUDExposure.Value, CNST.DataPath + GetFitsFileName(0), ScriptBin);
+                                    bool nDidExposure = DoExposure(jb1 > 0 ? jb1 : (double)NUDExposure.Value, CNST.DataPath + GetFitsFileName(0), ScriptBin);
                                     if (!nDidExposure)
                                     {
                                         Rewind();
@@ -464,7 +464,7 @@ namespace ScriptNS
                                         // advances only after the save completes or the timeout
                                         // below fires.
                                         Thread.Sleep(250);
-                                        int nAdMes = AArtDll.AstroartRemote(12, "");
+                                        int nAdMes = Cymera.AArtDll.AstroartRemote(12, "");
                                         // The literal status codes are compared as they stand;
                                         // their meaning is defined by the AstroArt remote
                                         // interface.
@@ -473,11 +473,11 @@ namespace ScriptNS
                                             Thread.Sleep(200);
                                             string ncmd = "Image.Save(\"" + jb4 + "\")\r\n";
                                             CaptureStartTime = DateTime.Now;
-                                            AArtDll.AstroartRemote(PastOrLoadStart, ncmd);
+                                            Cymera.AArtDll.AstroartRemote(PastOrLoadStart, ncmd);
                                             // This polling loop has no timeout of its own.
                                             do
                                             {
-                                                nAdMes = AArtDll.AstroartRemote(12, "");
+                                                nAdMes = Cymera.AArtDll.AstroartRemote(12, "");
                                                 Thread.Sleep(100);
                                             } while (nAdMes != 161);
                                             Thread.Sleep(200);
@@ -610,7 +610,7 @@ namespace ScriptNS
                                     else if (ACam)
                                     {
                                         string BinCmd = "Camera.Binning(" + jb1.ToString() + ")\r\n";
-                                        AArtDll.AstroartRemote(PastOrLoadStart, BinCmd);
+                                        Cymera.AArtDll.AstroartRemote(PastOrLoadStart, BinCmd);
                                     }
                                     else if (NCam)
                                     {
@@ -635,7 +635,7 @@ namespace ScriptNS
                         }
 
                         else if ((command.IndexOf("PlateSolve") >= 0)
-                            || (jb7.IndexOf("PlateSolve") >= 0))
+                            || (jb7.IndexOf("platesolve") >= 0))
                         {
                             // After handing coordinates to the sync panel, the script waits at
                             // least 5 ticks and then as long as the panel is visible, then

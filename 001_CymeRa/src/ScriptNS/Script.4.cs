@@ -265,7 +265,7 @@ namespace ScriptNS
                 // Wait some amount of time to give the Nikon a chance to startup after last long frame
                 Thread.Sleep(150);
                 int G4;
-                G4 = AArtDll.AstroartRemote(12, "");  //Get High Level Status
+                G4 = Cymera.AArtDll.AstroartRemote(12, "");  //Get High Level Status
                 if (G4 == 163) //AstroArt is busy
                     return false;
 
@@ -276,14 +276,14 @@ namespace ScriptNS
                 CaptureStartTime = DateTime.Now;
                 try
                 {
-                    AArtDll.AstroartRemote(PastOrLoadStart, str1);
+                    Cymera.AArtDll.AstroartRemote(PastOrLoadStart, str1);
                 }
                 catch (Exception ex) { FileDeleteExeption(ex); }
                 // This waits without a limit until AstroArt reports status 161. The file wait
                 // after it is the only part with a timeout.
                 do
                 {
-                    G4 = AArtDll.AstroartRemote(12, "");  //Get High Level Status
+                    G4 = Cymera.AArtDll.AstroartRemote(12, "");  //Get High Level Status
                     Thread.Sleep(100);
                 } while (G4 != 161);
                 Thread.Sleep(200);  // give Pharlap/Windows a chance to get the disk file
@@ -565,7 +565,7 @@ namespace ScriptNS
             {
                 DoExposureTempString = "Camera.Start(" + ExposureLength.ToString() + ")\r\n";
                 DoExposureTempString += "Camera.Wait\r\n";
-                 AArtDll.AstroartRemote(PastOrLoadStart, DoExposureTempString);    // send exposure command to AstroArt allow AstroArt to wait for exposure
+                 Cymera.AArtDll.AstroartRemote(PastOrLoadStart, DoExposureTempString);    // send exposure command to AstroArt allow AstroArt to wait for exposure
             }
             else if (NCam)
             {
@@ -634,7 +634,7 @@ namespace ScriptNS
                         ConsoleWriteLine("Getting Platesove Data from astrometry.....");
                         double RA = astrometry.CoorPS.HrAz;
                         double Dec = astrometry.CoorPS.DecAlt;
-                        mTelCon.PlateSolveCameraAngle = astrometry.SolvedAngle;
+                        mTelCon.PlateSolveCameraAngle = astrometry.SolvedAngle * 0.01745329251994;   // degrees to radians
                         TelControlns.Coordinates MyCoor = new TelControlns.Coordinates();
                         MyCoor.HrAz = RA;
                         MyCoor.DecAlt = Dec;
@@ -661,11 +661,11 @@ namespace ScriptNS
                         mTelCon.ASCOMInitString +=
                             " SolvedDec=" + Math.Round(astrometry.CoorPS.DecAlt * 57.29577951308, 5);
                         mTelCon.ASCOMInitString +=
-                            " SolvedFOVX=" + Math.Round(astrometry.SolvedFOVX * 3437.7467707849, 1);
+                            " SolvedFOVX=" + Math.Round(astrometry.SolvedFOVX, 1);     // already arc minutes
                         mTelCon.ASCOMInitString +=
-                            " SolvedFOVY=" + Math.Round(astrometry.SolvedFOVY * 3437.7467707849, 1);
+                            " SolvedFOVY=" + Math.Round(astrometry.SolvedFOVY, 1);
                         mTelCon.ASCOMInitString +=
-                            " RotatorAngle=" + Math.Round(astrometry.SolvedAngle * 57.29577951308, 2);
+                            " RotatorAngle=" + Math.Round(astrometry.SolvedAngle, 2);     // already degrees
                         mTelCon.ASCOMInitString +=
                             " ExtractedStars=" + (astrometry.SolvedStarsExtracted * 1.0);
                         mTelCon.ASCOMInitString +=

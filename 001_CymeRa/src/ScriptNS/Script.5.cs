@@ -521,6 +521,7 @@ namespace ScriptNS
 			{
 				StreamWriter sw;
 
+				if(!ScriptRunning) WindowToLines();
 				sw = File.CreateText(CNST.DataPath + "Junk.Script");
 				// Writing stops at the first empty line, so any lines after a blank one are not
 				// saved.
@@ -553,6 +554,7 @@ namespace ScriptNS
 				{
 					StreamWriter sw;
 
+					if(!ScriptRunning) WindowToLines();
 					sw = File.CreateText(fd.FileName);
 					// Writing stops at the first empty line, so any lines after a blank one are
 					// not saved.
@@ -767,6 +769,7 @@ namespace ScriptNS
 		/// </summary>
 		int AddLineToLines(string NewLine)
 		{
+			if(!ScriptRunning) WindowToLines();		// keep what was typed in the box
 			int x = 0;
 			for(; x < 2048; x++)
 			{
@@ -1153,7 +1156,7 @@ namespace ScriptNS
 				{
 
 					// See if AstroArt is running..
-					if(!AArtDll.IsAArtRunning())
+					if(!Cymera.AArtDll.IsAArtRunning())
 					{
 							MyUtil.MessageBoxShow("AstroArt must be running!!!", "Woops....", 8);
 							mTelCon.DoAPhotoInitAscom = 0;
@@ -1162,7 +1165,7 @@ namespace ScriptNS
 					}
 					string AA = "Camera.Binning(" + NUDBinning.Value.ToString() + ")\r\n";
 
-					AArtDll.AstroartRemote(10,AA);
+					Cymera.AArtDll.AstroartRemote(10,AA);
 
 				}
 				else if(NCam)				// nebulosity4

@@ -98,7 +98,7 @@ namespace ScriptNS
 						}
 						else if (ACam)
 						{
-							int st = AArtDll.AstroartRemote(12, "");
+							int st = Cymera.AArtDll.AstroartRemote(12, "");
 
 							// Any Astroart status other than 163 moves on to saving the image.
 							if (st != 163) PhotoInitState = 4;

@@ -307,7 +307,7 @@ namespace ScriptNS
                     }
 					else if(ACam)
 					{
-                        if (AArtDll.IsAArtRunning() == false)
+                        if (Cymera.AArtDll.IsAArtRunning() == false)
                         {
                             mTelCon.AutoFocusState = 0;
                             if (mTelCon.DoAnAutofocus > 0)
@@ -323,7 +323,7 @@ namespace ScriptNS
                         }
                         // The binning command is sent to AstroArt as script text.
                         string toClip = "Camera.Binning(" + FocusExposureBin.ToString() + ")\r\n";
-                        AArtDll.AstroartRemote(PastOrLoadStart, toClip);
+                        Cymera.AArtDll.AstroartRemote(PastOrLoadStart, toClip);
 					}
 					else if(NCam)
 					{

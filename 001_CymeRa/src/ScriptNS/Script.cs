@@ -446,6 +446,9 @@ namespace ScriptNS
             RTBFocusLog.MouseUp += new MouseEventHandler(RTBFocusLog_MouseUp);
             RTBFocusLog.Location = new System.Drawing.Point(260, 2);
             InitializeComponent();
+            // Mono leaves the text off a button lower than its font's line box (these are 20 px).
+            foreach (Control b in TabScript.Controls.Cast<Control>().SelectMany(t => t.Controls.Cast<Control>()))
+                if (MyUtils.MyUtil.IsLinux && b is Button && b.Height < 22) b.Font = new Font(b.Font.FontFamily, 6.25f);
             // The camera info pointer is reset here because CameraInfo and its pointer are static
             // and shared by every instance of this window.
             CamInfoLinesPtr = 0;
@@ -595,8 +598,8 @@ namespace ScriptNS
             catch { }
             if (httpCam || DSSCam)
             {
-                httpCamera = new ClientCamera(cfg.CameraIPAddress, cfg.CameraPortNum, mTelCon, 250);
-                httpCamera.TimeOutSecs = cfg.CameraPortNum;
+                httpCamera = new ClientCamera(cfg.CameraWebAddress, cfg.CameraPortNum, mTelCon, 250);
+                httpCamera.TimeOutSecs = cfg.CamTimeout;
             }
             if(IPCam)
             {

@@ -185,6 +185,8 @@ namespace ServoCommNS
             }
             else if (sc.ReceivingPECTable)
             {
+                // One slot: the next table line waits until the reader has taken the last one.
+                while (sc.NextStringReady && sc.ReceivingPECTable) System.Threading.Thread.Sleep(1);
                 sc.NextString = s;
                 // A leading LF can be left over from the previous reply's terminator. It is
                 // stripped here so that table lines parse the same way every time.

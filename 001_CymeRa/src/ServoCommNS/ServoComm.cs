@@ -266,6 +266,7 @@ namespace ServoCommNS
         /// </summary>
         internal void scMoveAzMotLoc(double Target, double Speed, double ErrRad = 0, int FromHence = 0)
         {
+            if (scScriptPanning && Speed != 0) return;  // a script pan drives the axes itself (MoveAzMot); stops pass
             scMoveAzLocation = Target;
             scAzMotSpeed = Math.Abs(Speed);
             if (scsp != null) scsp.AzError = ErrRad;
@@ -273,6 +274,7 @@ namespace ServoCommNS
 
         internal void scMoveAlMotLoc(double Target, double Speed, double ErrRad = 0)
         {
+            if (scScriptPanning && Speed != 0) return;
             scMoveAlLocation = Target;
             scAlMotSpeed = Math.Abs(Speed);
             if (scsp != null) scsp.AlError = ErrRad;

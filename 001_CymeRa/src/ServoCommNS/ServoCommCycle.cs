@@ -411,7 +411,7 @@ namespace ServoCommNS
                 scNeedToResetServoClock = true;
                 sc_mSecClockRolledOver = 1;
             }
-            scScpTemp = b[29];
+            scScpTemp = b[29];      // PEC worm segment 0-255 (the temperature on brushless controllers)
             scScpVolts = b[30];     // worm phase, shown beside the PEC state
             if (scBrushlessController)
             {

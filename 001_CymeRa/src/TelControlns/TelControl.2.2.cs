@@ -89,7 +89,8 @@ namespace TelControlns
 
             // where the satellite is now and where it will be in one second:
 
-            DifAzimuthRate = SatFutureAxisPos.HrAz - SatCurAxisPos.HrAz;
+            // Azimuth differences are taken the short way round, across the axis's 0/2π too.
+            DifAzimuthRate = Math.IEEERemainder(SatFutureAxisPos.HrAz - SatCurAxisPos.HrAz, MyUtils.CNST.TWO_PI);
             DifAltitudeRate = SatFutureAxisPos.DecAlt - SatCurAxisPos.DecAlt;
 
             // Division by Sid turns the one-second axis change into a rate relative to the
@@ -105,7 +106,7 @@ namespace TelControlns
 
             // calculating the rate necessary to turn Here to the desired position:
 
-            ErrAzimuth = (SatCurAxisPos.HrAz - SatHereAxisPos.HrAz) / Sid;
+            ErrAzimuth = Math.IEEERemainder(SatCurAxisPos.HrAz - SatHereAxisPos.HrAz, MyUtils.CNST.TWO_PI) / Sid;
             ErrAltitude = (SatCurAxisPos.DecAlt - SatHereAxisPos.DecAlt) / Sid;
 
             // Error gain grows with the returned distance value, multiplied by 4.

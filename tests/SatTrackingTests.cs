@@ -138,9 +138,9 @@ public class SatTrackingTests
                 Assert.InRange((off.DecAlt - ff.DecAlt) * sid - (a0.DecAlt - ah.DecAlt), -3e-4, 3e-4);
 
                 // Where the satellite's azimuth axis passes its 0/2π point within the second
-                // (somewhere in the next orbit), the rate is still the short way round.
+                // (somewhere in the next day), the rate is still the short way round.
                 Coordinates g0 = new Coordinates(), g1 = new Coordinates();
-                for (int s = 0; s < 6000; s++)
+                for (int s = 0; s < 86400; s++)
                 {
                     Coordinates r = Rates(0, 0, 0, g0, s);
                     Rates(0, 0, 0, g1, s + 1);

@@ -655,6 +655,7 @@ namespace Cymera
                     stg2 = MyUtils.MyUtil.GetString(AsteroidSearchStg,"Please enter your Asteroid search string:",
                         TelCon.AllRed);
                 }
+                if (stg2.Length < 1) return "";     // user hit cancel
                 AsteroidSearchStg = stg2;
                 int ret=0;
                 // ret receives the array index of the match. stg3 is the raw element line, or

@@ -410,6 +410,7 @@ namespace Cymera{
 						MessTimer = 0;
 						AstMess = "Download Cancelled...";
 					} else {
+						if (e.Error != null) throw e.Error;		// a failed download is reported, and not read
 						AstMess = "Asteroids Downloaded";
 						StartLoadingAsteroids(StaticTime, UseStaticTime);		// read the new file
 					}

@@ -393,6 +393,8 @@ namespace Cymera
 
 				//round numbers and fill with zeros
 				secs = System.Math.Round( (secs) * 60.0 );
+				if ( secs == 60 ) { secs = 0; mins++; }
+				if ( mins == 60 ) { mins = 0; tempDeg++; }
 
 				string deg2 = tempDeg.ToString();
 				if ( deg2.Length < 2) deg2 = "0" + deg2;
@@ -407,6 +409,7 @@ namespace Cymera
 			{
 				tempMin *= 60;
 				tempMin = System.Math.Round( tempMin );
+				if ( tempMin == 60 ) { tempMin = 0; tempDeg++; }
 				
 				string deg2 = tempDeg.ToString();
 				string min2 = tempMin.ToString();
@@ -467,6 +470,7 @@ namespace Cymera
 			tempMin *= 60;
 
 			tempMin = System.Math.Round( tempMin , 1 );
+			if ( tempMin == 60 ) { tempMin = 0; tempDeg = ( tempDeg + 1 ) % 24; }
 
 			string period=  "";
 
@@ -499,6 +503,8 @@ namespace Cymera
 			double secs = ( tempMin * 60 ) - mins;
 
 			secs = System.Math.Round( secs * 60.0 );
+			if ( secs == 60 ) { secs = 0; mins++; }
+			if ( mins == 60 ) { mins = 0; tempDeg = ( tempDeg + 1 ) % 24; }
 
 			string min2 = mins.ToString();
 			if ( min2.Length < 2 ) 

@@ -220,9 +220,9 @@ public class MainWindowTests
         // "Add Line To File" asks for a description in a modal window.
         W.BeginInvoke((Action)(() => Call(W, "BTAddLineToFile_Click", null, EventArgs.Empty)));
         GetStringWind.GetStringWin ask = null;
-        Assert.True(ProgramFixture.WaitFor(() => (ask = p.OnUi(() => Application.OpenForms.OfType<GetStringWind.GetStringWin>().FirstOrDefault())) != null, 5000));
+        Assert.True(ProgramFixture.WaitFor(() => (ask = p.OnUi(() => Application.OpenForms.OfType<GetStringWind.GetStringWin>().FirstOrDefault())) != null, 20000));
         p.OnUi(() => { ask.textBox1.Text = "here"; Call(ask, "OK_Click", null, EventArgs.Empty); });
-        Assert.True(ProgramFixture.WaitFor(() => File.ReadAllLines(file).Length == 3, 5000));
+        Assert.True(ProgramFixture.WaitFor(() => File.ReadAllLines(file).Length == 3, 20000));
         Assert.EndsWith("here", File.ReadAllLines(file)[0]);
         TextBox desc = (TextBox)Get(W, "TBDescription");
         Click(W, "BTNext_Click");

@@ -669,8 +669,8 @@ namespace Cymera {
         TBElongAngleText += Math.Round(nRot * R2D, 1).ToString() + "  OR " + Math.Round(nRot2 * R2D, 1).ToString();
 
         ImageScale = CalculateImageScale();
-        // AvgRMSPixels is divided by arcsec per pixel, as the code stands.
-        AvgStarDiam = AvgRMSPixels/ImageScale;
+        // Pixels times arcsec per pixel: the star size in arcsec, as the box and the ASCOM answer say.
+        AvgStarDiam = AvgRMSPixels*ImageScale;
         TBAvgStarDiamText = Math.Round(AvgStarDiam, 2).ToString();
         TBImageScaleText = Math.Round(ImageScale, 4).ToString();
 

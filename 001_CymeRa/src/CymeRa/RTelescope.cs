@@ -2860,6 +2860,8 @@ namespace CymeRa
 
         private void DoCymeRaPlateSolve(string FileName, double StartRightAscensionHrs, double StartDeclinationDegs, double StartFOVXMins, double StartFOVYMins, int SecondsUp, int Priority, bool UpdateWCS)
         {  
+            // The solver window is made and pumped on the window thread, not on the remoting call's thread (Mono gives such a form no timer ticks).
+            if (STW != null && STW.InvokeRequired) { STW.Invoke((Action)(() => DoCymeRaPlateSolve(FileName, StartRightAscensionHrs, StartDeclinationDegs, StartFOVXMins, StartFOVYMins, SecondsUp, Priority, UpdateWCS))); return; }
             LogFunctionCall
                 ("DoPlateSolve Image=" + FileName + " StrtRA=" + StartRightAscensionHrs.ToString() + " StartDec=" +
                 StartDeclinationDegs.ToString() + " StrtFOVX=" +StartFOVXMins.ToString() + " StrtFovY=" + StartFOVYMins.ToString() + " Priority=" +

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using CalPointsSTNS;
 using ConfigCntrl;
@@ -43,8 +41,8 @@ public class PhotoInitTests
         TelControl tc = RTelescope.TelCon;
         Config cfg = RTelescope.cfg;
         InitNearZenith(tc);
-        int port = FreePort();
-        Process cam = Process.Start(new ProcessStartInfo("python3", "\"" + Stub("cameras/camsim.py") + "\" --http 0 --ip " + port +
+        int port = ProgramFixture.FreePort();
+        Process cam = Process.Start(new ProcessStartInfo("python3", "\"" + ProgramFixture.Stub("cameras/camsim.py") + "\" --http 0 --ip " + port +
             " --lx200 " + cfg.LX200PortNum + " --offset 20 -15") { UseShellExecute = false, RedirectStandardOutput = true });
         int bits = cfg.Option3Bits, bits2 = cfg.Option2Bits;
         string ip = cfg.CameraIPAddress;
@@ -176,21 +174,5 @@ public class PhotoInitTests
             cfg.HorFile = hor;
             File.Delete(CNST.DataPath + "PhotoInitTests.hrz");
         }
-    }
-
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    static string Stub(string f)
-    {
-        for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
-            if (File.Exists(Path.Combine(d, "stubs", f))) return Path.Combine(d, "stubs", f);
-        throw new FileNotFoundException(f);
     }
 }

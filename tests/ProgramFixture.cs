@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -31,7 +33,7 @@ public sealed class ProgramFixture : IDisposable
                 f.SetValue(null, Root + ((string)f.GetValue(null)).Substring(old.Length));
         Program.InstallData();
         Link = Root + "servo";
-        var psi = new ProcessStartInfo("python3", "\"" + Stubs("servosim.py") + "\" " + Link)
+        var psi = new ProcessStartInfo("python3", "\"" + Stub("servo/servosim.py") + "\" " + Link)
         { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
         sim = Process.Start(psi);
         sim.StandardOutput.ReadLine();
@@ -47,11 +49,21 @@ public sealed class ProgramFixture : IDisposable
         Assert.True(RTelescope.bConnected, "the program did not connect to the controller stand-in");
     }
 
-    static string Stubs(string f)
+    /// <summary>The path of a stand-in under stubs/, found above the test folder.</summary>
+    public static string Stub(string f)
     {
         for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
-            if (File.Exists(Path.Combine(d, "stubs/servo", f))) return Path.Combine(d, "stubs/servo", f);
+            if (File.Exists(Path.Combine(d, "stubs", f))) return Path.Combine(d, "stubs", f);
         throw new FileNotFoundException(f);
+    }
+
+    public static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
     }
 
     /// <summary>Runs f on the main window's thread, as a button handler runs.</summary>

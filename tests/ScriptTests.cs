@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
 using CymeRa;
@@ -101,8 +99,8 @@ public class ScriptTests
     [Fact]
     public void IPCameraExposesAndTransfersTheImage()
     {
-        int port = FreePort();
-        Process sim = Process.Start(new ProcessStartInfo("python3", "\"" + Stub("cameras/camsim.py") + "\" --http 0 --size 200 150 --ip " + port)
+        int port = ProgramFixture.FreePort();
+        Process sim = Process.Start(new ProcessStartInfo("python3", "\"" + ProgramFixture.Stub("cameras/camsim.py") + "\" --http 0 --size 200 150 --ip " + port)
         { UseShellExecute = false, RedirectStandardOutput = true });
         string img = Path.Combine(Path.GetTempPath(), "ipcam" + port + ".fit");
         IPCameraClient cam = null;
@@ -125,21 +123,5 @@ public class ScriptTests
             if (!sim.HasExited) sim.Kill();
             File.Delete(img);
         }
-    }
-
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    static string Stub(string f)
-    {
-        for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
-            if (File.Exists(Path.Combine(d, "stubs", f))) return Path.Combine(d, "stubs", f);
-        throw new FileNotFoundException(f);
     }
 }

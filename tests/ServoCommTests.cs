@@ -34,19 +34,12 @@ public class ServoCommTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    static string Stubs(string f)
-    {
-        for (string d = Path.GetDirectoryName(typeof(Ui).Assembly.Location); d != null; d = Path.GetDirectoryName(d))
-            if (File.Exists(Path.Combine(d, "stubs/servo", f))) return Path.Combine(d, "stubs/servo", f);
-        throw new FileNotFoundException(f);
-    }
-
     string StartSim(string args)
     {
         Assert.True((Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains("ptyshim"),
             "Mono can't open a pty unless stubs/servo/ptyshim.c is preloaded (stubs/servo/withshim.sh)");
         string link = dir + "servo";
-        var psi = new ProcessStartInfo("python3", "\"" + Stubs("servosim.py") + "\" " + link + " " + args);
+        var psi = new ProcessStartInfo("python3", "\"" + ProgramFixture.Stub("servo/servosim.py") + "\" " + link + " " + args);
         psi.UseShellExecute = false;
         psi.RedirectStandardInput = true;
         psi.RedirectStandardOutput = true;

@@ -29,6 +29,30 @@ public class PECTests
     }
 
     [Fact]
+    public void ThePECWindowGetsTheReplyToItsOwnCommandAfterTheSatelliteWindowsCommand()
+    {
+        TelControl tc = RTelescope.TelCon;
+        CymeRaWin w = RTelescope.STW;
+        p.OnUi(() =>
+        {
+            typeof(CymeRaWin).GetMethod("BTSatTrack_Click", Any).Invoke(w, new object[] { null, EventArgs.Empty });
+            typeof(CymeRaWin).GetMethod("BTPECControl_Click", Any).Invoke(w, new object[] { null, EventArgs.Empty });
+        });
+        var pec = (PECGraph)typeof(CymeRaWin).GetField("PECG", Any).GetValue(w);
+        try
+        {
+            // The satellite window posts its XXN command and reads no reply.
+            typeof(SatTracking).GetMethod("SendString", Any).Invoke(w.SatTrackWin, new object[] { "XXN" + tc.scXBits + "\r" });
+            Assert.True(ProgramFixture.WaitFor(() => tc.scASCOMReturnString.Length > 0, 3000));
+            Assert.StartsWith("M", (string)typeof(PECGraph).GetMethod("SendString", Any).Invoke(pec, new object[] { "YXM\r" }));
+        }
+        finally
+        {
+            p.OnUi(() => pec.Close());
+        }
+    }
+
+    [Fact]
     public void AutoPECLearnsTheGuidersCorrectionsAndPlaysThemBack()
     {
         // APECControl reads only the RA motor encoder of the engine, so a bare one does.

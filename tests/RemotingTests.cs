@@ -1,8 +1,14 @@
 extern alias hpgl;
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading.Tasks;
+using CymeRa;
 using Xunit;
 
 /// <summary>
@@ -44,5 +50,39 @@ public class RemotingTests
     {
         try { using (new TcpClient("127.0.0.1", port)) return true; }
         catch (SocketException) { return false; }
+    }
+}
+
+/// <summary>Job 14 through the remoting surface, as Program.Main publishes the program that runs on the controller stand-in.</summary>
+[Collection("Program")]
+public class RemotingSurfaceTests
+{
+    readonly ProgramFixture p;
+    public RemotingSurfaceTests(ProgramFixture p) { this.p = p; }
+
+    [Fact]
+    public void SyncReturnsAndARefusalReachesTheClientWithTheProgramsText()
+    {
+        int port = ProgramFixture.FreePort();
+        var channel = new TcpChannel(new Hashtable { ["name"] = "surface", ["port"] = port }, null, null);
+        ChannelServices.RegisterChannel(channel, false);
+        RemotingServices.Marshal(p.Scope, "STelescope", typeof(STelescopeDef.ISTelescope));
+        var s = (STelescopeDef.ISTelescope)Activator.GetObject(typeof(STelescopeDef.ISTelescope), "tcp://127.0.0.1:" + port + "/STelescope");
+        bool tracking = s.Tracking;
+        try
+        {
+            double ra = s.RightAscension, dec = s.Declination + 10.0 / 60;
+            Assert.True(Task.Run(() => s.SyncToCoordinates(ra, dec)).Wait(20000), "the sync did not return");
+            Assert.True(ProgramFixture.WaitFor(() => Math.Abs(s.Declination - dec) < 0.01, 20000), "Dec " + s.Declination + ", synced to " + dec);
+
+            s.Tracking = true;
+            Assert.StartsWith("CymeRa Says: Can't SetPark", Assert.ThrowsAny<Exception>(() => s.SetPark()).Message);
+        }
+        finally
+        {
+            s.Tracking = tracking;
+            RemotingServices.Disconnect(p.Scope);
+            ChannelServices.UnregisterChannel(channel);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 
 namespace CymeRa {
     /// <summary>
@@ -14,7 +15,7 @@ namespace CymeRa {
             get { return MyMess; }
         }
 
-        internal MyException(string msg, uint hResult) {
+        internal MyException(string msg, uint hResult) : base("CymeRa Says: " + msg) {
 
             LogException(msg);
             HResult = (int)hResult;
@@ -23,13 +24,18 @@ namespace CymeRa {
         }
 
 
-        internal MyException(string msg) {
+        internal MyException(string msg) : base("CymeRa Says: " + msg) {
             LogException(msg);
             MyMess = Source = "CymeRa Says: " + msg;
             throw this;
         }
 
 
+
+        /// <summary>Remoting hands a refusal to the driver with its text and number.</summary>
+        protected MyException(SerializationInfo info, StreamingContext context) : base(info, context) {
+            MyMess = base.Message;
+        }
 
         void LogException(string fc) {
             long ticks = System.Environment.TickCount;

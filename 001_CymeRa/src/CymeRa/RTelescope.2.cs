@@ -4,9 +4,6 @@ namespace CymeRa
 {
     public partial class RTelescope
     {
-        /// <summary>
-        /// Masks of Config.OptionBits, the same bits as the setup dialog's boxes.
-        /// </summary>
         // ISTelescope members that RTelescope holds under another form; the driver (003) reaches
         // them by .NET Remoting.
         int STelescopeDef.ISTelescope.OffsetSync(double RightAscension, double Declination) => SyncToCoordinates(RightAscension, Declination, (int)TelControlns.TelControl.INITTYPE.BASE);
@@ -23,6 +20,9 @@ namespace CymeRa
         /// </summary>
         public override object InitializeLifetimeService() => null;
 
+        /// <summary>
+        /// Masks of Config.OptionBits, the same bits as the setup dialog's boxes.
+        /// </summary>
         internal enum cfgOptionBits
         {
             USESMOOTHCMDLIM = CNST.AxisRatesToRADec,   // "ASCOM AxisRates to R/A and Dec"

@@ -1133,6 +1133,8 @@ namespace CymeRa
         /* Sync to the given local Topocentric Coordinates. */
         public int SyncToCoordinates(double RightAscension, double Declination, int TypeOfInit)
         {
+            // A remoting call arrives off the window thread; the init form must be shown on it.
+            if (STW != null && STW.InvokeRequired) return (int)STW.Invoke((Func<int>)(() => SyncToCoordinates(RightAscension, Declination, TypeOfInit)));
             // The sync type selects the path: BASE offsets the existing model, STANDARD adds a
             // model point, and anything else goes to the init form. Coordinates are hours and
             // degrees.
@@ -1218,6 +1220,7 @@ namespace CymeRa
 
         public void SyncToAltAz(double Az, double Al)
         {
+            if (STW != null && STW.InvokeRequired) { STW.Invoke((Action)(() => SyncToAltAz(Az, Al))); return; }
 
             // Az and Al are in degrees. Only altitudes of 0 or more are accepted; the configured
             // limit is not consulted.

@@ -107,7 +107,13 @@ namespace ServoCommNS
         internal bool scLookingEast = false;
         internal double scRightAscension, scDeclination;
         internal double scLastSetAltitude = 0;
-        internal string scASCOMString = "";         // sent next cycle, reply in scASCOMReturnString
+        /// <summary>Sent next cycle, its reply in scASCOMReturnString; posting drops an older reply that nobody read.</summary>
+        internal string scASCOMString
+        {
+            get { return ascomString; }
+            set { ascomString = value; if (value.Length > 0) scASCOMReturnString = ""; }
+        }
+        string ascomString = "";
         internal string scASCOMReturnString = "";
         internal string scASCOMBlindString = "";    // sent next cycle, reply dropped
         internal string scASCOMBoolString = "";

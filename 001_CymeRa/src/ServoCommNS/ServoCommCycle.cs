@@ -185,7 +185,8 @@ namespace ServoCommNS
             {
                 scASCOMString = "";
                 List<string> r = AsciiExchange(a, CountCommands(a), 600);
-                if (r.Count > 0) scASCOMReturnString = r[r.Count - 1];
+                // A command posted meanwhile waits for its own reply, not this one.
+                if (r.Count > 0 && scASCOMString.Length == 0) scASCOMReturnString = r[r.Count - 1];
             }
             a = scASCOMBlindString;
             if (a.Length > 0)

@@ -83,10 +83,7 @@ public class MainWindowTests
             Click(W, "BTPointXP_Click");
             Form pointing = (Form)Get(W, "pxp6");
             Assert.Equal(2, p.OnUi(() => ((ListBox)pointing.Controls[0]).Items.Count));
-            p.OnUi(() => pointing.Close());
-            Click(W, "BTInit_Click");
-            Click(W.InFm, "BTClearInits_Click");
-            Click(W.InFm, "ButOK_Click");
+            p.OnUi(() => { pointing.Controls.OfType<Button>().First(b => b.Text == "Clear All").PerformClick(); pointing.Close(); });
             Assert.Equal(0, T.PointXP.NumCalPoints);
         }
         finally

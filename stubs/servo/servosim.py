@@ -9,7 +9,10 @@ the program's cfg.ComPort can name LINK:
   SC\\r[\\\\] gives the 514-byte config block with its sum;
   XXS\\r and YXR\\r + 34 bytes (targets, speeds, adders, checksum) give the 41-byte status frame.
 The encoders move toward the commanded targets at the commanded speeds; the ms clock runs. Each
-axis has a home sensor (alarm word bit 0x2000) within 0.15 degree of motor count 0 of a turn.
+axis has a home sensor (alarm word bit 0x2000) where a new configuration puts home
+(PrimHomePosition 0, SecHomePosition 90): the primary's at motor count 0 of a turn, the
+secondary's a quarter turn on. It signals for 0.2 s each time the axis passes that angle, and
+while the axis rests on it.
 The RA (Y) worm has a periodic error of PE arc seconds (sine over one worm turn of WORM motor
 ticks). PEC: YXL/YXI arm recording, which starts at the worm's index (segment 0, alarm bit
 0x1000) and stores for each of the 256 segments the correction (motor ticks) that undoes the
@@ -38,8 +41,10 @@ def i32(v):
 
 
 class Axis:
-    def __init__(self, mtpr, stpr, pos):
+    def __init__(self, mtpr, stpr, pos, home):
         self.mtpr, self.stpr = mtpr, stpr
+        self.home = home * mtpr / 360.0         # motor count of the home sensor
+        self.passed = 0.0                       # when the axis last passed it (monotonic)
         self.pos = self.target = float(pos)
         self.speed = 0
         self.manual = False
@@ -52,11 +57,17 @@ class Axis:
     def stopped(self):
         return self.manual or self.speed <= 0 or self.pos == self.target
 
+    def off_home(self):
+        return (self.pos - self.home + self.mtpr / 2) % self.mtpr - self.mtpr / 2
+
     def step(self, dt):
+        was = self.off_home()
         if not self.stopped():
             d = self.target - self.pos
             st = self.speed * FREQ / 65536.0 * dt
             self.pos = self.target if abs(d) <= st else self.pos + (st if d > 0 else -st)
+        if was * self.off_home() <= 0 and abs(was - self.off_home()) < self.mtpr / 2:
+            self.passed = time.monotonic()
         s = int(self.scope())
         if s != self.lastscp:       # motor count at the last scope-encoder tick
             self.latched, self.lastscp = i32(self.pos), s
@@ -69,8 +80,8 @@ class Axis:
 
 class Sim:
     def __init__(self, a):
-        self.x = Axis(a.mot_tpr, a.scp_tpr, a.al)    # X: secondary (Alt/Dec)
-        self.y = Axis(a.mot_tpr, a.scp_tpr, a.az)    # Y: primary (Az/RA)
+        self.x = Axis(a.mot_tpr, a.scp_tpr, a.al, 90)    # X: secondary (Alt/Dec)
+        self.y = Axis(a.mot_tpr, a.scp_tpr, a.az, 0)     # Y: primary (Az/RA)
         self.quiet = a.quiet
         self.acs = False
         self.keybits = 0
@@ -128,7 +139,7 @@ class Sim:
         b[17], b[18], b[19] = self.keybits & 0xff, self.xbits & 0xff, self.ybits & 0xff
         b[20] = (1 if x.stopped() else 0) | (16 if y.stopped() else 0) | (2 if x.manual else 0) | (32 if y.manual else 0)
         pot = lambda a: int((a.pos / a.mtpr) % 1.0 * 4095)      # 12-bit pot A/D
-        home = lambda a: 0x2000 if abs((a.pos + a.mtpr / 2) % a.mtpr - a.mtpr / 2) < a.mtpr / 2400 else 0
+        home = lambda a: 0x2000 if time.monotonic() - a.passed < 0.2 else 0
         seg = self.segn % 256
         struct.pack_into("<HHI", b, 21, pot(y) | (0x1000 if seg == 0 else 0) | home(y), pot(x) | home(x), self.ms())
         b[29] = seg                                             # worm segment (PEC index)

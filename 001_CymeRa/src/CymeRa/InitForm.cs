@@ -48,7 +48,6 @@ namespace CymeRa
         private System.Windows.Forms.Label LBPeakErrAll;
         private System.Windows.Forms.Button BTOnlyLoadCalStar;
         private System.Windows.Forms.Button BTCalcOffsets;
-        private System.Windows.Forms.Button BTClearInits;
         private System.Windows.Forms.CheckBox CBSaveAbsoluteOffsets;
         private System.Windows.Forms.TextBox TBInitRA;
         private System.Windows.Forms.Button BTHelp;
@@ -308,7 +307,6 @@ namespace CymeRa
             AllRedC.AddObject(BTHelp);
             AllRedC.AddObject(BTCalcOffsets);
             AllRedC.AddObject(BTOnlyLoadCalStar);
-            AllRedC.AddObject(BTClearInits);
         }
 
         private void DisplayCurrent()
@@ -394,7 +392,6 @@ namespace CymeRa
             this.LBPeakErrAll = new System.Windows.Forms.Label();
             this.BTOnlyLoadCalStar = new System.Windows.Forms.Button();
             this.BTCalcOffsets = new System.Windows.Forms.Button();
-            this.BTClearInits = new System.Windows.Forms.Button();
             this.CBSaveAbsoluteOffsets = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.timer1)).BeginInit();
             this.SuspendLayout();
@@ -700,14 +697,6 @@ namespace CymeRa
             this.BTCalcOffsets.Text = "Calc Only Offsets/Align";
             this.BTCalcOffsets.Click += new System.EventHandler(this.BTCalcOffsets_Click);
             // 
-            // BTClearInits
-            // 
-            this.BTClearInits.Location = new System.Drawing.Point(8, 244);
-            this.BTClearInits.Name = "BTClearInits";
-            this.BTClearInits.Size = new System.Drawing.Size(152, 24);
-            this.BTClearInits.Text = "Clear Cal Points";
-            this.BTClearInits.Click += new System.EventHandler(this.BTClearInits_Click);
-            // 
             // CBSaveAbsoluteOffsets
             // 
             this.CBSaveAbsoluteOffsets.AutoSize = true;
@@ -720,11 +709,10 @@ namespace CymeRa
             // 
             // InitForm
             // 
-            this.ClientSize = new System.Drawing.Size(486, 274);
+            this.ClientSize = new System.Drawing.Size(486, 246);
             this.ControlBox = false;
             this.Controls.Add(this.CBSaveAbsoluteOffsets);
             this.Controls.Add(this.BTCalcOffsets);
-            this.Controls.Add(this.BTClearInits);
             this.Controls.Add(this.BTOnlyLoadCalStar);
             this.Controls.Add(this.BTHelp);
             this.Controls.Add(this.label29);

@@ -135,12 +135,12 @@ public class MainWindowTests
         Synced();
         Target(Norm(T.CurRa + 2 * Hour), T.CurDec);
         Click(W, "BTGoTo_Click");
-        System.Threading.Thread.Sleep(1000);
+        // Ticks moved in half a second: about 28000 (1 degree) slewing, 60 tracking.
+        Func<double> moved = () => { double[] a = Encoders(); System.Threading.Thread.Sleep(500); return Encoders().Zip(a, (x, y) => Math.Abs(x - y)).Sum(); };
+        Assert.True(moved() > 10000, "the slew did not start");
         Click(W, "ButStop_Click");
         System.Threading.Thread.Sleep(1000);
-        double[] a = Encoders();
-        System.Threading.Thread.Sleep(500);
-        Assert.Equal(a, Encoders());
+        Assert.Equal(0, moved());
         Assert.False(T.Tracking);
     }
 

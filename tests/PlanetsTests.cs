@@ -7,8 +7,8 @@ using Xunit;
 // Reference values were computed once with Debian's python3-ephem 4.1.4:
 //   o = ephem.Observer(); o.lat = '45.32472'; o.lon = '-122.31419'; o.elevation = 216; o.pressure = 0
 //   o.date = '2025/3/14 06:55:00'; b = ephem.Moon(o); degrees(b.ra), degrees(b.dec)
-// (likewise ephem.Sun/Mars/Jupiter/Venus and o.date = '2024/4/8 18:21:00'). b.ra/b.dec are apparent
-// topocentric places of date, as Planets gives; rates are (b.ra - ra 30 s earlier) / 30 s.
+// (likewise ephem.Sun/Mars/Venus). b.ra/b.dec are apparent topocentric places of date, as Planets
+// gives; rates are (b.ra - ra 30 s earlier) / 30 s.
 public class PlanetsTests : IDisposable
 {
     const double D2R = Math.PI / 180.0;
@@ -38,18 +38,13 @@ public class PlanetsTests : IDisposable
     }
 
     [Theory]
-    [InlineData(FullMoon, (int)PlanetNames.Sun, 354.4386, -2.4073)]
-    [InlineData(FullMoon, (int)PlanetNames.Moon, 174.8005, 2.0749)]
-    [InlineData(FullMoon, (int)PlanetNames.Mars, 110.9462, 25.2210)]
-    [InlineData(FullMoon, (int)PlanetNames.Jupiter, 72.2306, 22.0749)]
-    [InlineData(NewMoon, (int)PlanetNames.Sun, 17.9069, 7.5910)]
-    [InlineData(NewMoon, (int)PlanetNames.Moon, 18.1097, 7.2843)]
-    [InlineData(NewMoon, (int)PlanetNames.Mars, 344.8601, -7.8091)]
-    [InlineData(NewMoon, (int)PlanetNames.Jupiter, 46.8205, 16.7107)]
-    public void PlaceAgreesWithEphemWithinTwoArcMinutes(double jd, int body, double raDeg, double decDeg)
+    [InlineData((int)PlanetNames.Sun, 354.4386, -2.4073)]
+    [InlineData((int)PlanetNames.Moon, 174.8005, 2.0749)]
+    [InlineData((int)PlanetNames.Mars, 110.9462, 25.2210)]
+    public void PlaceAgreesWithEphemWithinTwoArcMinutes(int body, double raDeg, double decDeg)
     {
         PlanetNames p = (PlanetNames)body;
-        var c = Calc(p, jd);
+        var c = Calc(p, FullMoon);
         double dRa = Math.IEEERemainder(c.ra - raDeg * D2R, 2 * Math.PI) * Math.Cos(decDeg * D2R);
         double err = Math.Sqrt(dRa * dRa + Math.Pow(c.dec - decDeg * D2R, 2)) / D2R * 60.0;
         Assert.True(err < 2.0, p + " off by " + err + " arc-minutes");

@@ -1,46 +1,77 @@
 using System;
+using System.Reflection;
+using System.Windows.Forms;
+using CymeRa;
+using MyUtils;
 using TelControlns;
 using Xunit;
 
 /// <summary>
-/// The PointXP model through the program's wrapper MyMonoPointXP, as TelControl uses it with the
-/// "use PointXP" setting: calibration points, then conversions between sky and encoders.
+/// Job 3 with the "use PointXP" setting: stars loaded with InitForm's "Load Cal Star" make the
+/// PointXP model, and a GoTo through it lands on the star.
 /// </summary>
+[Collection("Program")]
 public class PointXPTests
 {
-    const double D2R = Math.PI / 180, AS2R = D2R / 3600;
+    const double Deg = Math.PI / 180;
+    readonly ProgramFixture p;
+    public PointXPTests(ProgramFixture p) { this.p = p; }
+
+    static CymeRaWin W => RTelescope.STW;
+    static TelControl T => RTelescope.TelCon;
+    static object Call(object o, string name) =>
+        o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, new object[] { null, EventArgs.Empty });
+    static T Get<T>(string name) => (T)typeof(CymeRaWin).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(W);
+
+    /// <summary>Types an of-date position into the GotoSync boxes and presses the button.</summary>
+    void Press(double ra, double dec, string button) => p.OnUi(() =>
+    {
+        Get<CheckBox>("CBJ2000").Checked = false;
+        Get<TextBox>("TBNewRA").Text = ToStrings.Rads2Timedp(ra, 0);
+        Get<TextBox>("TBNewDec").Text = ToStrings.Rads2Degs(dec, 0);
+        Call(W, "TBNewRA_Leave");
+        Call(W, "TBNewDec_Leave");
+        Call(W, button);
+    });
+
+    void LoadCalStar(double ra, double dec)
+    {
+        Press(ra, dec, "BTInit_Click");
+        p.OnUi(() => { Call(W.InFm, "BTLoadNewInit_Click"); Call(W.InFm, "ButOK_Click"); });
+    }
+
+    void GoTo(double ra, double dec)
+    {
+        Press(ra, dec, "BTGoTo_Click");
+        Assert.True(T.SlewingNow, "the slew did not start");
+        Assert.True(ProgramFixture.WaitFor(() => !T.SlewingNow, 60000), "the slew did not end");
+    }
 
     [Fact]
-    public void IndexOffsetsInTheCalibrationPointsAreRemovedByTheModel() => Ui.Run(() =>
+    public void GoToThroughTheModelLandsOnTheStar()
     {
-        // pxp learns the mount's errors; plain has no points and gives the error-free encoders.
-        var pxp = new MyMonoPointXP { Latitude = 45.0, Longitude = -100.0, MountType = 0 };    // alt-az
-        var plain = new MyMonoPointXP { Latitude = 45.0, Longitude = -100.0, MountType = 0 };
-        double lst = 3.0, jd = 2460676.5, theta = 0, phi = 0;
-        // The mount reads 0.4 degrees too much in azimuth and 0.15 degrees too little in altitude.
-        double azOffset = 0.4 * D2R, altOffset = -0.15 * D2R;
-        for (int i = 0; i < 12; i++)
+        int old = RTelescope.cfg.Option2Bits;
+        RTelescope.cfg.Option2Bits |= 0x40000000;      // on in a new configuration too
+        p.OnUi(() => T.ClearAllPXPPoints());
+        try
         {
-            double ra = lst + (i - 5.5) * 0.2, dec = (i % 3 * 25 - 10) * D2R;
-            plain.CelestialToEncoder(lst, jd, ra, dec, 1, ref theta, ref phi);
-            pxp.AddCalPoint(phi + azOffset, theta + altOffset, ra, dec, lst, jd, "", "");
+            // Stars south of the zenith, at hour angles 0.5, 0.2 and -0.1.
+            Func<double, double> ra = h => (T.LocalSiderealTime + 2 * Math.PI - h * Math.PI / 12) % (2 * Math.PI);
+            LoadCalStar(ra(0.5), 20 * Deg);
+            // The second star is found 0.2 degrees off in azimuth, and centred by hand.
+            GoTo(ra(0.2), 10 * Deg);
+            p.Sim("az +5556");
+            LoadCalStar(ra(0.2), 10 * Deg);
+            Assert.Equal(2, T.PointXP.NumCalPoints);
+            double goal = ra(-0.1);
+            GoTo(goal, 15 * Deg);
+            Assert.True(ProgramFixture.WaitFor(() => Math.Abs(Math.IEEERemainder(T.CurRa - goal, 2 * Math.PI)) < 5e-5 && Math.Abs(T.CurDec - 15 * Deg) < 5e-5, 5000),
+                "ended at " + ToStrings.Rads2Time(T.CurRa, 0) + " " + ToStrings.Rads2Degs(T.CurDec, 0));
         }
-        Assert.Equal(12, pxp.NumCalPoints);
-        double maxSel = 1, rmsSel = 1, maxAll = 1, rmsAll = 1;
-        pxp.GetErrors(ref maxSel, ref rmsSel, ref maxAll, ref rmsAll);
-        Assert.InRange(maxSel / AS2R, 0.0, 0.1);
-
-        // A star that is no calibration point: the encoders the model asks for carry the offsets,
-        // and those encoders read back as the star.
-        double sRa = lst + 0.6, sDec = 30 * D2R, plainTheta = 0, plainPhi = 0, ra2 = 0, dec2 = 0;
-        pxp.CelestialToEncoder(lst, jd, sRa, sDec, 1, ref theta, ref phi);
-        plain.CelestialToEncoder(lst, jd, sRa, sDec, 1, ref plainTheta, ref plainPhi);
-        Assert.InRange(Math.Abs(Math.IEEERemainder(phi - plainPhi - azOffset, 2 * Math.PI)) / AS2R, 0.0, 1.0);
-        Assert.InRange(Math.Abs(theta - plainTheta - altOffset) / AS2R, 0.0, 1.0);
-        pxp.EncoderToCelestial(lst, jd, theta, phi, ref ra2, ref dec2);
-        Assert.InRange(Math.Abs(ra2 - sRa) * Math.Cos(sDec) / AS2R, 0.0, 1.0);
-        Assert.InRange(Math.Abs(dec2 - sDec) / AS2R, 0.0, 1.0);
-        pxp.ClosePXPAX();
-        plain.ClosePXPAX();
-    });
+        finally
+        {
+            p.OnUi(() => { T.ClearAllPXPPoints(); W.StopTracking(); });
+            RTelescope.cfg.Option2Bits = old;
+        }
+    }
 }

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using CymeRa;
 using IPCameraClientNS;
 using MyUtils;
@@ -95,6 +96,40 @@ public class ScriptTests
         Assert.Equal("", run("Camera Expose 5")[5]);
         Assert.Equal(5d, run("Camera Expose 5")[1]);
     }
+
+    [Fact]
+    public void FocuserMovesToTheTypedPositionAndReportsIt()
+    {
+        int port = ProgramFixture.FreePort();
+        Process sim = Process.Start(new ProcessStartInfo("python3", "\"" + ProgramFixture.Stub("focuser/focusersim.py") + "\" --rate 1 --port " + port)
+        { UseShellExecute = false, RedirectStandardOutput = true });
+        Script w = null;
+        try
+        {
+            sim.StandardOutput.ReadLine();
+            RTelescope.cfg.FocuserTCP_Port = port;    // Setup: "CymeRa TCP Focuser Port"
+            w = p.OnUi(() =>
+            {
+                RTelescope.STW.StartScriptWin("");
+                Script s = (Script)Get(typeof(CymeRaWin), "ScriptWin");
+                Click(s, "BTConnectFocuser_Click");
+                ((TextBox)Get(s, "TBFocusMoveTo")).Text = "254";
+                Click(s, "BTMoveFocuserTo_Click");
+                return s;
+            });
+            // 254 microns: the window sends 0.01 inch and shows what the focuser reports.
+            string shown = "";
+            Assert.True(ProgramFixture.WaitFor(() => (shown = p.OnUi(() => ((Label)Get(w, "LBFocuserStatus")).Text)).Contains("Position=254 "), 10000), shown);
+        }
+        finally
+        {
+            RTelescope.cfg.FocuserTCP_Port = 0;
+            if (w != null) p.OnUi(() => w.Close());
+            if (!sim.HasExited) sim.Kill();
+        }
+    }
+
+    static void Click(object o, string handler) => o.GetType().GetMethod(handler, Any).Invoke(o, new object[] { null, EventArgs.Empty });
 
     [Fact]
     public void IPCameraExposesAndTransfersTheImage()

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -49,6 +50,18 @@ public class SetupTests
         Assert.True(ProgramFixture.WaitFor(() => shown.IsCompleted, 10000));
     }
 
+    /// <summary>Clicks a button whose handler asks for a file, and gives that name in the file dialog.</summary>
+    void Choose(SetupDia d, string button, string file)
+    {
+        IAsyncResult click = d.BeginInvoke((Action)(() => Call(d, button + "_Click", null, EventArgs.Empty)));
+        Form f = null;
+        Assert.True(ProgramFixture.WaitFor(() => (f = p.OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "DialogForm"))) != null, 10000));
+        p.OnUi(() => f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file);
+        // Not waited for: a missing file is reported in a message box that waits for the user.
+        f.BeginInvoke((Action)(() => f.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick()));
+        Assert.True(ProgramFixture.WaitFor(() => click.IsCompleted, 10000), "the file dialog stayed open");
+    }
+
     [Fact]
     public void ChangedSettingsAreSavedShownAfterRestartAndRestoredFromBackup()
     {
@@ -63,14 +76,12 @@ public class SetupTests
         Press(d, "Cancel");
         Assert.Equal(before, File.ReadAllBytes(CfgFile));
 
+        // Save BU: the settings as they are, to a file outside the data folder.
         d = Open();
+        Choose(d, "BTSaveBU", backup);
         p.OnUi(() =>
         {
-            // Save BU: the settings as they are, to a file outside the data folder.
             Config s = Get<Config>(d, "scfg");
-            Call(d, "UpdateEncoderOptions");
-            s.WriteConfig(backup);
-
             Type(d, "TBLatitude", "12:30:00");
             Type(d, "TBLongitude", "100:15:00");
             Type(d, "TBAzGain", "0.75");
@@ -111,12 +122,8 @@ public class SetupTests
 
         // Load BU brings the old settings back, and OK saves them.
         d = Open();
-        p.OnUi(() =>
-        {
-            Get<Config>(d, "scfg").ReadConfig(backup);
-            Call(d, "UpdateAll");
-            Assert.Equal(old.SiteLatitude, MyUtil.MyConvertToDouble(Get<TextBox>(d, "TBLatitudeDecimal").Text), 5);
-        });
+        Choose(d, "BTLoadBU", backup);
+        Assert.Equal(old.SiteLatitude, p.OnUi(() => MyUtil.MyConvertToDouble(Get<TextBox>(d, "TBLatitudeDecimal").Text)), 5);
         Press(d, "ButOk");
         saved = new Config(".");
         saved.ReadConfig();
@@ -138,17 +145,25 @@ public class SetupTests
     }
 
     /// <summary>
-    /// The ASCOM SetupDialog opens the dialog without the engine: the horizon chart still draws.
+    /// The ASCOM SetupDialog opens the dialog without the engine: the horizon chart still draws the
+    /// profile, its point red on the green interpolated line.
     /// </summary>
     [Fact]
     public void HorizonChartDrawsWithoutTheEngine()
     {
         Config c = new Config(".");
         c.ReadConfig();
+        File.WriteAllText(p.Root + "one.hrz", "45,30");
+        c.HorFile.LoadHorizonFile(p.Root + "one.hrz");
         SetupDia d = New(c);
         p.OnUi(() =>
         {
-            Call(d, "DoHorizonScreen", Get<System.Drawing.Graphics>(d, "AltGraph"));
+            Call(d, "DoHorizonScreen", Get<Graphics>(d, "AltGraph"));
+            // Altitude 30 is 100 pixels from the centre; azimuth 45 up right, 135 down right.
+            float m = Get<PictureBox>(d, "PBAltLimit").Height / 2f, r = 100 * (float)Math.Sqrt(0.5);
+            Bitmap b = Get<Bitmap>(d, "AltGraphImage");
+            Assert.Equal(Color.Red.ToArgb(), b.GetPixel((int)(m + r), (int)(m - r) - 1).ToArgb());
+            Assert.Equal(Color.Green.ToArgb(), b.GetPixel((int)(m + r), (int)(m + r) - 1).ToArgb());
             d.Dispose();
         });
     }

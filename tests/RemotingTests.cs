@@ -77,6 +77,18 @@ public class RemotingSurfaceTests
 
             s.Tracking = true;
             Assert.StartsWith("CymeRa Says: Can't SetPark", Assert.ThrowsAny<Exception>(() => s.SetPark()).Message);
+
+            // Parked, a sync is refused with the program's own exception, not the window thread's wrapper.
+            s.Tracking = false;
+            s.SetPark();
+            s.Park();
+            Assert.True(ProgramFixture.WaitFor(() => s.AtPark, 30000), "did not park");
+            var e = Assert.Throws<MyException>(() => s.SyncToCoordinates(ra, dec));
+            Assert.Equal("CymeRa Says: Can't SyncToCoordinates scope when Parked!", e.Message);
+            Assert.Equal(unchecked((int)0x80040409), e.HResult);
+            Assert.Equal(unchecked((int)0x80040418), Assert.Throws<MyException>(() => s.SyncToAltAz(180, 45)).HResult);
+            s.Unpark();
+            Assert.True(ProgramFixture.WaitFor(() => !s.AtPark, 10000), "did not unpark");
         }
         finally
         {

@@ -1133,8 +1133,9 @@ namespace CymeRa
         /* Sync to the given local Topocentric Coordinates. */
         public int SyncToCoordinates(double RightAscension, double Declination, int TypeOfInit)
         {
-            // A remoting call arrives off the window thread; the init form must be shown on it.
-            if (STW != null && STW.InvokeRequired) return (int)STW.Invoke((Func<int>)(() => SyncToCoordinates(RightAscension, Declination, TypeOfInit)));
+            // A remoting call arrives off the window thread; the init form must be shown on it, and the
+            // caller gets what the call throws (Mono's Invoke wraps it).
+            if (STW != null && STW.InvokeRequired) try { return (int)STW.Invoke((Func<int>)(() => SyncToCoordinates(RightAscension, Declination, TypeOfInit))); } catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
             // The sync type selects the path: BASE offsets the existing model, STANDARD adds a
             // model point, and anything else goes to the init form. Coordinates are hours and
             // degrees.
@@ -1220,7 +1221,7 @@ namespace CymeRa
 
         public void SyncToAltAz(double Az, double Al)
         {
-            if (STW != null && STW.InvokeRequired) { STW.Invoke((Action)(() => SyncToAltAz(Az, Al))); return; }
+            if (STW != null && STW.InvokeRequired) try { STW.Invoke((Action)(() => SyncToAltAz(Az, Al))); return; } catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
 
             // Az and Al are in degrees. Only altitudes of 0 or more are accepted; the configured
             // limit is not consulted.

@@ -166,6 +166,55 @@ public class MainWindowTests
         p.OnUi(() => W.StopTracking());
     }
 
+    /// <summary>
+    /// Setup's supervisory pots (OptionBits 0x02000000, 0x04000000) on the stand-in's pots: set to
+    /// the pots by Adjust Angles, the axes pushed on a quarter turn and a sixth track with no stop,
+    /// and an axis whose pot's angle offset is 30 degrees off is stopped.
+    /// </summary>
+    [Fact]
+    public void SupervisoryPotsStopOnlyAnAxisWhosePotDisagrees()
+    {
+        var cfg = RTelescope.cfg;
+        int bits = cfg.OptionBits;
+        p.OnUi(() => W.StopTracking());
+        p.Sim("az =2500000");
+        p.Sim("al =555556");
+        // The program reads a pot as the mean of its last 12 readings.
+        System.Threading.Thread.Sleep(2000);
+        Click(W, "BTUpdatePositions_Click");
+        var adjust = (Form)Get(W, "AdAng");
+        try
+        {
+            IAsyncResult set = adjust.BeginInvoke((Action)(() => Call(adjust, "BTAnglesToPots_Click", null, EventArgs.Empty)));
+            GPFormWithCountdown ask = null;
+            Assert.True(ProgramFixture.WaitFor(() => (ask = p.OnUi(() => Application.OpenForms.OfType<GPFormWithCountdown>().LastOrDefault(f => f.Visible))) != null, 10000));
+            Click(ask, "BTYes_Click");
+            Assert.True(ProgramFixture.WaitFor(() => set.IsCompleted, 10000));
+            p.OnUi(() => W.StopTracking());
+            p.Sim("az +2500000");
+            p.Sim("al +1666667");
+            System.Threading.Thread.Sleep(2000);
+            p.OnUi(() => { cfg.OptionBits |= 0x06000000; W.StartTracking(); });
+            Assert.False(ProgramFixture.WaitFor(() => T.StopAzAxisError || T.StopAlAxisError, 5000), "stopped at " + TelControl.AxisAngleDegsPri + ", " + TelControl.AxisAngleDegsSec);
+            Assert.True(T.Tracking);
+
+            cfg.PotOffsetAz = 30;
+            Assert.True(ProgramFixture.WaitFor(() => T.StopAzAxisError, 5000), "the primary was not stopped");
+            Assert.False(T.StopAlAxisError);
+        }
+        finally
+        {
+            p.OnUi(() =>
+            {
+                cfg.OptionBits = bits;
+                cfg.PotOffsetAz = 0;
+                T.StopAzAxisError = T.StopAlAxisError = false;
+                W.StopTracking();
+                adjust.Close();
+            });
+        }
+    }
+
     [Fact]
     public void ParkAndUnparkRoundTrip()
     {

@@ -12,7 +12,8 @@ The encoders move toward the commanded targets at the commanded speeds; the ms c
 axis has a home sensor (alarm word bit 0x2000) where a new configuration puts home
 (PrimHomePosition 0, SecHomePosition 90): the primary's at motor count 0 of a turn, the
 secondary's a quarter turn on. It signals for 0.2 s each time the axis passes that angle, and
-while the axis rests on it.
+while the axis rests on it. Each axis's pot (the low 12 bits of its alarm word) reads its angle, the
+secondary's plus 90 degrees.
 The RA (Y) worm has a periodic error of PE arc seconds (sine over one worm turn of WORM motor
 ticks). PEC: YXL/YXI arm recording, which starts at the worm's index (segment 0, alarm bit
 0x1000) and stores for each of the 256 segments the correction (motor ticks) that undoes the
@@ -34,6 +35,15 @@ BAUD = 19200
 
 def speed(dps, tpr):
     return int(round(tpr * dps / (FREQ * 0.0054931641)))
+
+
+def pot_counts(deg):
+    """The A/D word of an axis pot wired as a new configuration describes it: 5 kOhm across 5 V,
+    its 340 degrees of travel on 10..350 (dead at the ends), the wiper loaded by 63.4 kOhm over a
+    20 kOhm pull-down that the A/D reads, 2048 counts = 1.2 V."""
+    r = min(max((deg % 360 - 10) / 340, 0), 1) * 5000.0  # wiper to the bottom end, ohms
+    low = r * 83400 / (r + 83400)                       # that part parallel to the load
+    return int(round(5.0 * low / (5000 - r + low) * 20000 / 83400 / 1.2 * 2048))
 
 
 def i32(v):
@@ -138,10 +148,10 @@ class Sim:
         struct.pack_into("<iiii", b, 1, i32(x.pos), i32(y.pos), i32(x.scope()), i32(y.scope()))
         b[17], b[18], b[19] = self.keybits & 0xff, self.xbits & 0xff, self.ybits & 0xff
         b[20] = (1 if x.stopped() else 0) | (16 if y.stopped() else 0) | (2 if x.manual else 0) | (32 if y.manual else 0)
-        pot = lambda a: int((a.pos / a.mtpr) % 1.0 * 4095)      # 12-bit pot A/D
+        pot = lambda a, plus: pot_counts(a.pos / a.mtpr * 360 + plus)  # the secondary's: angle + 90
         home = lambda a: 0x2000 if time.monotonic() - a.passed < 0.2 else 0
         seg = self.segn % 256
-        struct.pack_into("<HHI", b, 21, pot(y) | (0x1000 if seg == 0 else 0) | home(y), pot(x) | home(x), self.ms())
+        struct.pack_into("<HHI", b, 21, pot(y, 0) | (0x1000 if seg == 0 else 0) | home(y), pot(x, 90) | home(x), self.ms())
         b[29] = seg                                             # worm segment (PEC index)
         b[30] = int(y.pos / y.mtpr * 256) & 0xff                # worm phase
         struct.pack_into("<ii", b, 31, x.latched, y.latched)

@@ -52,8 +52,8 @@ public class CometAsteroidTests
         Assert.Contains(", Vesta, EarthDist=", byNumber);
         foreach (string[] f in new[] { byName.Split(','), byNumber.Split(',') })
         {
-            Assert.Equal(ast.AsteroidArray[3].RightAsc * 12 / Math.PI, double.Parse(f[0]), 4);
-            Assert.Equal(ast.AsteroidArray[3].Declination * 180 / Math.PI, double.Parse(f[1]), 4);
+            Assert.Equal(ast.AsteroidArray[3].RightAsc * 12 / Math.PI, double.Parse(f[0]), 1e-4);
+            Assert.Equal(ast.AsteroidArray[3].Declination * 180 / Math.PI, double.Parse(f[1]), 1e-4);
         }
         Assert.StartsWith("-1, 0,", p.Scope.CommandString("SearchAsteroid,Xyzzy"));
     }

@@ -321,6 +321,7 @@ namespace CalPointsSTNS
             else 
             {
                 int HowMany3 = 0;
+                ClearArray();
                 d = MakeCalibrationsFromData(NumOfCalPoints);
                 // Same make-up loop as above, but it uses the fixed tables. Those only cover up to
                 // 34 points, and the loop stops once the request passes 32.

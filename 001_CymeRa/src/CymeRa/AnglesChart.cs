@@ -621,9 +621,10 @@ namespace Cymera
 				}
 				else
 				{
-					System.IO.StreamWriter sw = System.IO.File.AppendText(fileNameRecording);
+					System.IO.StreamWriter sw = null;
 					try 
 					{
+						sw = System.IO.File.AppendText(fileNameRecording);
 						// The time column is the time elapsed since the file was created.
 						TimeSpan rec = System.DateTime.Now - dateTimeStart;
 
@@ -641,9 +642,13 @@ namespace Cymera
 							sw.WriteLine(hhmmss + "," +Math.Round(deltaArrayRa[deltaCountRa],2).ToString("00.00") + ","+Math.Round(deltaArrayDec[deltaCountDec],2).ToString("00.00"));
 						}
 					}
+					catch (System.IO.IOException)
+					{
+						// The row is skipped when the file cannot be opened or written.
+					}
 					finally 
 					{
-						sw.Dispose();
+						if (sw != null) sw.Dispose();
 					}
 				}
 			}
@@ -657,7 +662,9 @@ namespace Cymera
 			toPoint = new System.Drawing.Point(panelDeltaChart.Width,panelDeltaChart.Height - chartBorder);
 			gfx.DrawLine(aPen, fromPoint, toPoint);		// lower
 
+			System.Drawing.Image oldChart = panelDeltaChart.BackgroundImage;
 			panelDeltaChart.BackgroundImage = chart;
+			if (oldChart != null && oldChart != chart) oldChart.Dispose();
 			gfx.Dispose();
 			panelDeltaChart.Refresh();
 			InTimer=false;

@@ -972,7 +972,7 @@ namespace CymeRa
 			TBNewDec.Text = ToStrings.Rads2Degs(d,0);
 			CurrentRADec.HrAz = r;
 			CurrentRADec.DecAlt = d;
-			CurrentRADec.J2000 = true;
+			CurrentRADec.J2000 = CBJ2000.Checked;
 		}
 		private void BTMainHelpDoc_Click(object sender, System.EventArgs e)
 		{

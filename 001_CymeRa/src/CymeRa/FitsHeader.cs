@@ -201,11 +201,11 @@ namespace Cymera
         I++;
       }
       while (I < MaxNumOfHeaderBlocks);
-      // Reached only when no END was found in MaxNumOfHeaderBlocks blocks; the value returned here
-      // is I * 5, not a block boundary.
+      // Reached only when no END was found in MaxNumOfHeaderBlocks blocks; -1 is returned so the
+      // caller does not rewrite the file.
       if (I >= MaxNumOfHeaderBlocks)
       {
-        NBH = I * 5;
+        NBH = -1;
       }
       return NBH;
     }
@@ -245,6 +245,11 @@ namespace Cymera
             //Load the whole file, then find the image start after the "END " record
             b = File.ReadAllBytes(FileN);
             int NewStart = FindStartOfImageBlock(b);
+            if (NewStart < 0)
+            {
+              br.Close();
+              return false;
+            }
 
             ba = br.ReadBytes(NewStart); //this is the old header
             // Only the image bytes are written back; the old header in ba is replaced whole by the
@@ -311,7 +316,9 @@ namespace Cymera
       {
         // A key name can also occur inside another record's value or comment, so a match only
         // counts when it starts at a multiple of 80.
-        int Loc = Header.IndexOf(KeyName);
+        int Loc = Header.IndexOf(KeyName.PadRight(8));
+        while ((Loc >= 0) && (Loc % FitsHeader.RecordLen != 0))
+          Loc = Header.IndexOf(KeyName.PadRight(8), Loc + 1);
         int Rem = Loc % FitsHeader.RecordLen;
         if ((Loc >= 0) && (Rem == 0))
         {
@@ -541,16 +548,15 @@ namespace Cymera
         if (s2 >= 0)
         {
           s3++;
-          // Counts quote chars in up to 9 positions after '='. A space stops the loop early, so a
-          // quoted value that starts after spaces still goes to GetAngleFromHeader. Only a run of
-          // 9 or more quotes gives s3 - s2 > 10 and takes the numeric branch.
+          // Skips spaces in up to 9 positions after '='. A value that does not start with a quote
+          // takes the numeric branch; a quoted value goes to GetAngleFromHeader.
           while (s3 < s2 + 10)
           {
-            if (sFitsHeader[s3] != '\'')
+            if (sFitsHeader[s3] != ' ')
               break;
             s3++;
           }
-          if (s3 - s2 > 10)
+          if (sFitsHeader[s3] != '\'')
           {
             d = GetDoubleFromHeader(namStr);
             if (d > -9999)

@@ -875,7 +875,7 @@ namespace CymeRa
                         if (this.Visible)
                         {
                             TelCon.DefaultIsOffsetInit = true;
-                            DoAutoInit(2);
+                            if (!Locked) DoAutoInit(2);
                                 closed = true;
                             this.Visible = false;
                         }
@@ -919,7 +919,7 @@ namespace CymeRa
                                 // The auto-init is skipped if a star was already loaded or an
                                 // offset done, so the timeout only closes the window and never
                                 // applies a second init.
-                                if (AlreadyLoaded < 0 && !DidOffset) DoAutoInit(4);
+                                if (AlreadyLoaded < 0 && !DidOffset && !Locked) DoAutoInit(4);
                             }
                             catch
                             {
@@ -1196,6 +1196,7 @@ namespace CymeRa
         private void BTOnlyLoadCalStar_Click(object sender, System.EventArgs e)
         {
             CancelAutoInit();
+            if (Locked) return;
             TelCon.Wait4NextComm();
             TelCon.RealRADecGoal.HrAz = InFrmRAReal;
             TelCon.RealRADecGoal.DecAlt = InFrmDecReal;
@@ -1230,6 +1231,7 @@ namespace CymeRa
         private void BTCalcOffsets_Click(object sender, System.EventArgs e)
         {
             CancelAutoInit();
+            if (Locked) return;
             TelCon.Wait4NextComm();
             if (!StarLoaded)
             {

@@ -344,7 +344,7 @@ namespace Cymera
 			// 
 			this.PBPecGraph.Location = new System.Drawing.Point(2, 2);
 			this.PBPecGraph.Name = "PBPecGraph";
-			this.PBPecGraph.Size = new System.Drawing.Size(685, 263);
+			this.PBPecGraph.Size = new System.Drawing.Size(822, 263);
 			this.PBPecGraph.TabIndex = 0;
 			this.PBPecGraph.TabStop = false;
 			this.PBPecGraph.Paint += new System.Windows.Forms.PaintEventHandler(this.PBPecGraph_Paint);
@@ -1314,7 +1314,14 @@ namespace Cymera
 				StreamWriter SW;
 				// Each line has the form "YXE,index,value" for indexes 0 to 255, the same layout
 				// as the average file.
-				SW = File.CreateText(FileSpec);
+				try
+				{
+					SW = File.CreateText(FileSpec);
+				}
+				catch (Exception)
+				{
+					SW = null;
+				}
 				if(SW==null)
 				{
 					MyUtils.MyUtil.MessageBoxShow("Can't open file for writing...","Can't Save Controller Buffer", 8);
@@ -1627,7 +1634,14 @@ namespace Cymera
 			if(FileSpec!=null)
 			{
 				StreamWriter SW;
-				SW = File.CreateText(FileSpec);
+				try
+				{
+					SW = File.CreateText(FileSpec);
+				}
+				catch (Exception)
+				{
+					SW = null;
+				}
 				if(SW==null)
 				{
 					MyUtils.MyUtil.MessageBoxShow("Can't open file for writing...","Can't Save Controller Buffer", 8);

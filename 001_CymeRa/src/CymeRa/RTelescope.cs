@@ -271,7 +271,7 @@ namespace CymeRa
                     // The hour angle moves opposite to the primary rate, which matches the negated
                     // primary speed used below.
                     double hr = TelCon.CurHr - dpsPri * CNST.RADSINDEG;
-                    double dec = TelCon.CurDec - dpsSec * CNST.RADSINDEG;
+                    double dec = TelCon.CurDec + dpsSec * CNST.RADSINDEG;
 
                     TelCon.RaDec2AltAz(hr, dec, cfg.SiteLatitude * CNST.RADSINDEG, altaz);
 
@@ -4923,7 +4923,7 @@ namespace CymeRa
                     else
                     {
                         LogFunctionCall("File not found in RunCymeRaScript=" + Command);
-
+                        return "FileNotFound in RunCymeRaScript";
                     }
                 }
                 else

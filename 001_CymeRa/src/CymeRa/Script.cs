@@ -173,6 +173,8 @@ namespace Cymera
                 MessageBox.Show("Camera Exception = " + ex.ToString());
             }
 
+			for(int i=0;i<2048;i++)
+				SLines[i] = "";
 			LoadJunk();
 
 			cs = new ColorSelection("Script");
@@ -775,12 +777,21 @@ namespace Cymera
 		}
 		#endregion
 
+		int LastUsedLine()
+		{
+			int last = SLines.Length - 1;
+			while(last >= 0 && (SLines[last] == null || SLines[last].Length < 1))
+				last--;
+			return last;
+		}
+
 		void LinesToWindow()
 		{
 			TBScriptFile.Clear();
+			int last = LastUsedLine();
 			for(int i=0;i<2048;i++)
 			{
-				if(SLines[i].Length <1)
+				if(i > last)
 				{
 					break;
 				}
@@ -1018,7 +1029,21 @@ namespace Cymera
 		internal void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
         {
 			DebugForm.Log("{0} OnTimedEvent enter", DateTime.Now.Ticks);
-			this.OnTimedEventReal(source, e);
+			bool wasInTimer = InTimer;
+			try
+			{
+				this.OnTimedEventReal(source, e);
+			}
+			catch(Exception ex)
+			{
+				if(!wasInTimer)
+				{
+					InTimer = false;
+					MyUtils.MyUtil.AddDebugLine("Script timer exception: " + ex.Message);
+					if(ScriptRunning)
+						Rewind();
+				}
+			}
 			DebugForm.Log("{0} OnTimedEvent exit", DateTime.Now.Ticks);
 		}
 
@@ -1135,10 +1160,12 @@ namespace Cymera
 		{
 			try
 			{
+				if(!ScriptRunning) WindowToLines();
 				StreamWriter sw = File.CreateText(DocumentsUtils.getDocumentsDir() + "Junk.Script");
+				int last = LastUsedLine();
 				for(int i=0;i<SLines.Length;i++)
 				{
-					if(SLines[i].Length <1)
+					if(i > last)
 					{
 						break;
 					}
@@ -1165,10 +1192,12 @@ namespace Cymera
 			{
 				try
 				{
+					if(!ScriptRunning) WindowToLines();
 					StreamWriter sw = File.CreateText(SaveFD.FileName);
+					int last = LastUsedLine();
 					for(int i=0;i<SLines.Length;i++)
 					{
-						if(SLines[i].Length <1)
+						if(i > last)
 						{
 							break;
 						}
@@ -2149,7 +2178,7 @@ namespace Cymera
 		/// </summary>
 		int PlateSolveState = 0;
 		/// <summary>
-		/// Non-blocking plate solve, polled by PhotoTimer. Returns 0 when just started, 1 when the
+		/// Non-blocking plate solve, polled by PhotoTimer. Returns 0 while the solver runs, 1 when the
 		/// .apm result exists, and -1 on failure or when polled in an unknown state. It is reset to
 		/// idle on each 1 or -1.
 		/// </summary>
@@ -2223,11 +2252,12 @@ namespace Cymera
 					PlateSolveState = 0;
 					return 1;
 				}
-				if(prc1 == null)
+				if(prc1 == null || (prc1.HasExited && !System.IO.File.Exists(metaFileName)))
 				{
 					PlateSolveState = 0;
 					return -1;
 				}
+				return 0;
 			}
 			PlateSolveState = 0;
 			return -1;
@@ -2620,8 +2650,9 @@ namespace Cymera
 			TBScriptFile.Focus();
 			LinePtr = 0;
 			// NoOfCommands counts lines longer than 2 characters. The last line index the script
-			// reaches is this count, so blank lines in the middle shift where it rewinds.
-			NoOfCommands = HowManyCommands();
+			// reaches is this count, at most the last line of the box, so blank lines in the
+			// middle shift where it rewinds.
+			NoOfCommands = Math.Min(HowManyCommands(), TBScriptFile.Lines.Length - 1);
 		}
 		int NoOfCommands = 0;
 
@@ -2731,6 +2762,7 @@ namespace Cymera
 
 		int AddLineToLines(string NewLine)
 		{
+			if(!ScriptRunning) WindowToLines();		// keep what was typed in the box
 			int i;
 			for(i=0;i<2048;i++)
 			{

@@ -903,7 +903,7 @@ namespace CymeRa
 			{
 				double temp = MyUtils.MyUtil.MyConvertToDouble(TBArea.Text);
 				if(!GlassMetric)
-					temp = temp * 0.0254;
+					temp = temp * 0.0254 * 0.0254;
 				if(temp>-.001 && temp<10000)
 				{
 					scfg.ApertureArea = temp;
@@ -915,7 +915,7 @@ namespace CymeRa
 
 			temp2 = (scfg.ApertureArea);
 			if(!GlassMetric)
-				temp2 = temp2 / 0.0254;
+				temp2 = temp2 / (0.0254 * 0.0254);
 			TBArea.Text = MyConvertToString(temp2);
 
 		}
@@ -1256,7 +1256,7 @@ namespace CymeRa
 
 			temp2 = (scfg.ApertureArea);
 			if(!GlassMetric)
-				temp2 = temp2 * 39.37008;
+				temp2 = temp2 * 39.37008 * 39.37008;
 			TBArea.Text = System.Convert.ToString(temp2);
 
 			temp2 = (scfg.FocalLength);

@@ -52,10 +52,10 @@ namespace CymeRa
             if (!GlassMetric) dum /= 0.0254;
             TBAperture.Text = MyConvertToString(dum);
 
-            // Area is divided once by 0.0254, the same linear factor used for lengths, not by its
-            // square.
+            // Area is divided by the square of 0.0254, since the linear factor used for lengths
+            // applies twice to an area.
             dum = scfg.ApertureArea;
-            if (!GlassMetric) dum /= 0.0254;
+            if (!GlassMetric) dum /= (0.0254 * 0.0254);
             TBArea.Text = MyConvertToString(dum);
 
             UpdateCheckBoxes();

@@ -284,11 +284,10 @@ namespace Cymera
                 Tmp = ScreenXYToRADec(this.Width / 2, (this.Height - MenuHeight) / 2f, Tmp);
 
                 // The star field is reloaded only when the screen centre has moved more than one
-                // degree in both RA and Dec since the last catalogue read. A move in only one axis
-                // does not trigger a reload.
-                if ( Math.Abs(LastUCAC3ReadRA - Tmp.HrAz) > Coords.Deg2Rad ) // Only change if more than one degree different
+                // degree in RA or Dec since the last catalogue read. A move in either axis
+                // triggers a reload.
+                if ( Math.Abs(LastUCAC3ReadRA - Tmp.HrAz) > Coords.Deg2Rad || Math.Abs(LastUCAC3ReadDec - Tmp.DecAlt) > Coords.Deg2Rad ) // Only change if more than one degree different
                 {
-                    if (Math.Abs(LastUCAC3ReadDec - Tmp.DecAlt) > Coords.Deg2Rad)
                         StarDataChanged = true;
 
                 }
@@ -350,9 +349,13 @@ namespace Cymera
                 LoadingFromFiles = " LoadPlanets";
                 LoadPlanets();
                 // Both flags are cleared only after every loader has run. An early return inside
-                // LoadStars therefore still reaches this point, with a partial list.
-                DeepSkyDataChanged = false;
-                StarDataChanged = false;
+                // LoadStars still reaches this point, with a partial list, so the flags are then
+                // kept set for the next paint.
+                if (ImpendingPaint == 0 || !DrewScreenFirstTime)
+                {
+                    DeepSkyDataChanged = false;
+                    StarDataChanged = false;
+                }
                 LoadingFromFiles = "";
             }
 

@@ -4,6 +4,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Windows.Forms;
 
 using TelControlns; 
@@ -1078,10 +1079,12 @@ namespace Cymera
                 SkyWinGraf = CreateGraphics();
                 // Both the main and merge images come from the same bitmap, filled with BackColor,
                 // so they start identical and cleared.
-                MainScreenImage = Image.FromHbitmap(MainBitMap.GetHbitmap(BackColor));
+                MainScreenImage = new Bitmap(MainBitMap.Width, MainBitMap.Height, PixelFormat.Format32bppRgb);
                 SkyGraf = Graphics.FromImage(MainScreenImage);
-                MainScreenImageMerge = Image.FromHbitmap(MainBitMap.GetHbitmap(BackColor));
+                SkyGraf.Clear(BackColor);
+                MainScreenImageMerge = new Bitmap(MainBitMap.Width, MainBitMap.Height, PixelFormat.Format32bppRgb);
                 SkyGrafMerge = Graphics.FromImage(MainScreenImageMerge);
+                SkyGrafMerge.Clear(BackColor);
 
                 // Scale for dynamic settings
                 if (MyUtil.IsLinux)

@@ -1031,7 +1031,7 @@ namespace Cymera
                 }
             }
 
-            if (l.Length < 10)
+            if (l.Length < 11)
                 return NotFoundS;
 
             int i = l[10].IndexOf("\r\nMes=");

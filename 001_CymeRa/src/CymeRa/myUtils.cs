@@ -732,10 +732,10 @@ namespace Cymera
 
         //--- static Polynomial Terms
         private static double[] POm = { 125.0445222, -1934.1362608, 0.00207833, 2.22E-06 };
-        private static double[] PMMoon = { 357.5277233, 35999.05034, -0.0001603, -3.33E-06 };
+        private static double[] PMMoon = { 134.9629814, 477198.8673981, 0.0086972, 1.0 / 56250 };
         private static double[] PMSun = { 357.5277233, 35999.05034, -0.0001603, -3.33E-06 };
-        private static double[] PF = { 357.5277233, 35999.05034, -0.0001603, -3.33E-06 };
-        private static double[] PD = { 357.5277233, 35999.05034, -0.0001603, -3.33E-06 };
+        private static double[] PF = { 93.2719103, 483202.0175381, -0.0036825, 1.0 / 327270 };
+        private static double[] PD = { 297.8503631, 445267.11148, -0.0019142, 1.0 / 189474 };
 
         private static double modpi2(double x) {
             return x - Math.Floor(x / PT2) * PT2;
@@ -745,8 +745,9 @@ namespace Cymera
             double Om, MMoon, MSun, F, D;
 
             Om = modpi2(EvalPoly(POm, 3, T) * D2R);
-            MMoon = modpi2(EvalPoly(PMMoon, 3, T) * D2R);
-            MSun = modpi2(EvalPoly(PMSun, 3, T) * D2R);
+            // The series below takes MMoon as the Sun's mean anomaly and MSun as the Moon's.
+            MMoon = modpi2(EvalPoly(PMSun, 3, T) * D2R);
+            MSun = modpi2(EvalPoly(PMMoon, 3, T) * D2R);
             F = modpi2(EvalPoly(PF, 3, T) * D2R);
             D = modpi2(EvalPoly(PD, 3, T) * D2R);
             c.HrAz = (-0.01742 * T - 17.1996) * Math.Sin(Om) +

@@ -36,14 +36,21 @@ namespace DataGraphNS
 
         internal int IndexForVerticleLine = 0;
 
+        private static Image ImageFromBitmap(Bitmap b, Color c)
+        {
+            Bitmap img = new Bitmap(b.Width, b.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+            using (Graphics g = Graphics.FromImage(img)) g.Clear(c);
+            return img;
+        }
+
         //************************************************************************************************
         internal DataGraph(float XxDoubler)
         {//********************************************************************************************
             XDoubler = XxDoubler;
             InitializeComponent();
             this.MainBitMap = new Bitmap(this.Width, this.Height - MenuHeight);
-            MainScreenImage = Image.FromHbitmap(MainBitMap.GetHbitmap(this.BackColor));
-            BothScreenImage = Image.FromHbitmap(MainBitMap.GetHbitmap(this.BackColor));
+            MainScreenImage = ImageFromBitmap(MainBitMap, this.BackColor);
+            BothScreenImage = ImageFromBitmap(MainBitMap, this.BackColor);
             SkyGraf = System.Drawing.Graphics.FromImage(this.MainScreenImage);
             SkyGrafBoth = System.Drawing.Graphics.FromImage(this.BothScreenImage);
             SkyGrafWin = this.CreateGraphics();
@@ -108,8 +115,8 @@ namespace DataGraphNS
             if (MainBitMap != null) MainBitMap.Dispose();
 
             this.MainBitMap = new Bitmap(this.Width, this.Height - MenuHeight);
-            MainScreenImage = Image.FromHbitmap(MainBitMap.GetHbitmap(this.BackColor));
-            BothScreenImage = Image.FromHbitmap(MainBitMap.GetHbitmap(this.BackColor));
+            MainScreenImage = ImageFromBitmap(MainBitMap, this.BackColor);
+            BothScreenImage = ImageFromBitmap(MainBitMap, this.BackColor);
             SkyGraf = System.Drawing.Graphics.FromImage(this.MainScreenImage);
             SkyGrafBoth = System.Drawing.Graphics.FromImage(this.BothScreenImage);
             SkyGrafWin = this.CreateGraphics();

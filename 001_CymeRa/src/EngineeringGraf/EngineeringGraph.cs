@@ -284,9 +284,9 @@ namespace EngineeringGraf
 
             // establish everything but the data
             PData[NoOfLines].ScreenStart = 0;
-            // ScreenEnd and DataLen take the full input length even when the copy below is clipped
-            // to MaxDataPoints - 1, so they can point past the stored samples.
-            PData[NoOfLines].ScreenEnd = PData[NoOfLines].DataLen = DataArray.Length;
+            // ScreenEnd and DataLen take the input length clipped to MaxDataPoints - 1, the same
+            // limit the copy below uses.
+            PData[NoOfLines].ScreenEnd = PData[NoOfLines].DataLen = Math.Min(DataArray.Length, GConst.MaxDataPoints - 1);
             PData[NoOfLines].PointName = Name;
             PData[NoOfLines].PointDescription = Description;
             PData[NoOfLines].PointColor = Col;
@@ -338,9 +338,9 @@ namespace EngineeringGraf
         {
             for (int i = 0; i < GConst.MaxLines; i++)
             {
-                // This is a substring match, so removing one name also removes every line whose
-                // name contains it. An empty Name matches every slot.
-                if (PData[i].PointName.IndexOf(Name) >= 0)
+                // This is an exact name match, so only lines with that very name are removed.
+                // An empty Name matches every empty slot.
+                if (PData[i].PointName == Name)
                 {
                     if (NoOfLines > 0)
                         NoOfLines--;
@@ -514,7 +514,7 @@ namespace EngineeringGraf
             SolidBrush BlueBrush = new SolidBrush(Color.White);	// for the strings
             SizeF TextBounds = new SizeF(); ;
             TextBounds = G.MeasureString(s, F);
-            G.FillRectangle(gcB, x, y, x + TextBounds.Width*1.2f, y + TextBounds.Height);
+            G.FillRectangle(gcB, x, y, TextBounds.Width*1.2f, TextBounds.Height);
             G.DrawString(s, F, BlueBrush, x, y);
             gcB.Dispose();
             BlueBrush.Dispose();

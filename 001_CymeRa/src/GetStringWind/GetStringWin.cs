@@ -185,11 +185,13 @@ namespace GetStringWind {
         }
 
         /// <summary>
-        /// AcceptsReturn lets a newline reach the text, which this treats as acceptance; the
-        /// captured text then includes the line break.
+        /// AcceptsReturn lets a newline reach the text, which this treats as acceptance; text
+        /// not yet accepted by Return is captured with its line break.
         /// </summary>
         private void textBox1_TextChanged(object sender, System.EventArgs e) {
             if (textBox1.Lines.Length > 1) {
+                // Return has already accepted the text in KeyPress; a pasted line break has not.
+                if (!OKPressed) ReturnValue = textBox1.Text;
                 OKPressed = true;
                 timer1.Enabled = false;
                 Close();

@@ -596,8 +596,7 @@ namespace Ixrerel
                 this.RotMotHandpad = true;
                 this.scMoveRotMotLoc(TicksDesired, this.RotPanRate);
             }
-
-            if (this.KEnter && this.RotHandFast)
+            else if (this.KEnter && this.RotHandFast)
             {
                 this.RotMotHandpad = true;
                 this.scMoveRotMotLoc(-TicksDesired, this.RotSlewRate);

@@ -280,7 +280,7 @@ namespace MaximCamNS
             {
                 return false;
             }
-            return true;
+            return OK;
         }
 
         internal bool SaveImage(string filepath)

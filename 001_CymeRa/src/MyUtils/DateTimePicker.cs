@@ -416,15 +416,17 @@ namespace MyUtils
             int counter = 0;
             bool UsesN = false;
 
-            // Each pass drops everything from the last doubled \par onward and puts back one line
-            // break. Once "\n" is seen, every later pass uses "\n".
+            // Each pass drops a doubled \par that has only closing text after it and puts back one
+            // line break before that text. Once "\n" is seen, every later pass uses "\n".
             while (true)
             {
                 int idx = rt.LastIndexOf("\\par\r\n\\par");
+                int len = "\\par\r\n\\par".Length;
 
                 if (idx < 1)
                 {
                     idx = rt.LastIndexOf("\\par\n\\par");
+                    len = "\\par\n\\par".Length;
                     if (idx < 1)
                     {
                         break;
@@ -432,12 +434,16 @@ namespace MyUtils
                     else
                         UsesN = true;
                 }
+                string tail = rt.Substring(idx + len);
+                if (tail.Trim('\r', '\n', ' ', '}', '\0').Length > 0)
+                    break;
                 counter++;
                 rt = rt.Substring(0, idx);
                 if (UsesN)
                     rt += "\n";
                 else
                     rt += "\r\n";
+                rt += tail.TrimStart('\r', '\n');
             }
             return rt;
 
@@ -569,16 +575,15 @@ namespace MyUtils
             CpyStg = cpytxt;
             mcThread = new System.Threading.Thread(new System.Threading.ThreadStart(CopySTA));
             mcThread.SetApartmentState(System.Threading.ApartmentState.STA);
-            // The thread waits on itself to keep the copied data owned; as a background thread it
-            // does not hold the process open at exit.
+            // The copied data is left on the clipboard when the thread ends; as a background thread
+            // it does not hold the process open at exit.
             mcThread.IsBackground = true;
             mcThread.Start();
         }
         private static void CopySTA()
         {
             var SwitchName = System.Threading.Thread.CurrentThread.GetApartmentState().ToString();
-            System.Windows.Forms.Clipboard.SetDataObject(CpyStg);
-            System.Threading.Thread.CurrentThread.Join();
+            System.Windows.Forms.Clipboard.SetDataObject(CpyStg, true);
         }
     }
 

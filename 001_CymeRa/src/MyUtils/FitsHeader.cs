@@ -145,7 +145,8 @@ namespace MyUtils
 					if (l2 < sFitsHeader.Length)
 					{
 						string val = sFitsHeader.Substring(l, l2 - l);
-						// An empty quoted value ('') makes val[0] throw.
+						// An empty quoted value ('') is treated as malformed.
+						if (val.Length == 0) return -9999.98;
 						if (val[0] == '+') val = val.Substring(1);
 						double radval;
 						if (hms) radval = ToStrings.Time2Rads(val); else radval = ToStrings.Degs2Rads(val);

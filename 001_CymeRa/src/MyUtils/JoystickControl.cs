@@ -8,7 +8,7 @@ namespace MyUtils
 		/// <summary>
 		/// Maps the 0..65535 axis range onto 0..2, so subtracting 1 centres the stick on 0.
 		/// </summary>
-		const double ToOne = 1.0 / ((double)ushort.MaxValue);
+		const double ToOne = 2.0 / ((double)ushort.MaxValue);
 		/// <summary>
 		/// Dead zone as a fraction of full deflection. Values inside it become 0, and values
 		/// outside are shifted toward 0 by the same amount, so output starts smoothly.

@@ -235,8 +235,7 @@ namespace SatSelector
                             // and possibly in-sun=true, then magnitude
                             if (WorkingSatData.AltitudeHighest < MinimumPassAltitude)
                             {
-                                ClearWorkingSatData();
-                                break;
+                                continue;
                             }
 
                             // The sunlit test reads the satellite position SOrb left from its last
@@ -254,8 +253,7 @@ namespace SatSelector
                             {
                                 if (!WorkingSatData.InSun)
                                 {
-                                    ClearWorkingSatData();
-                                    break;
+                                    continue;
                                 }
                             }
                         

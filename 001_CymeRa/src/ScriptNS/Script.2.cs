@@ -37,13 +37,13 @@ namespace ScriptNS
             HasPastPlate = false;
             FitsFileNumber = -1;
             string rslt = TBScriptFile.Text;
-            // Splitting on "\n" alone keeps a trailing '\r' on each line. ParseLine removes it
-            // only after a ';'. Otherwise it stays on the last token.
+            // Splitting on "\n" alone keeps a trailing '\r' on each line, so it is trimmed when
+            // the line is stored.
             string[] SLns = rslt.Split("\n".ToCharArray());
             for (int i = 0; i < SLns.Length; i++)
             {
                 if (i >= 2048) break;
-                SLines[i] = SLns[i];
+                SLines[i] = SLns[i].TrimEnd('\r');
                 if (!HasPastPlate)
                 {
                     // Lets recall Past Plates 
@@ -123,12 +123,12 @@ namespace ScriptNS
             p3 = 0.0;
             Delim = " ,";
             Delimiter = Delim.ToCharArray();
-            string[] Parms = ln.Split(Delimiter);
+            string[] Parms = ln.Split(Delimiter, StringSplitOptions.RemoveEmptyEntries);
             int pcount = Parms.GetLength(0);
 
             // A command with no arguments returns the cleaned line with every output at its
             // default.
-            if (pcount == 1) return ln;
+            if (pcount <= 1) return ln;
 
             if (Parms[0].ToLower() == "camera")
             {
@@ -213,7 +213,7 @@ namespace ScriptNS
                 Parms = lastln.Split(Delimiter);
                 pcount = Parms.GetLength(0);
                 s2 = Parms[0];
-                if (pcount > 1) s2 += Parms[1];
+                for (int i = 1; i < pcount; i++) s2 += " " + Parms[i];
                 return rslt;
             }
 

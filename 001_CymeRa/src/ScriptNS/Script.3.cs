@@ -92,7 +92,7 @@ namespace ScriptNS
                                 // The character index of the line before the pointer marks where
                                 // the old text is removed and the new text inserted.
                                 int ozf = TBCameraInfo.GetFirstCharIndexFromLine(CamInfoLinesPtr - 1);
-                                TBCameraInfo.Text = TBCameraInfo.Text.Remove(ozf, TBCameraInfo.Lines[CamInfoLinesPtr-1].Length - 1);
+                                TBCameraInfo.Text = TBCameraInfo.Text.Remove(ozf, TBCameraInfo.Lines[CamInfoLinesPtr-1].Length);
                                 TBCameraInfo.Text = TBCameraInfo.Text.Insert(ozf, CameraInfo[CamInfoLinesPtr-1]);
                             }
                          }

@@ -118,7 +118,7 @@ namespace ScriptNS
 				// A day is 86400 s, so the ETA becomes an RA shift. For example, 60 s gives
 				// 60/86400·2π ≈ 0.00436 rad. The target is moved back by that amount so the pan
 				// ends where the sky will be when the mount arrives.
-				double EtaRads = ETASecs/SecsPerDay * TelControlns.TelControl.twopi;
+				double EtaRads = (ETASecs > 0 && !double.IsInfinity(ETASecs)) ? ETASecs/SecsPerDay * TelControlns.TelControl.twopi : 0;
 				// Wrap back into 0..2π so the led RA stays a valid angle for the distance and
 				// Alt/Az conversion below.
 				double SmNum = ra - EtaRads;
@@ -242,13 +242,13 @@ namespace ScriptNS
 				mTelCon.scScriptPanning = true;
 
 				// Each axis gets its own speed so both cover their difference in ETASecs and
-				// arrive together. ETASecs of zero, from a zero distance, would make these speeds
-				// non-finite.
-				double AzDiffDegPerSec = Math.Abs((AzDif*57.29577951308)/ETASecs);
+				// arrive together. When ETASecs is zero or not finite, the pan speed is used
+				// directly.
+				double AzDiffDegPerSec = (ETASecs > 0 && !double.IsInfinity(ETASecs)) ? Math.Abs((AzDif*57.29577951308)/ETASecs) : Math.Abs(speed);
 				double AzTicksPerSec, AlTicksPerSec;
 				AzTicksPerSec = MyUtil.DegsPerSec2MotorSpeed(AzDiffDegPerSec, mTelCon.AzMotorTicksPerRev, MyUtil.ServoLoopFreqPri);
 
-				double AlDiffDegPerSec = Math.Abs((AlDif*57.29577951308)/ETASecs);
+				double AlDiffDegPerSec = (ETASecs > 0 && !double.IsInfinity(ETASecs)) ? Math.Abs((AlDif*57.29577951308)/ETASecs) : Math.Abs(speed);
 				AlTicksPerSec = MyUtil.DegsPerSec2MotorSpeed(AlDiffDegPerSec, mTelCon.AlMotorTicksPerRev, MyUtil.ServoLoopFreqSec);			 
 
 

@@ -434,7 +434,7 @@ namespace ScriptNS
 				else
 				{
 					try { TempCompAvailable = mTelCon.AFocuser.TempCompAvailable; }
-					catch { ExcFromFocuser(); }
+					catch { TempCompAvailable = false; ExcFromFocuser(); return; }
 				}
 				if (TempCompAvailable)
 				{

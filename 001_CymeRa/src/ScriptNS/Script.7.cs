@@ -227,7 +227,7 @@ namespace ScriptNS
 					// Clamps the step to plus or minus MaxFocusStepSize and then raises it to at
 					// least MinFocusStepSize, keeping the sign. The minimum test uses the raw
 					// entered value divided by the units. The corrected value is written back to
-					// the box in focuser units.
+					// the box in engineering units.
 					if(t <= MaxFocusStepSize && t >= -MaxFocusStepSize)
 						FocuserStepSize = t;
 					else
@@ -245,7 +245,7 @@ namespace ScriptNS
 						else
 							FocuserStepSize = MinFocusStepSize;
 					}
-					TBFocusStepSize.Text = FocuserStepSize.ToString();
+					TBFocusStepSize.Text = (FocuserStepSize*MyFocuserEngUnits).ToString();
 				}
 				catch
 				{
@@ -573,7 +573,7 @@ namespace ScriptNS
 								// above the focuser's MaxStep is ignored, and the move then goes
 								// to FocuserDesiredPosition as the sweep left it.
 								double v = MyUtils.MyUtil.MyConvertToDouble(resArr[0])/10000;
-								if(v <= mTelCon.AFocuser.MaxStep)
+								if(mTelCon.AFocuser == null || v <= mTelCon.AFocuser.MaxStep)
 									FocuserDesiredPosition = v;
 								if(resArr[1].IndexOf("N") < 0)
 									RMSDiameterBestFocus = MyUtils.MyUtil.MyConvertToDouble(resArr[1]);
@@ -712,7 +712,7 @@ namespace ScriptNS
 					fovX = cfg.CamFOVX * .00029088820866572;
 					fovY = cfg.CamFOVY * .00029088820866572;
 				}
-				astrometry.SetStartFOV(cfg.CamFOVX, cfg.CamFOVY); 
+				astrometry.SetStartFOV(fovX / .00029088820866572, fovY / .00029088820866572); // in arc minutes
 				astrometry.LoadImageFileName(CNST.DataPath + GetFitsFileName(0));
 				astrometry.PlateSolveStart();
 			}

@@ -82,6 +82,7 @@ namespace ServoCommNS
         private static int GotConfig = 0;
         private static Thread CommThread;
         private static bool InThread = false;
+        private static readonly object InThreadLock = new object();
 
         private static double LastMasterAngle = 0;
         internal static double VelocityMaster = 0;
@@ -502,7 +503,7 @@ namespace ServoCommNS
                         // the next. It is then sign-filled to 16 bits before the zero and span are
                         // applied.
                         ushort current2 = (ushort)(((RxBuffer2[35] & 0xF0) >> 4) | current);
-                        if ((current & 0x80) != 0) current2 |= 0xFF00;// fill in sign
+                        if ((current2 & 0x800) != 0) current2 |= 0xF000;// fill in sign
                         short current3 = (short)current2;
                         MotorCurrPri = (float)(Math.Round(((float)(current3 - CurrentZero) * CurrentSpan), 1));
                     }
@@ -532,7 +533,7 @@ namespace ServoCommNS
                     // This turns a 16-bit word into a signed value. Example: 65535 becomes -1,
                     // which is stored as +1 because the sign is flipped.
                     if (MessageTypePosErrPri > 32767) MessageTypePosErrPri = 0 - (65536 - MessageTypePosErrPri);
-                    BLPositionErrorPri = -MessageTypePosErrPri;
+                    BLPositionErrorSec = -MessageTypePosErrPri;
 
                     // The second half of the frame repeats the same mode scheme using byte 35.
                     // Every branch still writes the Pri fields.
@@ -550,7 +551,7 @@ namespace ServoCommNS
                     {
                         ushort current = (ushort)(RxBuffer2[36] << 4);
                         ushort current2 = (ushort)(((RxBuffer2[35] & 0xF0) >> 4) | current);
-                        if ((current & 0x80) != 0) current2 |= 0xFF00;// fill in sign
+                        if ((current2 & 0x800) != 0) current2 |= 0xF000;// fill in sign
                         short current3 = (short)current2;
                         MotorCurrPri = (float)(Math.Round(((float)(current3 - CurrentZero) * CurrentSpan), 1));
                     }
@@ -807,11 +808,14 @@ namespace ServoCommNS
                 // still inside one.
                 Thread.Sleep(1);
 
-                if (InThread == true)
+                lock (InThreadLock)
                 {
-                    continue;
+                    if (InThread == true)
+                    {
+                        continue;
+                    }
+                    InThread = true;
                 }
-                InThread = true;
                 if (SPort2 != null)
                 {
                     try
@@ -1386,11 +1390,11 @@ namespace ServoCommNS
                     ServoData.VelocityPanSec = GetIntFromByteArray(RxBuffer2, ref ptr);
                     ConfigdisplayX += "PanSpdX=" + ServoData.VelocityPanSec + "\r\n";
 
-                    ServoData.VelocityGuideSec = GetIntFromByteArray(RxBuffer2, ref ptr);
-                    ConfigdisplayX += "TweakSpdX=" + ServoData.VelocityGuideSec + "\r\n";
-
                     ServoData.VelocityTweakSec = GetIntFromByteArray(RxBuffer2, ref ptr);
-                    ConfigdisplayX += "GuideSpdX=" + ServoData.VelocityTweakSec + "\r\n";
+                    ConfigdisplayX += "TweakSpdX=" + ServoData.VelocityTweakSec + "\r\n";
+
+                    ServoData.VelocityGuideSec = GetIntFromByteArray(RxBuffer2, ref ptr);
+                    ConfigdisplayX += "GuideSpdX=" + ServoData.VelocityGuideSec + "\r\n";
 
                     ServoData.TicksMotorAngleSec = GetIntFromByteArray(RxBuffer2, ref ptr);
                     ConfigdisplayX += "TicksMotAngX=" + ServoData.TicksMotorAngleSec + "\r\n";

@@ -119,16 +119,16 @@ namespace ServoCommNS
             else
             {
                 RADecRatio = AlMotorTicksPerRev / AlScopeTicksPerRev;
-                TabTermMin = RADecRatio - 2.3148148148144904e-06 * AlScopeTicksPerRev;
-                TabTermMax = RADecRatio + 2.3148148148144904e-06 * AlScopeTicksPerRev;
+                TabTermMin = RADecRatio - 2.3148148148144904e-06 * AlMotorTicksPerRev;
+                TabTermMax = RADecRatio + 2.3148148148144904e-06 * AlMotorTicksPerRev;
             }
 
             if (TabTermMin < 3.0) TabTermMin = 3.0;
             for (int i = 0; i < count; ++i)
             {
-                // A zero entry is treated as missing and replaced by the current RA average, for
-                // both axes.
-                if (b[i] == 0) TabSubf[i] = GurleyIntErrorAvgBuffRA[i];
+                // A zero entry is treated as missing and replaced by the current average of the
+                // same axis.
+                if (b[i] == 0) TabSubf[i] = typeOfResponse ? GurleyIntErrorAvgBuffRA[i] : GurleyIntErrorAvgBuffDec[i];
                 else
                 {
                     double n = b[i];

@@ -215,11 +215,11 @@ namespace TalviNia
             do
             {
                 // After more than five send/receive failures the link is dropped and marked
-                // failed.
+                // not connected, so the loop reconnects.
                 if (this.Exceptions > 5)
                 {
                     DisconnectFromTCP();
-                    DidConnect = -1;
+                    DidConnect = 0;
                     Exceptions = 0;
                 }
 
@@ -290,6 +290,7 @@ namespace TalviNia
                             messageFromTelescope = Regex.Replace(messageFromTelescope.ToString(), "}", "}\r\n");
 
                             ParseResponse(messageFromTelescope);
+                            if (bytesRec > 0) Exceptions = 0;
                         }
                         catch (Exception e)
                         {
@@ -401,14 +402,14 @@ namespace TalviNia
 
         internal void MoveTo(double fp)
         {
-            // The number is formatted with the calling thread's culture, not the en-us culture of
-            // the polling thread; the loop also appends CR LF after this CR.
-            this.DoSendString = "MoveFocuserTo " + fp + "\r";
+            // The number is formatted with the invariant culture; the loop also appends CR LF
+            // after this CR.
+            this.DoSendString = "MoveFocuserTo " + fp.ToString(CultureInfo.InvariantCulture) + "\r";
         }
 
         internal void SyncTo(double fp)
         {
-            this.DoSendString = "SyncFocuserTo " + fp + "\r";
+            this.DoSendString = "SyncFocuserTo " + fp.ToString(CultureInfo.InvariantCulture) + "\r";
         }
 
     }

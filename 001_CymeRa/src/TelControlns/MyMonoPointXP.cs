@@ -117,9 +117,10 @@ class MyMonoPointXP: object
     /// </summary>
     internal void AdjustLSTInCalPoints(double ConversionFactor)
     {
+        if (PXP6 == null) return;
         int numCalPoints = (int)PXP6.pxp.NumCalPoints;
-        // The array is indexed from 1 to match the component's GetCalPoint numbering, so slot 0
-        // stays empty.
+        // Slot i holds the component's point i - 1 (PointXP 6 numbers its points from 0), so
+        // slot 0 stays empty.
         CalPoint[] CalPoint = new CalPoint[numCalPoints + 1];
         double PhiEnc = 0.0;
         double ThetaEnc = 0.0;
@@ -135,7 +136,7 @@ class MyMonoPointXP: object
         for (int i = 1; i < (numCalPoints + 1); i++)
         {
             CalPoint[i] = new CalPoint();
-            PXP6.pxp.GetCalPoint(i, ref PhiEnc, ref ThetaEnc, ref RA, ref Dec, ref LST, ref JD, ref Used);
+            PXP6.pxp.GetCalPoint(i - 1, ref PhiEnc, ref ThetaEnc, ref RA, ref Dec, ref LST, ref JD, ref Used);
 
             CalPoint[i].zzPhiEnc = PhiEnc;
             CalPoint[i].zzThetaEnc = ThetaEnc;
@@ -143,17 +144,17 @@ class MyMonoPointXP: object
             CalPoint[i].zzDec = Dec;
             CalPoint[i].zzLST = LST;
             CalPoint[i].zzJD = JD;
-            CalPoint[i].zzDateS = PXP6.pxp.CalPoint[i].DateStr;
-            CalPoint[i].zzTimeS = PXP6.pxp.CalPoint[i].TimeStr;
+            CalPoint[i].zzDateS = PXP6.pxp.CalPoint[i - 1].DateStr;
+            CalPoint[i].zzTimeS = PXP6.pxp.CalPoint[i - 1].TimeStr;
             CalPoint[i].zzUsed = Used;
             if (i == 1) MeanLST0 = LST;
         }
 
-        // Index 1 is removed every time because the remaining points shift down after each
+        // Index 0 is removed every time because the remaining points shift down after each
         // removal. Running this numCalPoints times empties the list.
         for (int i = 0; i < numCalPoints; i++)
         {
-            PXP6.pxp.RemoveCalPoint(1);
+            PXP6.pxp.RemoveCalPoint(0);
         }
 
         for (int i = 1; i < (numCalPoints + 1); i++)
@@ -178,11 +179,12 @@ class MyMonoPointXP: object
                 DeltaLST = DeltaLST * ConversionFactor;
                 LSTx = MeanLST0 + DeltaLST;
 
-                // Points are re-added in their original order, so position i again holds the i-th
-                // copied point before its time and date strings are restored.
+                // Points are re-added in their original order, so position i - 1 again holds the
+                // i-th copied point before its time, date and used flag are restored.
                 PXP6.pxp.AddCalPoint(PhiEnc, ThetaEnc, RA, Dec, LSTx, JD);
-                PXP6.pxp.CalPoint[i].TimeStr = TimeS;
-                PXP6.pxp.CalPoint[i].DateStr = DateS;
+                PXP6.pxp.CalPoint[i - 1].TimeStr = TimeS;
+                PXP6.pxp.CalPoint[i - 1].DateStr = DateS;
+                PXP6.pxp.CalPoint[i - 1].Used = CalPoint[i].zzUsed;
             }
         }
     }

@@ -53,7 +53,7 @@ namespace TelControlns
                     pxpDebug.WriteLine(MyUtil.MakeTimeString(DateTime.Now) + " Opening PointXP");
                 }
 
-				PXP = null;
+				PXP = new PXPAX531.cPointXP();
 				PXP.Password = "PXP_PASSWORD_PLACEHOLDER";
 				Version = PXP.Version;
 				PXP.LoadDateFromComputer();
@@ -771,7 +771,7 @@ namespace TelControlns
 
 		/// <summary>
 		/// Same busy fallback as EncoderToCelestial, with the last encoder pair. LastThetaEnc and
-		/// LastPhiEnc are never updated here, so the fallback gives their initial 0 values.
+		/// LastPhiEnc are updated after each successful conversion.
 		/// </summary>
 		internal void CelestialToEncoder(double LST, double JD, double RARad2000,
 			double DecRad2000, short Tsign,
@@ -796,6 +796,8 @@ namespace TelControlns
 						", Dec=" + (DecRad2000 * 57.29577951308).ToString() + ", tsign=" + Tsign.ToString());
                     PXP.CelestialToEncoder(LST, JD, RARad2000, DecRad2000, 
 						Tsign, ref ThetaEnc, ref PhiEnc);
+                    LastThetaEnc = ThetaEnc;
+                    LastPhiEnc = PhiEnc;
 					LastPXPAction = "CelToEnc LST=" + LST.ToString() + " JD=" +
 						JD.ToString() + " ra=" + RARad2000.ToString() + " Dec=" + DecRad2000.ToString() +
 						" tsign=" + Tsign.ToString();
@@ -891,7 +893,7 @@ namespace TelControlns
                         StreamWriter SW = File.AppendText(MyUtils.CNST.DataPath + "PXPAXErrors.txt");
                         SW.WriteLine("Trying to Restart PXPAX.....");
                         SW.Close();
-                        PXP = null;
+                        PXP = new PXPAX531.cPointXP();
                         PXP.Password = "PXP_PASSWORD_PLACEHOLDER";
                         Version = PXP.Version;
                         PXP.LoadDateFromComputer();

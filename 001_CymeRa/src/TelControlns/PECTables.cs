@@ -104,6 +104,7 @@ namespace TelControlns
             if(nvr) // Do not save clear tables.
                 {
                 CountTables();
+                if (HowMany >= MaxNumberOfPECTables) return;
                 //
                 for (i = 0; i < PECTableArrayLength; i++)
                     {

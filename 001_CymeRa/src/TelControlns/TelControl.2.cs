@@ -277,7 +277,7 @@ namespace TelControlns
 
 			MyUtils.CNST.NorraRo = File.Exists(MyUtils.CNST.DataPath + "NorraRo.txt");
 
-			pxpW = new PointXPByCyreren(this, cfg);
+			pxpW = new PointXPByCyreren(this, c);
 
 			scSetupCfg(c);
 
@@ -298,6 +298,12 @@ namespace TelControlns
 			StartTime = DateTime.Now;
 			// The timer fires every 100 ms with AutoReset on, and it is enabled here before cfg is
 			// assigned below.
+			if(tTimer != null)
+			{
+				tTimer.Enabled = false;
+				tTimer.Elapsed -= new System.Timers.ElapsedEventHandler(OnTimedTEvent);
+				tTimer.Dispose();
+			}
 			tTimer = new System.Timers.Timer(100); // 100 ms timer event
 			tTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedTEvent);
 			tTimer.AutoReset = true;

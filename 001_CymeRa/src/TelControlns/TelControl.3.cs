@@ -213,10 +213,12 @@ namespace TelControlns
         {
             // Days from the J2000.0 epoch (JD 2451545.0) in Julian centuries; one century is 36525
             // days.
-            double centuries = (JD1 - 2.451545e+06) / 36525d;
-            // Sidereal time in hours at 0h UT, unreduced; it can be far outside 0..24 and is
-            // wrapped only after the longitude is added.
-            double sidereal = 6.697374558 + 2400.051336 * centuries + 2.5862e-05 * (centuries * centuries);
+            double julianDay0h = Math.Floor(JD1 - 0.5) + 0.5;
+            double hours = (JD1 - julianDay0h) * 24d;
+            double centuries = (julianDay0h - 2.451545e+06) / 36525d;
+            // Sidereal time in hours at 0h UT advanced by the elapsed UT hours, unreduced; it can
+            // be far outside 0..24 and is wrapped only after the longitude is added.
+            double sidereal = 6.697374558 + 2400.051336 * centuries + 2.5862e-05 * (centuries * centuries) + hours * 1.0027379093;
             // 0.26179938779916 is pi/12, turning hours into radians (24 h becomes 2*pi).
             sidereal *= 0.26179938779916;
             sidereal += Longitude;
@@ -508,11 +510,13 @@ namespace TelControlns
                 }
             }
 
+            bool stepSlew = false;
+            double finalSlewDec = 0d, finalSlewRA = 0d;
             if ((cfg.Option3Bits & 1024) != 0 && IsBelowHorizon)
             {
-                DoingStepSlewToAltitude = true;
-                FinalSlewDec = de;
-                FinalSlewRA = ra;
+                stepSlew = true;
+                finalSlewDec = de;
+                finalSlewRA = ra;
                 // When starting below the horizon, the mount first climbs at the current azimuth
                 // to 10 degrees above the altitude limit. FirstSlewAltitudeToStartFinalSlew is 5
                 // degrees below that step altitude.
@@ -528,7 +532,6 @@ namespace TelControlns
                 de = stepRaDec.DecAlt;
             }
 
-            PlanetoidRateDec = PlanetoidRateRA = 0d;
             if ((cfg.AlignmentMode & 2) != 0 && (cfg.OptionBits & 128) == 0)
             {
                 bool willBeWest = WillPierBeWestLookingEast(ra, false);
@@ -549,6 +552,13 @@ namespace TelControlns
 
             // The slew state is set only after every refusal check has passed, so a refused slew
             // leaves the previous goal and tracking state unchanged.
+            if (stepSlew)
+            {
+                DoingStepSlewToAltitude = true;
+                FinalSlewDec = finalSlewDec;
+                FinalSlewRA = finalSlewRA;
+            }
+            PlanetoidRateDec = PlanetoidRateRA = 0d;
             SlewStarted = true;
             RealRADecGoal.HrAz = ra;
             RealRADecGoal.DecAlt = de;

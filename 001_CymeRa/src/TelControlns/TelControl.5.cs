@@ -211,9 +211,9 @@ namespace TelControlns
 					return;
 
 				}
-				// While the scope is within 5 degrees of the temporary limit, the straight-up move
+				// While the scope is still below the temporary limit, the straight-up move
 				// is still in progress, so route planning is skipped.
-				if (ScopeAl < TemporaryAltLimit + 5 * 0.01745329251994)
+				if (ScopeAl < TemporaryAltLimit)
 				{
 					if ((LogRoute))
 					{
@@ -703,7 +703,7 @@ namespace TelControlns
 				SlewingSeg1Al = SlewingSeg2Al = false;
 				TrackingAfterSlewSec = DateTime.Now.Ticks;
 			}
-			LastSlewGoalSec = AlSlewGoal;
+			LastSlewGoalSec = desAxisPos.DecAlt;
 
 			if (!(SlewingSeg1Al))
 			{
@@ -742,8 +742,7 @@ namespace TelControlns
 						}
 						else
 						{
-							double AlEncFactor = scAlMotEncLoc;
-							if (scBrushlessController) AlEncFactor += BLPositionErrorAl;
+							double AlEncFactor = scAlScpEncLoc;
 							actual = (AlEncFactor /
 								(double)AlScopeTicksPerRev) * 6.28318530718;
 							actual += ((AlMotEncRaw - scAlMotAtAlTick) / (double)AlMotorTicksPerRev) * 6.28318530718;

@@ -297,7 +297,7 @@ namespace TelControlns
                         bool GoOnToDo = (pxpW.PointXP.IsAltAz && (cfg.AlignmentMode != 0))
                             || (pxpW.PointXP.IsGEM && (cfg.AlignmentMode != 2))
                             || (pxpW.PointXP.IsAltAlt && (cfg.AlignmentMode != 3))
-                            || ((!pxpW.PointXP.IsGEM && (!pxpW.PointXP.IsAltAz)
+                            || ((!pxpW.PointXP.IsGEM && (!pxpW.PointXP.IsAltAz) && (!pxpW.PointXP.IsAltAlt)
                                 && cfg.AlignmentMode != 1));
 
                         // With this bit, the PointXP mount type decides the mismatch and

@@ -92,7 +92,7 @@ namespace TelControlns
                 }
             g = FixHrAngle(b);
             h = FixHrAngle(a);
-            if (IsBetween(ha, FixHrAngle(g), FixHrAngle(h)))
+            if (IsBetween(ha, g, h))
                 {
                 return 2;
                 }

@@ -1023,7 +1023,7 @@ namespace TelControlns
 
                 // LowErrorAWhile counts consecutive settled low-error passes and stops at 100000
                 // so it cannot overflow.
-                if (Tracking && !SlewingNow && Math.Abs(GAlError) < 0.7 / Asec2Rad && Math.Abs(GAzError) < 0.7 / Asec2Rad)
+                if (Tracking && !SlewingNow && Math.Abs(GAlError) < 0.7 * Asec2Rad && Math.Abs(GAzError) < 0.7 * Asec2Rad)
                 {
                     if (LowErrorAWhile < 100000) LowErrorAWhile++;
                 }

@@ -721,7 +721,7 @@ namespace TelControlns
 							dAP += TwoPI;
 						// Let us adjust the steppers for next time seeing as we are Slewing anyways and
 						// may miss some steps!
-						double asloc = scAzMotEncLoc + AzScopeTicksPerRev*(dAP-dSP)/TwoPI;
+						double asloc = scAzMotEncLoc + (double)AzMotorTicksPerRev*(dAP-dSP)/TwoPI;
 						scSetNewAzMotLoc(asloc, false, 5);
 
 						return AzQuad(dAP);

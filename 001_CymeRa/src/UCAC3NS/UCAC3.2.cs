@@ -137,17 +137,19 @@ namespace UCAC3NS
 
             try
             {
-                Cat[NumCat].RAMas = br.ReadInt32();
-                Cat[NumCat].SPDMas = br.ReadInt32();
-                Cat[NumCat].Mag = br.ReadInt16();
-                Cat[NumCat].PMRAmas = br.ReadInt16();
-                Cat[NumCat].PMDECmas = br.ReadInt16();
-                NumCat = NumCat + 1;
+                while (true)
+                {
+                    Cat[NumCat].RAMas = br.ReadInt32();
+                    Cat[NumCat].SPDMas = br.ReadInt32();
+                    Cat[NumCat].Mag = br.ReadInt16();
+                    Cat[NumCat].PMRAmas = br.ReadInt16();
+                    Cat[NumCat].PMDECmas = br.ReadInt16();
+                    NumCat = NumCat + 1;
+                }
             }
             catch
             {
             }
-            NumCat = NumCat - 1;
             br.Close();
         }
 
@@ -423,7 +425,7 @@ namespace UCAC3NS
 
             #endregion
 
-            for (hz = 0; hz < 179; hz++)
+            for (hz = 0; hz < 180; hz++)
             {
                 // Only zones reached by the border differ here; the small border step guarantees
                 // every zone between the extremes is reached.
@@ -475,7 +477,7 @@ namespace UCAC3NS
             NumCat = 0;
             double raR = 0, decR = 0, dist = 0;
             Vect3 pos0 = new Vect3();
-            for (l = 0; l < UCAC3NumCat - 1; l++)
+            for (l = 0; l < UCAC3NumCat; l++)
             {
                 raR = MasToRad(UCAC3Cat[l].RAMas);
                 // South polar distance measured from π gives colatitude from +Z. Example: SPD 180°
@@ -521,7 +523,7 @@ namespace UCAC3NS
             int BestIndex = -1;
             double BestDist = 1e30;
 
-            for (i = 1; i < NumCat; i++)
+            for (i = 0; i < NumCat; i++)
             {
                 CatPosToRad(Cat[i].RAMas, Cat[i].SPDMas, ref RA, ref Dec);
                 double Phi = pi / 2d - Dec;

@@ -564,6 +564,7 @@ namespace ZALRERIX.CommBase
 				dbg = 9;
 				// Keeps a live receive thread rather than starting a second reader on the same
 				// port.
+				if (CommThread != null && OutOfThread) CommThread.Join();
 				if (CommThread == null || !CommThread.IsAlive)
 				{ 
 					OutOfThread = false;

@@ -22,7 +22,7 @@ namespace CymeRa
 		/// for keeping old object to fall back on
 		private static STelescopeDef.ISTelescope OldRemoteScope = null;
 
-		private bool AlreadyTried;
+		private static bool AlreadyTried;
 
 		~Telescope()
 		{

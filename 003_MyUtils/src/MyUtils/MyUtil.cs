@@ -156,7 +156,7 @@ namespace MyUtils
 			bool NewOne = false;
 			string sss, thestring;
 			int nnn, dist;
-			String[] sLines = new String[Maxlines];
+			String[] sLines = new String[Maxlines + 1];
 
 			if (File.Exists(TFileName) == false)
 			{

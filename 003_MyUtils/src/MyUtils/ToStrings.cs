@@ -250,7 +250,9 @@ namespace MyUtils
 				else
 					return r*0.01745329251994;	
 			}
-			double m = Convert.ToDouble(parts[1]);		//arc minutes are specified,
+			double m;		//arc minutes are specified,
+			if (!double.TryParse(parts[1], out m))
+				return 0;
 			if (parts.GetLength(0) <= 2)	//no seconds are specified
 			{
 				r = (r + m/60)*0.01745329251994;	//don't add the S
@@ -259,7 +261,9 @@ namespace MyUtils
 				else
 					return r;
 			}
-			double s = Convert.ToDouble(parts[2]);		//convert the portions
+			double s;		//convert the portions
+			if (!double.TryParse(parts[2], out s))
+				return 0;
 			r = (r + m/60 + s/3600)*0.01745329251994;		//figure the total of all three
 			if (small)
 				r = -r;	 //we want -(00:00:00) to be negative
@@ -293,7 +297,9 @@ namespace MyUtils
 				else
 					return r*0.26179938779916;
 			}
-			double m = Convert.ToDouble(parts[1]);		//minutes are specified,
+			double m;		//minutes are specified,
+			if (!double.TryParse(parts[1], out m))
+				return 0;
 			if (parts.GetLength(0) <= 2)	//no seconds are specified
 			{
 				r = (r + m/60)*0.26179938779916;	//don't add the S
@@ -302,7 +308,9 @@ namespace MyUtils
 				else
 					return r;
 			}
-			double s = Convert.ToDouble(parts[2]);		//seconds are too
+			double s;		//seconds are too
+			if (!double.TryParse(parts[2], out s))
+				return 0;
 			r = (r + m/60 + s/3600)*0.26179938779916;		//figure the total of all three
 			if (small)
 				r = -r;	 //we want -(00:00:00) to be negative

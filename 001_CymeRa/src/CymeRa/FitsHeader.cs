@@ -602,7 +602,8 @@ namespace Cymera
           if (e < sFitsHeader.Length)
           {
             string s3 = sFitsHeader.Substring(s2, e - s2);
-            // Drops a leading '+' before converting; an empty quoted string throws here.
+            // Drops a leading '+' before converting; an empty quoted string is treated as malformed.
+            if (s3.Length == 0) return -9999.98;
             if (s3[0] == '+')//because ConvertToDouble cannot deal with leading '+' sign
               s3 = s3.Substring(1);
             double d;

@@ -1989,7 +1989,7 @@ namespace Cymera {
         } 
         while (NumHeads < MaxNumOfHeaderBlocks);
         if (NumHeads >= MaxNumOfHeaderBlocks) {
-          LocPos = NumHeads * MaxNumOfHeaderBlocks;
+          LocPos = -1;
         }
         return LocPos;
       }
@@ -2010,6 +2010,10 @@ namespace Cymera {
               System.IO.BinaryReader rBW = new System.IO.BinaryReader(rFS); 
               F = System.IO.File.ReadAllBytes(FileN);
               int LocPos = FindStartOfImageBlock(F);
+              if (LocPos < 0) {
+                rBW.Close();
+                return false;
+              }
               FHeader   = rBW.ReadBytes(LocPos);
               Rest   = rBW.ReadBytes(F.Length-LocPos);
               rBW.Close();
@@ -2050,7 +2054,9 @@ namespace Cymera {
       /// </summary>
       bool UpdateOrCreateHeaderLine(string KeyName, string Value, string Comment, string Header)  {
         try {
-          int Loc = Header.IndexOf(KeyName);
+          int Loc = Header.IndexOf(KeyName.PadRight(8));
+          while (Loc >= 0 && Loc % RecordLen != 0)
+            Loc = Header.IndexOf(KeyName.PadRight(8), Loc + 1);
           int RecSplit = Loc % RecordLen;
           if (Loc >= 0 && RecSplit == 0) {
             string s = Header.Substring(Loc, RecordLen);
@@ -2248,6 +2254,7 @@ namespace Cymera {
             }
             if (i2 < sFitsHeader.Length) {
               string s = sFitsHeader.Substring(i1, i2-i1);
+              if (s.Length == 0) return -9999.98;
               if (s[0] == '+') s = s.Substring(1);
               double ret;
               if (hms) ret = Time2Rads(s.ToString()); else ret = Degs2Rads(s.ToString());

@@ -162,7 +162,9 @@ namespace TelControlns
             {
             if (Which >= MaxNumberOfPECTables) return (false);
             if (Which < 0) return (false);
-            StreamWriter w = File.CreateText(fn);
+            StreamWriter w;
+            try { w = File.CreateText(fn); }
+            catch (Exception) { w = null; }
             if(null == w)
                 {
                 MyUtil.MessageBoxShow("Can't create file " + fn, "Sorry Human...", MyUtil.MessageBoxButtons.OK);
@@ -343,7 +345,9 @@ namespace TelControlns
         /// </summary>
         internal bool SaveTables(string fn)
             {
-            StreamWriter w = File.CreateText(fn);
+            StreamWriter w;
+            try { w = File.CreateText(fn); }
+            catch (Exception) { w = null; }
             if(null == w)
                 {
                 return (false);

@@ -880,10 +880,10 @@ namespace Cymera
 			string del = " ,";
 			char[] delimeters = del.ToCharArray();
 			string []parts;
-			parts = ln.Split(delimeters);
+			parts = ln.Split(delimeters, StringSplitOptions.RemoveEmptyEntries);
 
 			int n = parts.GetLength(0);
-			if(n == 1)
+			if(n <= 1)
 				return ln;
 			else if(parts[0].ToLower() == "camera")
 			{
@@ -945,8 +945,8 @@ namespace Cymera
 				parts = ln.Split(delimeters);
 				n = parts.GetLength(0);
 				s2 = parts[0];
-				if(n > 1)
-					s2 = s2 + parts[1];
+				for(int k = 1; k < n; k++)
+					s2 += " " + parts[k];
 				return retpart;
 			}
 			else
@@ -2445,7 +2445,7 @@ namespace Cymera
 				// time is turned into the sidereal RA drift in radians, and the target RA is moved
 				// back by that drift.
 				double NoDays = Dist * 57.29577951308 / speed;
-				NoDays = NoDays / 60.0 / 60.0 / 24.0 * 6.28318530718;
+				NoDays = (NoDays > 0 && !double.IsInfinity(NoDays)) ? NoDays / 60.0 / 60.0 / 24.0 * 6.28318530718 : 0;
 
 				double cra = ra - NoDays;
 				if( cra< 0)
@@ -2491,10 +2491,10 @@ namespace Cymera
 				mTak.scScriptPanning = true;
 				double s1;
 				double s2;
-				s1 = Math.Abs(deltaHrAz * 57.29577951308 / NoDays);
+				s1 = (NoDays > 0 && !double.IsInfinity(NoDays)) ? Math.Abs(deltaHrAz * 57.29577951308 / NoDays) : Math.Abs(speed);
 				s2 =MyUtils.MyUtil.DegsPerSec2MotorSpeed(s1,mTak.AzMotorTicksPerRev);
 
-				s1 = Math.Abs(deltaDecAlt * 57.29577951308 / NoDays);
+				s1 = (NoDays > 0 && !double.IsInfinity(NoDays)) ? Math.Abs(deltaDecAlt * 57.29577951308 / NoDays) : Math.Abs(speed);
 				double s3 = MyUtils.MyUtil.DegsPerSec2MotorSpeed(s1,mTak.AlMotorTicksPerRev);
 				// If the next line is also a pan, the goal is pushed past the target by 1° so the
 				// motors keep running into it. Otherwise it is pushed by 0.01° only.

@@ -1521,10 +1521,10 @@ namespace Cymera {
       return (x - Math.Floor(x/PT2)*PT2);
     }
     private static double [] POm = new double [] {125.0445222, -1934.1362608, 0.00207833, 0.000002220};
-    private static double [] PMMoon = new double [] {357.5277233,  35999.05034, -0.0001603, -0.00000333};
+    private static double [] PMMoon = new double [] {134.9629814, 477198.8673981, 0.0086972, 1.0/56250};
     private static double [] PMSun = new double [] {357.5277233,  35999.05034, -0.0001603, -0.00000333};
-    private static double [] PF = new double [] {357.5277233,  35999.05034, -0.0001603, -0.00000333};
-    private static double [] PD = new double [] {357.5277233,  35999.05034, -0.0001603, -0.00000333};
+    private static double [] PF = new double [] {93.2719103, 483202.0175381, -0.0036825, 1.0/327270};
+    private static double [] PD = new double [] {297.8503631, 445267.11148, -0.0019142, 1.0/189474};
     /// <summary>
     /// Horner evaluation. n is the highest index used, so P needs n+1 entries.
     /// </summary>
@@ -1539,8 +1539,9 @@ namespace Cymera {
     /// </summary>
     private static void NutationConst(double T, TelControlns.Coordinates c) {
       double Om   = modpi2(PlateSolve3.EvalPoly(POm,    3, T)*D2R);
-      double MMoon= modpi2(PlateSolve3.EvalPoly(PMMoon, 3, T)*D2R);
-      double MSun = modpi2(PlateSolve3.EvalPoly(PMSun,  3, T)*D2R);
+      // The series below takes MMoon as the Sun's mean anomaly and MSun as the Moon's.
+      double MMoon= modpi2(PlateSolve3.EvalPoly(PMSun,  3, T)*D2R);
+      double MSun = modpi2(PlateSolve3.EvalPoly(PMMoon, 3, T)*D2R);
       double F    = modpi2(PlateSolve3.EvalPoly(PF,     3, T)*D2R);
       double D    = modpi2(PlateSolve3.EvalPoly(PD,     3, T)*D2R);
       // lines of values

@@ -496,9 +496,11 @@ namespace ScriptNS
             {
                 // old CamEng
                 if (CBUseSubFrame.Checked)
-                    mCamera.Expose(ExposureLength, 1, -1, SubFrameOffsetX, SubFrameOffsetY,
-                    SubFrameWidthX, SubFrameHeightY, BinXy);
-                else mCamera.Expose(ExposureLength, 1, -1, 0.0f, 0.0f, 0.0f, 0.0f, BinXy);
+                {
+                    if (!mCamera.Expose(ExposureLength, 1, -1, SubFrameOffsetX, SubFrameOffsetY,
+                    SubFrameWidthX, SubFrameHeightY, BinXy)) return false;
+                }
+                else if (!mCamera.Expose(ExposureLength, 1, -1, 0.0f, 0.0f, 0.0f, 0.0f, BinXy)) return false;
             }
             else if (SGPCam)
             {

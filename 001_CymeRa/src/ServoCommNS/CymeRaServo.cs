@@ -1112,7 +1112,9 @@ namespace ServoCommNS
                 }
                 hCase = 9;
                 // A comm thread is only started here when none is alive. The constructor still
-                // starts one of its own after this returns.
+                // starts one of its own after this returns. A thread still ending after Close is
+                // waited for, so the reopened port gets a thread.
+                if (CommThread != null && KillMe) CommThread.Join();
                 if (CommThread == null || CommThread.IsAlive == false)
                 {
                     KillMe = false;

@@ -3082,7 +3082,7 @@ namespace MyUtils
             try
             {
                 int maxlines = 256;
-                string[] s = new string[maxlines];
+                string[] s = new string[maxlines + 1];
                 t = 0;
                 if (!File.Exists(TFileName))
                 {

@@ -2365,7 +2365,7 @@ namespace Ixrerel
 
                 // LowErrorAWhile counts consecutive passes with both errors below the threshold,
                 // capped at 100000. Any slew resets it.
-                if (this.Tracking && !SlewingNow && (Math.Abs(GAlError) < 0.7 / (.01745329251994 / 3600.0)) && (Math.Abs(GAzError) < 0.7 / (.01745329251994 / 3600.0)))
+                if (this.Tracking && !SlewingNow && (Math.Abs(GAlError) < 0.7 * (.01745329251994 / 3600.0)) && (Math.Abs(GAzError) < 0.7 * (.01745329251994 / 3600.0)))
                 {
                     if (LowErrorAWhile < 100000) LowErrorAWhile++;
                 }

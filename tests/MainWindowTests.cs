@@ -80,6 +80,11 @@ public class MainWindowTests
             Click(W.InFm, "BTLoadNewInit_Click");
             Click(W.InFm, "ButOK_Click");
             Assert.Equal(2, T.PointXP.NumCalPoints);
+            // Inspect Inits opens the form with no target: loading a star there adds nothing.
+            Click(W, "BTInspectInits_Click");
+            Click(W.InFm, "BTOnlyLoadCalStar_Click");
+            Click(W.InFm, "ButOK_Click");
+            Assert.Equal(2, T.PointXP.NumCalPoints);
             Click(W, "BTPointXP_Click");
             Form pointing = (Form)Get(W, "pxp6");
             Assert.Equal(2, p.OnUi(() => ((ListBox)pointing.Controls[0]).Items.Count));

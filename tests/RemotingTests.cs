@@ -37,6 +37,10 @@ public class RemotingTests
             Assert.True(ProgramFixture.WaitFor(() => (ra = scope.RightAscension) != 0 && (dec = scope.Declination) != 0, 60000), "the driver read no position");
             Assert.InRange(ra, 0.0, 24.0);
             Assert.InRange(dec, -90.0, 90.0);
+            // A second driver object shares the first one's connection.
+            var second = new hpgl::CymeRa.Telescope();
+            Assert.NotEqual(0, second.RightAscension);
+            Assert.NotEqual(0, scope.RightAscension);
         }
         finally
         {

@@ -197,6 +197,12 @@ public class SatTrackingTests
                 ((TextBox)Get(sel, "TBMagLim")).Text = "-2";
                 Call(sel, "BTCreateList_Click", null, EventArgs.Empty);
                 Assert.Empty(list.Items);
+
+                // A pass below the limit is skipped; the later ones are still searched.
+                ((TextBox)Get(sel, "TBMagLim")).Text = "3";
+                ((TextBox)Get(sel, "TBMinimumPassAltitude")).Text = "30";
+                Call(sel, "BTCreateList_Click", null, EventArgs.Empty);
+                Assert.Equal(2, list.Items.Count);
             }
         });
     }

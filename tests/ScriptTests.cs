@@ -79,6 +79,8 @@ public class ScriptTests
         Assert.Equal("Slew", r[0]);
         Assert.Equal(10.5 * Math.PI / 12, (double)r[1], 9);
         Assert.Equal(-45.5 * Math.PI / 180, (double)r[2], 9);
+        // A comma and a space between the coordinates part them as a space does.
+        Assert.Equal(-45.5 * Math.PI / 180, (double)run("Slew 10:30:00, -45:30:00")[2], 9);
 
         r = run("Pan  10:30:00   45:30:00 2.5 ; pan slowly, 7");
         Assert.Equal("Pan", r[0]);

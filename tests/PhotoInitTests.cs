@@ -30,7 +30,8 @@ public class PhotoInitTests
     void InitNearZenith(TelControl tc)
     {
         double lat = RTelescope.cfg.SiteLatitude * D2R;
-        p.OnUi(() => { if (!tc.ScopeInitialized) tc.OffsetInit(new StarReading { Ra = tc.LocalSiderealTime, Dec = lat - 0.1 }, false, false); });
+        // Also when an earlier test left the mount initialised elsewhere (lower, where refraction counts).
+        p.OnUi(() => tc.OffsetInit(new StarReading { Ra = tc.LocalSiderealTime, Dec = lat - 0.1 }, false, false));
     }
 
     [Fact]

@@ -351,14 +351,14 @@ namespace Cymera
         private void LoadCalPoints()
         {
             bool Used2 = false;
-            double ST = -1;
-            double CalAlt = 0.0;
-            double CalAz = 0.0;
+            double ThetaEnc = -1;
+            double PhiEnc = 0.0;
+            double JD = 0.0;
             double CalRA = 0.0;
             double CalDec = 0.0;
-            double OldRMSE = 0.0;
-            string csStarName = "";
-            string FoundType = "";
+            double LSTMark = 0.0;
+            string DateS = "";
+            string TimeS = "";
 
             // --------------------------- //   
             try
@@ -373,9 +373,9 @@ namespace Cymera
                         // Version strings that start with "6" use zero-based cal point indices.
                         // All other versions use one-based indices.
                         if (TelCon.PointXP.Version.IndexOf("6") == 0)
-                            TelCon.PointXP.GetCalPoint(i, ref CalAlt, ref ST, ref CalRA, ref CalDec, ref OldRMSE, ref CalAz, ref FoundType, ref csStarName, ref Used2);
+                            TelCon.PointXP.GetCalPoint(i, ref PhiEnc, ref ThetaEnc, ref CalRA, ref CalDec, ref LSTMark, ref JD, ref TimeS, ref DateS, ref Used2);
                         else
-                            TelCon.PointXP.GetCalPoint((short)(i + 1), ref CalAlt, ref ST, ref CalRA, ref CalDec, ref OldRMSE, ref CalAz, ref FoundType, ref csStarName, ref Used2);
+                            TelCon.PointXP.GetCalPoint((short)(i + 1), ref PhiEnc, ref ThetaEnc, ref CalRA, ref CalDec, ref LSTMark, ref JD, ref TimeS, ref DateS, ref Used2);
 
                         ScreenThing[HowManyObjects].Type = 7;
                         ScreenThing[HowManyObjects].RA = (float)CalRA;
@@ -383,7 +383,7 @@ namespace Cymera
                         // The sign of Magnitude records use: positive means the point is used and
                         // negative means it is not. AdjustCalPointRADec takes the absolute value,
                         // so the sign does not affect its position.
-                        ScreenThing[HowManyObjects].Magnitude = (float)OldRMSE;
+                        ScreenThing[HowManyObjects].Magnitude = (float)LSTMark;
                         if (!Used2)
                             ScreenThing[HowManyObjects].Magnitude = -ScreenThing[HowManyObjects].Magnitude;
                         string a = ". It's Used ";

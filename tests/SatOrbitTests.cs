@@ -64,7 +64,7 @@ public class SatOrbitTests
         // A checksum error still fills the elements; the satellite window loads them anyway.
         Assert.Equal(5, tle.norad_number);
         Assert.Equal("58002B  ", tle.intl_desig);
-        Assert.Equal(1.0 / 10.82419157, tle.RevsPerDay, 12);
+        Assert.Equal(1.0 / 10.82419157, tle.DaysPerRev, 12);
         Assert.Equal(2451723.28495062, tle.epoch, 6);
     }
 }

@@ -838,7 +838,7 @@ namespace Cymera
                     TLEInfo += "\r\nApogee Height=" + (Math.Round((TLE.DistanceMeanFromEarth) + Apogee, 1)).ToString();
                     TLEInfo += "\r\nR.A. of Ascend Node=" + ToStrings.Rads2Degs(TLE.xnodeo, 0);
                     TLEInfo += "\r\nArgument of Perigee=" + ToStrings.Rads2Degs(TLE.omegao, 0);
-                    TLEInfo += "\r\nRevs Per Day=" + (Math.Round(1.0 / TLE.RevsPerDay, 7)).ToString();
+                    TLEInfo += "\r\nRevs Per Day=" + (Math.Round(1.0 / TLE.DaysPerRev, 7)).ToString();
                     TLEInfo += "\r\nMean anomaly at epoch=" + ToStrings.Rads2Degs(TLE.xmo, 0);
                     TLEInfo += "\r\nOrbit Number at Epoch=" + TLE.revolution_number.ToString();
                     TLEInfo += "\r\nIsDeep=" + TLE.IsDeep.ToString();
@@ -1008,7 +1008,7 @@ namespace Cymera
                 l += "\r\nApogee Height=" + (Math.Round((TLE.DistanceMeanFromEarth) + Apogee, 1)).ToString();
                 l += "\r\nR.A. of Ascend Node=" + ToStrings.Rads2Degs(TLE.xnodeo, 0);
                 l += "\r\nArgument of Perigee=" + ToStrings.Rads2Degs(TLE.omegao, 0);
-                l += "\r\nRevs Per Day=" + (Math.Round(1.0 / TLE.RevsPerDay, 7)).ToString();
+                l += "\r\nRevs Per Day=" + (Math.Round(1.0 / TLE.DaysPerRev, 7)).ToString();
                 l += "\r\nMean anomaly at epoch=" + ToStrings.Rads2Degs(TLE.xmo, 0);
                 l += "\r\nOrbit Number at Epoch=" + TLE.revolution_number.ToString();
                 l += "\r\nIsDeep=" + TLE.IsDeep.ToString();
@@ -1058,7 +1058,7 @@ namespace Cymera
             Sl += ", Apogee Height=" + (Math.Round((TLE.DistanceMeanFromEarth) + Apogee, 1)).ToString();
             Sl += ", RightAscension of Ascending Node=" + (Math.Round(TLE.xnodeo, 4)).ToString();
             Sl += ", Argument of Perigee=" + (Math.Round(TLE.omegao, 4)).ToString();
-            Sl += ", Revs Per Day=" + (Math.Round(1.0 / TLE.RevsPerDay, 7)).ToString();
+            Sl += ", Revs Per Day=" + (Math.Round(1.0 / TLE.DaysPerRev, 7)).ToString();
             Sl += ", Mean anomaly at epoch=" + (Math.Round(TLE.xmo, 4)).ToString();
             Sl += ", Orbit Number at Epoch=" + TLE.revolution_number.ToString();
             Sl += ", IsDeep=" + TLE.IsDeep.ToString();
@@ -1152,7 +1152,7 @@ namespace Cymera
             Sl += ";" + (Math.Round((TLE.DistanceMeanFromEarth) + Apogee, 1)).ToString();
             Sl += ";" + (Math.Round(TLE.xnodeo, 4)).ToString();
             Sl += ";" + (Math.Round(TLE.omegao, 4)).ToString();
-            Sl += ";" + (Math.Round(1.0 / TLE.RevsPerDay, 7)).ToString();
+            Sl += ";" + (Math.Round(1.0 / TLE.DaysPerRev, 7)).ToString();
             Sl += ";" + (Math.Round(TLE.xmo, 4)).ToString();
             Sl += ";" + TLE.revolution_number.ToString();
 

@@ -306,7 +306,7 @@ namespace SatOrbit
         /// </summary>
         internal double DistanceMeanFromEarth;
 
-        internal double RevsPerDay;
+        internal double DaysPerRev;
 
         internal bool IsDeep;
     }

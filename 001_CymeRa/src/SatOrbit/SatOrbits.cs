@@ -143,11 +143,11 @@ namespace SatOrbit
 
                 // Derived values as the satellite windows read them: the mean height above the
                 // equatorial radius from the element-set semi-major axis, the period in days (in
-                // RevsPerDay; callers show 1/RevsPerDay as revolutions per day), and the deep-space
+                // DaysPerRev; callers show 1/DaysPerRev as revolutions per day), and the deep-space
                 // flag for periods of 225 minutes or more.
                 double re = Sgp4Model.EarthRadiusKm;
                 t.DistanceMeanFromEarth = Math.Pow(Sgp4Model.Xke / t.xno, 2.0 / 3.0) * re - re;
-                t.RevsPerDay = 1.0 / revsPerDay;
+                t.DaysPerRev = 1.0 / revsPerDay;
                 t.IsDeep = 2.0 * Math.PI / Sgp4Model.UnKozai(t.xno, t.eo, t.xincl) >= 225.0;
                 TLE = t;
 

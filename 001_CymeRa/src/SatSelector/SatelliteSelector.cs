@@ -131,7 +131,7 @@ namespace SatSelector
                 SatDataArr[i].TLE.xmo = SatDataArr[i].TLE.xincl =
                     SatDataArr[i].TLE.xno = SatDataArr[i].TLE.xnodeo = SatDataArr[i].TLE.eo =
                     SatDataArr[i].TLE.omegao = SatDataArr[i].TLE.epoch = SatDataArr[i].TLE.xndt2o =
-                    SatDataArr[i].TLE.xndd6o = SatDataArr[i].TLE.RevsPerDay =
+                    SatDataArr[i].TLE.xndd6o = SatDataArr[i].TLE.DaysPerRev =
                     SatDataArr[i].TLE.DistanceMeanFromEarth = SatDataArr[i].AltitudeFinish =
                     SatDataArr[i].AltitudeHighest = SatDataArr[i].AltitudeStart =
                     SatDataArr[i].AzimuthFinish = SatDataArr[i].AzimuthHighest =
@@ -336,7 +336,7 @@ namespace SatSelector
             WorkingSatData.TLE.xmo = WorkingSatData.TLE.xincl =
                 WorkingSatData.TLE.xno = WorkingSatData.TLE.xnodeo = WorkingSatData.TLE.eo =
                 WorkingSatData.TLE.omegao = WorkingSatData.TLE.epoch = WorkingSatData.TLE.xndt2o =
-                WorkingSatData.TLE.xndd6o = WorkingSatData.TLE.RevsPerDay =
+                WorkingSatData.TLE.xndd6o = WorkingSatData.TLE.DaysPerRev =
                 WorkingSatData.TLE.DistanceMeanFromEarth = WorkingSatData.AltitudeFinish =
                 WorkingSatData.AltitudeHighest = WorkingSatData.AltitudeStart =
                 WorkingSatData.AzimuthFinish = WorkingSatData.AzimuthHighest =
@@ -395,9 +395,9 @@ namespace SatSelector
         {
             double altr = 0;
             double azr = 0;
-            // Orbital period in seconds is SecsPerDay / RevsPerDay; for 15 revs a day that is 5760
+            // Orbital period in seconds is SecsPerDay * DaysPerRev; for 15 revs a day that is 5760
             // s. Stepping 1/360 of it gives 16 s, fine enough not to step over a short low pass.
-            double PeriodSec = SecsPerDay / (1.0 / WorkingSatData.TLE.RevsPerDay);
+            double PeriodSec = SecsPerDay * WorkingSatData.TLE.DaysPerRev;
             double IncrSec = PeriodSec / 360.0;
             double IncrFineSec = PeriodSec / (360.0);
             double PrevAlt = 0;
@@ -456,7 +456,7 @@ namespace SatSelector
 
             double altr = 0;
             double azr = 0;
-            double PeriodSec = SecsPerDay / (1.0 / WorkingSatData.TLE.RevsPerDay);
+            double PeriodSec = SecsPerDay * WorkingSatData.TLE.DaysPerRev;
             double IncrHourSec = PeriodSec / (3600.0);
             DateTime dtTry = dt;
             GetSatelliteAltAz(dtTry, WorkingSatData.TLE, ref altr, ref azr);
@@ -493,7 +493,7 @@ namespace SatSelector
         {
             double altr = 0;
             double azr = 0;
-            double PeriodSec = SecsPerDay / (1.0 / WorkingSatData.TLE.RevsPerDay);
+            double PeriodSec = SecsPerDay * WorkingSatData.TLE.DaysPerRev;
             double IncrHourSec = PeriodSec / (3600.0);
             DateTime dtTry = dt;
             GetSatelliteAltAz(dtTry, WorkingSatData.TLE, ref altr, ref azr);
@@ -525,7 +525,7 @@ namespace SatSelector
         {
             double altr = 0;
             double azr = 0;
-            double PeriodSec = SecsPerDay / (1.0 / WorkingSatData.TLE.RevsPerDay);
+            double PeriodSec = SecsPerDay * WorkingSatData.TLE.DaysPerRev;
             double IncrHourSec = PeriodSec / (3600.0);
             DateTime dtTry = dt;
             GetSatelliteAltAz(dtTry, WorkingSatData.TLE, ref altr, ref azr);

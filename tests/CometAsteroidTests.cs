@@ -9,7 +9,7 @@ using MyUtils;
 using TelControlns;
 using Xunit;
 
-/// <summary>Job 11: the shipped comet and asteroid element files in the sky window.</summary>
+/// <summary>The shipped comet and asteroid element files in the sky window.</summary>
 [Collection("Program")]
 public class CometAsteroidTests
 {

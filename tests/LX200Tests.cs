@@ -8,7 +8,7 @@ using CymeRa;
 using Xunit;
 
 /// <summary>
-/// Job 13: the LX200 TCP server of the running program, driven over a socket on 127.0.0.1 as a
+/// The LX200 TCP server of the running program, driven over a socket on 127.0.0.1 as a
 /// planetarium program drives it, against the servo controller stand-in.
 /// </summary>
 [Collection("Program")]

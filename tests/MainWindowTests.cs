@@ -11,7 +11,7 @@ using TelControlns;
 using Xunit;
 
 /// <summary>
-/// Jobs 2-4 and 16: the main window's hand paddle, GoTo/Sync with InitForm, park, homing and the
+/// The main window's hand paddle, GoTo/Sync with InitForm, park, homing and the
 /// countdown dialogs, through the window's own handlers, in the running program against the servo
 /// controller stand-in (1e7 motor ticks per turn, slew 2 deg/s).
 /// </summary>

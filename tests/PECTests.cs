@@ -9,7 +9,7 @@ using CymeRa;
 using TelControlns;
 using Xunit;
 
-/// <summary>Job 12: the controller's PEC table, AutoPEC and the tracking-rate offsets.</summary>
+/// <summary>The controller's PEC table, AutoPEC and the tracking-rate offsets.</summary>
 [Collection("Program")]
 public class PECTests
 {

@@ -12,7 +12,7 @@ using ScriptNS;
 using TelControlns;
 using Xunit;
 
-/// <summary>Job 9: photo-init (expose, solve, sync), the astrometry watcher files, calibration-run layout.</summary>
+/// <summary>Photo-init (expose, solve, sync), the astrometry watcher files, calibration-run layout.</summary>
 [Collection("Program")]
 public class PhotoInitTests
 {

@@ -7,7 +7,7 @@ using TelControlns;
 using Xunit;
 
 /// <summary>
-/// Job 3 with the "use PointXP" setting: stars loaded with InitForm's "Load Cal Star" make the
+/// Calibration with the "use PointXP" setting: stars loaded with InitForm's "Load Cal Star" make the
 /// PointXP model, and a GoTo through it lands on the star.
 /// </summary>
 [Collection("Program")]

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using CymeRa;
 using Xunit;
 
-/// <summary>Job 1: the main window shows the position the controller's encoders give.</summary>
+/// <summary>The main window shows the position the controller's encoders give.</summary>
 [Collection("Program")]
 public class ProgramStartTests
 {

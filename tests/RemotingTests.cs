@@ -12,7 +12,7 @@ using CymeRa;
 using Xunit;
 
 /// <summary>
-/// Job 14's remoting half: the ASCOM driver of 003 (CymeRa.Telescope) finds the running program
+/// The ASCOM driver of 003 (CymeRa.Telescope) finds the running program
 /// by its process name and reads RA/Dec from the RTelescope that the start publishes.
 /// </summary>
 public class RemotingTests
@@ -57,7 +57,7 @@ public class RemotingTests
     }
 }
 
-/// <summary>Job 14 through the remoting surface, as Program.Main publishes the program that runs on the controller stand-in.</summary>
+/// <summary>The ASCOM surface through remoting, as Program.Main publishes the program that runs on the controller stand-in.</summary>
 [Collection("Program")]
 public class RemotingSurfaceTests
 {

@@ -11,7 +11,7 @@ using TelControlns;
 using Xunit;
 
 /// <summary>
-/// Job 10: the satellite window (pass of a loaded TLE, rates handed to the engine while tracking)
+/// The satellite window (pass of a loaded TLE, rates handed to the engine while tracking)
 /// and the satellite predictor, in the running program at the default site (45.32472° N,
 /// 122.31419° W, 216 m). tests/data/tle/visual.txt holds real element sets: ISS (ZARYA) of
 /// 2021-12-05 from python3-ephem's tests/test_rise_set.py, HST of 2019-12-08 and VANGUARD 1 of

@@ -11,7 +11,7 @@ using ScriptNS;
 using TelControlns;
 using Xunit;
 
-/// <summary>Job 7: the script window runs a script through its own 50 ms timer.</summary>
+/// <summary>The script window runs a script through its own 50 ms timer.</summary>
 [Collection("Program")]
 public class ScriptTests
 {

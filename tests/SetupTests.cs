@@ -10,7 +10,7 @@ using MyUtils;
 using Xunit;
 
 /// <summary>
-/// Job 5: the setup dialog opened as the Config tab's button opens it, its OK/Cancel, the backup
+/// The setup dialog opened as the Config tab's button opens it, its OK/Cancel, the backup
 /// file, and what the main window takes from the saved configuration.
 /// </summary>
 [Collection("Program")]

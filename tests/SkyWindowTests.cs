@@ -9,7 +9,7 @@ using FindThingsNS;
 using MyUtils;
 using Xunit;
 
-/// <summary>Job 6: the sky window's finding on the shipped catalogues, and FindThings' index.</summary>
+/// <summary>The sky window's finding on the shipped catalogues, and FindThings' index.</summary>
 [Collection("Program")]
 public class SkyWindowTests
 {

@@ -695,8 +695,8 @@ namespace ScriptNS
 			{
 				astrometry.SetStartCoordinates(mTelCon.CurRa, mTelCon.CurDec, false);
 				// SBIG fov=.57, =.39
-				double fovX = cfg.CamFOVX * .00029088820866572;
-				double fovY = cfg.CamFOVY * .00029088820866572;
+				double fovX = cfg.CamFOVX * CNST.M2R;
+				double fovY = cfg.CamFOVY * CNST.M2R;
 				try
 				{
 					if(this.CBUseSubFrame.Checked)
@@ -709,10 +709,10 @@ namespace ScriptNS
 				}
 				catch
 				{
-					fovX = cfg.CamFOVX * .00029088820866572;
-					fovY = cfg.CamFOVY * .00029088820866572;
+					fovX = cfg.CamFOVX * CNST.M2R;
+					fovY = cfg.CamFOVY * CNST.M2R;
 				}
-				astrometry.SetStartFOV(fovX / .00029088820866572, fovY / .00029088820866572); // in arc minutes
+				astrometry.SetStartFOV(fovX / CNST.M2R, fovY / CNST.M2R); // in arc minutes
 				astrometry.LoadImageFileName(CNST.DataPath + GetFitsFileName(0));
 				astrometry.PlateSolveStart();
 			}
@@ -720,8 +720,8 @@ namespace ScriptNS
 			{
 				PS3.SetStartCoordinates(mTelCon.CurRa, mTelCon.CurDec, false);
 				// SBIG fov=.57, =.39 1.25=3deg .7=1.5deg
-				double fovX = cfg.CamFOVX * .00029088820866572;
-				double fovY = cfg.CamFOVY * .00029088820866572;
+				double fovX = cfg.CamFOVX * CNST.M2R;
+				double fovY = cfg.CamFOVY * CNST.M2R;
 				try
 				{
 					if(this.CBUseSubFrame.Checked)
@@ -732,8 +732,8 @@ namespace ScriptNS
 				}
 				catch
 				{
-					fovX = cfg.CamFOVX * .00029088820866572;
-					fovY = cfg.CamFOVY * .00029088820866572;
+					fovX = cfg.CamFOVX * CNST.M2R;
+					fovY = cfg.CamFOVY * CNST.M2R;
 				}
 				PS3.SetStartFOV(fovX, fovY); 
 				PS3.LoadImageFileName(CNST.DataPath + GetFitsFileName(0));

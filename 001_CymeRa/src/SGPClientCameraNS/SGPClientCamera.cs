@@ -314,14 +314,13 @@ namespace SGPClientCameraNS
                                 SupportsSubframe = false;
                             }
                         }
-                        int ISOloc = content.IndexOf("IsoValues");
-                        int Gainloc = content.IndexOf("GainValues");
+                        int ISOloc = response.Content.IndexOf("IsoValues");
+                        int Gainloc = response.Content.IndexOf("GainValues");
                         if (Gainloc > 0)  // contained by Merlin if option for a drop down is shown on View menu, show Gain
                         {
                             
-                            // The offset is taken from the quote-stripped content but applied to
-                            // the raw response, so the positions can differ when quotes come
-                            // before the key.
+                            // The offset is taken from the raw response, where ':' and '[' follow
+                            // the key's closing quote.
                             string gainstr = response.Content.Substring(Gainloc + 12);
                             gainstr = gainstr.Replace("\"", "");
                             int GainArrayindx = gainstr.IndexOf("[");
@@ -526,10 +525,9 @@ namespace SGPClientCameraNS
                 if (Inw4i)
                 {
                     Wait4ImageBreak = true;
-                    while (Wait4ImageResponse != WaitForImageResults.ImageError)
+                    while (Inw4i)
                     {
-                        // Resetting the result on each pass means only a fresh write by the
-                        // stopping watcher ends the loop.
+                        // The watcher clears Inw4i as it ends, whatever result it leaves.
                         Wait4ImageResponse = WaitForImageResults.ImageWaiting;
                         System.Threading.Thread.Sleep(15);
                     }

@@ -228,12 +228,11 @@ namespace ScriptNS
 
         /// <summary>
         /// Returns true once the exposure for the active camera type has finished or timed out, and
-        /// false when the caller should poll again. CaptureStartTime is reset here, so each timeout
-        /// is measured from the first call of a polling round.
+        /// false when the caller should poll again. Each timeout is measured from CaptureStartTime,
+        /// which DoExposure sets when the exposure starts.
         /// </summary>
         private bool DoSaveImage(string s2, double ExpTime)
         {
-            CaptureStartTime = DateTime.Now;
             if (mCamera != null) // old CamEng
             {
                 if (mCamera.ImageReady)

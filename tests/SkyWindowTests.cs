@@ -82,5 +82,8 @@ public class SkyWindowTests
         Assert.InRange(double.Parse(m31.Split(',')[0]), 0.70, 0.76);
         Assert.Contains("HIP=91262", FindThings.SearchCommentIndex("vega"));
         Assert.Contains("Failed", FindThings.SearchCommentIndex("Xyzzy"));
+        // A query that is empty, one letter or only a catalogue's prefix is searched as a name.
+        foreach (string q in new[] { "", "M", "NGC" })
+            Assert.NotNull(FindThings.SearchCommentIndex(q));
     }
 }

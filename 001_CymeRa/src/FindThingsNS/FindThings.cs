@@ -345,7 +345,7 @@ namespace FindThingsNS
                 // instead.
                 if (ngcLoc==0)
                 {
-                    if (IsNum(search[ngcLoc + 3]))
+                    if (search.Length > ngcLoc + 3 && IsNum(search[ngcLoc + 3]))
                     {
                         EndRecord = 13234;
                         WhichFileToSearch = DataFileWhich.DeepSky;
@@ -354,14 +354,14 @@ namespace FindThingsNS
                 }
                 else if (icLoc == 0)
                 {
-                    if (IsNum(search[icLoc + 2]))
+                    if (search.Length > icLoc + 2 && IsNum(search[icLoc + 2]))
                     {
                         EndRecord = 13234;
                         WhichFileToSearch = DataFileWhich.DeepSky;
                         CatWNum = true;
                     }
                 }
-                else if (search[0]=='N' && IsNum(search[1]))
+                else if (search.Length > 1 && search[0]=='N' && IsNum(search[1]))
                 {
                     // Short forms are expanded to the stored form, for example "N891" becomes
                     // "NGC891" and "I342" becomes "IC342".
@@ -370,14 +370,14 @@ namespace FindThingsNS
                     WhichFileToSearch = DataFileWhich.DeepSky;
                     CatWNum = true;
                 }
-                else if (search[0] == 'I' && IsNum(search[1]))
+                else if (search.Length > 1 && search[0] == 'I' && IsNum(search[1]))
                 {
                     search = "IC" + search.Substring(1);
                     EndRecord = 13234;
                     WhichFileToSearch = DataFileWhich.DeepSky;
                     CatWNum = true;
                 }
-                else if (search[0] == 'M' && IsNum(search[1]))
+                else if (search.Length > 1 && search[0] == 'M' && IsNum(search[1]))
                 {
                     EndRecord = 13234;
                     CatWNum = true;
@@ -386,7 +386,7 @@ namespace FindThingsNS
                 }
                 else if (pgcLoc == 0)
                 {
-                    if (IsNum(search[pgcLoc + 3]))
+                    if (search.Length > pgcLoc + 3 && IsNum(search[pgcLoc + 3]))
                     {
                         StartRec = 0;
                         EndRecord = 226650;
@@ -396,7 +396,7 @@ namespace FindThingsNS
                 }
                 else if (ugcLoc == 0)
                 {
-                    if (IsNum(search[ugcLoc + 3]))
+                    if (search.Length > ugcLoc + 3 && IsNum(search[ugcLoc + 3]))
                     {
                         StartRec = 0;
                         EndRecord = 226650;
@@ -406,7 +406,7 @@ namespace FindThingsNS
                 }
                 else if (esoLoc == 0)
                 {
-                    if (IsNum(search[esoLoc + 3]))
+                    if (search.Length > esoLoc + 3 && IsNum(search[esoLoc + 3]))
                     {
                         StartRec = 0;
                         EndRecord = 226650;
@@ -416,7 +416,7 @@ namespace FindThingsNS
                 }
                 else if (pkLoc == 0)
                 {
-                    if (IsNum(search[pkLoc + 2]))
+                    if (search.Length > pkLoc + 2 && IsNum(search[pkLoc + 2]))
                     {
                         StartRec = 0;
                         EndRecord = DSOFileRecords;
@@ -426,7 +426,7 @@ namespace FindThingsNS
                 }
                 else if (palLoc == 0)
                 {
-                    if (IsNum(search[palLoc + 3]))
+                    if (search.Length > palLoc + 3 && IsNum(search[palLoc + 3]))
                     {
                         StartRec = 0;
                         EndRecord = DSOFileRecords;
@@ -436,7 +436,7 @@ namespace FindThingsNS
                 }
                 else if (terLoc == 0)
                 {
-                    if (IsNum(search[terLoc + 3]))
+                    if (search.Length > terLoc + 3 && IsNum(search[terLoc + 3]))
                     {
                         StartRec = 0;
                         EndRecord = DSOFileRecords;
@@ -446,7 +446,7 @@ namespace FindThingsNS
                 }
                 else if (hdLoc >= 0)
                 {
-                    if (IsNum(search[hdLoc + 2]))
+                    if (search.Length > hdLoc + 2 && IsNum(search[hdLoc + 2]))
                     {
                         hdLoc = GetIntFromString(search.Substring(hdLoc + 2));
                         StartRec = 0;
@@ -460,7 +460,7 @@ namespace FindThingsNS
                 }
                 else if (hipLoc >= 0)
                 {
-                    if (IsNum(search[hipLoc + 3]))
+                    if (search.Length > hipLoc + 3 && IsNum(search[hipLoc + 3]))
                     {
                         hipLoc = GetIntFromString(search.Substring(hipLoc + 3));
                         StartRec = 0;
@@ -472,7 +472,7 @@ namespace FindThingsNS
                 }
                 else if (hrLoc >= 0)
                 {
-                    if (IsNum(search[hrLoc + 2]))
+                    if (search.Length > hrLoc + 2 && IsNum(search[hrLoc + 2]))
                     {
                         hrLoc = GetIntFromString(search.Substring(hrLoc + 2));
                         StartRec = 0;

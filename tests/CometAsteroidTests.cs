@@ -56,6 +56,19 @@ public class CometAsteroidTests
             Assert.Equal(ast.AsteroidArray[3].Declination * 180 / Math.PI, double.Parse(f[1]), 1e-4);
         }
         Assert.StartsWith("-1, 0,", p.Scope.CommandString("SearchAsteroid,Xyzzy"));
+
+        // A download that cannot start (a malformed address) is reported and leaves the download
+        // free to be asked for again.
+        FieldInfo url = typeof(AsteroidClass).GetField("URLToAstorbDat", Any);
+        object address = url.GetValue(ast);
+        url.SetValue(ast, "no address");
+        try
+        {
+            ast.DoDownload = true;
+            Assert.True(ProgramFixture.WaitFor(() => ast.AstMess.StartsWith("Problem Loading Asteroids"), 10000), ast.AstMess);
+            Assert.True(ProgramFixture.WaitFor(() => !ast.DoDownload && ast.DownloadProgress == 0, 2000));
+        }
+        finally { url.SetValue(ast, address); }
     }
 
     [Theory]

@@ -309,7 +309,7 @@ namespace Cymera{
 						AsteroidOrder = new int[NumOfAsteroids+1];
 
 						int i = 0;
-						fs = File.Open(AsteroidFileName,FileMode.Open);
+						fs = File.Open(AsteroidFileName,FileMode.Open,FileAccess.Read);
 						ifile = new BinaryReader(fs);
 						for (i=0; i<NumOfAsteroids; ++i) {
 							AsteroidOrder[i] = i;
@@ -378,6 +378,8 @@ namespace Cymera{
 					MessTimer = 0;
 					AstMess = "Starting Download of astorb.dat: 0%";
 				} catch(Exception ex) {
+					DownloadProgress = 0;		// no download started, so no completion will reset these
+					DoDownload = false;
 					MessTimerTimeout = 80000;	// make message WAY LONGER here 
 					MessTimer = 0;
 					AstMess = "Problem Loading Asteroids from I-Net.\n" + ex.Message;
@@ -432,7 +434,7 @@ namespace Cymera{
 						try {
 							// The file is opened and closed again here, using the shared fs and
 							// ifile fields, so this is refused while a bulk load holds them open.
-							fs = File.Open(AsteroidFileName,FileMode.Open);
+							fs = File.Open(AsteroidFileName,FileMode.Open,FileAccess.Read);
 							ifile = new BinaryReader(fs);
 							ifile.BaseStream.Seek(WhichRec*268L, SeekOrigin.Begin);		// should be about WhichRec*268
 							b = ifile.ReadBytes(268);		// get 268 bytes

@@ -137,7 +137,7 @@ namespace Cymera
 					// The deep-sky file holds 227284 fixed records of 92 bytes each. Each record
 					// has two 11-character designation fields, at byte 60 and byte 71. Example:
 					// record 2 starts at byte 184, so its fields start at bytes 244 and 255.
-					binaryReader = new BinaryReader(File.Open(this.DeepSkyFileName2, FileMode.Open));
+					binaryReader = new BinaryReader(File.Open(this.DeepSkyFileName2, FileMode.Open, FileAccess.Read));
 					// The primary designation field is scanned over the whole file first. Only if
 					// nothing matches there is the second field scanned, so a primary match always
 					// wins.
@@ -199,7 +199,7 @@ namespace Cymera
 				}
 				else if (messierNumber > 0 && messierNumber <= 110)
 				{
-					binaryReader = new BinaryReader(File.Open(this.DeepSkyFileName2, FileMode.Open));
+					binaryReader = new BinaryReader(File.Open(this.DeepSkyFileName2, FileMode.Open, FileAccess.Read));
 					for (var k = 0; k < 227284; k++)
 					{
 						var offset = (long)(92 * k);

@@ -137,14 +137,14 @@ public class ScriptTests
     public void IPCameraExposesAndTransfersTheImage()
     {
         int port = ProgramFixture.FreePort();
+        // The camera comes up after the client, which keeps trying to connect.
+        IPCameraClient cam = new IPCameraClient("127.0.0.1", port, false);
         Process sim = Process.Start(new ProcessStartInfo("python3", "\"" + ProgramFixture.Stub("cameras/camsim.py") + "\" --http 0 --size 200 150 --ip " + port)
         { UseShellExecute = false, RedirectStandardOutput = true });
         string img = Path.Combine(Path.GetTempPath(), "ipcam" + port + ".fit");
-        IPCameraClient cam = null;
         try
         {
             sim.StandardOutput.ReadLine();
-            cam = new IPCameraClient("127.0.0.1", port, false);
             cam.StartExposure(img, 0.5, false, 1);
             // Reading the status asks the camera for it, as the script window's timer does.
             Assert.True(ProgramFixture.WaitFor(() => (cam.CameraStatus & IPCameraClient.CameraStates.cameraImageReady) != 0 && cam.GotImage, 20000),

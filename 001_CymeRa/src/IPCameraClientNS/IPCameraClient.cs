@@ -321,6 +321,7 @@ namespace IPCameraClientNS
 				else if (DidConnect != 1)
 				{
 					Thread.Sleep(100);
+					DidConnect = 0;		// unable to connect: the next pass tries again
 				}
 				else
 				{
@@ -376,7 +377,7 @@ namespace IPCameraClientNS
 								CamStat |= CameraStates.cameraError;
 								Exceptions++;
 								CamLog("IPCamera.. Exception Sending Transfer Bytes! ex=" + ex.Message, true, true);
-								DoSendString = "";
+								if (DoSendString == sending) DoSendString = "";	// a command queued meanwhile stays
 								continue;
 							}
 
@@ -406,7 +407,7 @@ namespace IPCameraClientNS
 									}
 									receivingImageFile = 2;
 									CamStat = CameraStates.cameraIdle;
-									DoSendString = "";
+									if (DoSendString == sending) DoSendString = "";	// a command queued meanwhile stays
 								}
 							}
 							rBytes = ReceiveAPacket(senderTCP);
@@ -454,7 +455,7 @@ namespace IPCameraClientNS
 									CamLog("ReceivedBytes=" + RecString, true, false);
 									ParseResponse(RecString);
 								}
-								DoSendString = "";
+								if (DoSendString == sending) DoSendString = "";	// a command queued meanwhile stays
 							}
 							else
 							{
@@ -472,7 +473,8 @@ namespace IPCameraClientNS
 								}
 
 							}
-							DoSendString = sending = "";
+							if (DoSendString == sending) DoSendString = "";
+							sending = "";
 						}
 					}
 					catch(System.ArgumentNullException ane)

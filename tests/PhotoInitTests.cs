@@ -120,6 +120,13 @@ public class PhotoInitTests
             Assert.Equal(119.4, a.SolvedFOVY);
             Assert.Equal(30.5, a.SolvedAngle);
             Assert.Equal(0, Ui.Run(() => a.GetPossibleFalseSolve()));
+            // The altitude shown is the solved field's (site 45 N, 121 W; precession and the
+            // sidereal formula's rounding stay well inside the half degree allowed).
+            double lst = (280.46061837 + 360.98564736629 * (DateTime.UtcNow.ToOADate() + 2415018.5 - 2451545.0) - 121.0) * D2R;
+            double alt = Math.Asin(Math.Sin(45 * D2R) * Math.Sin(-5.42 * D2R) + Math.Cos(45 * D2R) * Math.Cos(-5.42 * D2R) * Math.Cos(lst - 83.46 * D2R));
+            string[] shown = ((System.Windows.Forms.TextBox)Get(a, "TBCurAltAz")).Text.Split(' ')[0].Substring(3).Split(':');
+            double al = Math.Abs(double.Parse(shown[0])) + double.Parse(shown[1]) / 60 + double.Parse(shown[2]) / 3600;
+            Assert.InRange((shown[0].StartsWith("-") ? -al : al) - alt / D2R, -0.5, 0.5);
 
             // No watcher: the solve is given up after about 2 s and reported failed, not busy.
             File.Delete(dir + "AstrometryOutput.dat");

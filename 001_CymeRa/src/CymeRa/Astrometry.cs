@@ -581,6 +581,7 @@ namespace Cymera
         {
             if (DoNumbers)
             {
+                SetSolvedCoordinates(SolvedRA, SolvedDec,true);
                 TelControlns.Coordinates hr = new TelControlns.Coordinates();
                 hr.HrAz = CoorPS.HrAz;
                 hr.DecAlt = CoorPS.DecAlt;  // ensure everything is treated as a static.... copying over here....
@@ -609,7 +610,6 @@ namespace Cymera
                 else 
                     TBCurAltAz.Text += "  AirMass=" + airMass.ToString();
 
-                SetSolvedCoordinates(SolvedRA, SolvedDec,true);
                 SetSolvedFOV(SolvedFOVX, SolvedFOVY);
 
                 if (roundValue > 0)

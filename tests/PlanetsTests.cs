@@ -51,6 +51,17 @@ public class PlanetsTests : IDisposable
     }
 
     [Fact]
+    public void NutationOfTheTextbookExample()
+    {
+        // 1987 April 10, 0h TD: nutation in longitude -3.788", in obliquity +9.443". At RA 90 deg,
+        // Dec 0 the place moves by cos(obliquity) times the first in RA and by the second in Dec.
+        var c = new Coordinates { HrAz = Math.PI / 2, DecAlt = 0 };
+        MyUtils.MyUtil.Nutate(c, (2446895.5 - 2451545.0) / 36525);
+        Assert.InRange((c.HrAz - Math.PI / 2) / D2R * 3600, -3.788 * Math.Cos(23.4409 * D2R) - 0.02, -3.788 * Math.Cos(23.4409 * D2R) + 0.02);
+        Assert.InRange(c.DecAlt / D2R * 3600, 9.443 - 0.02, 9.443 + 0.02);
+    }
+
+    [Fact]
     public void RatesAreArcSecondsPerSecondWithTheMotionsSign()
     {
         // The Moon: topocentric, so below its ~0.55"/s geocentric mean by the diurnal parallax.

@@ -1886,8 +1886,9 @@ namespace MyUtils
         {
             //eg  double T = (julday - Epoch) / 36525.0
             double Omega = modpi2(EvalPoly(POm, 3, T) * TelControl.degtorads);
-            double MoonMean = modpi2(EvalPoly(PMMoon, 3, T) * TelControl.degtorads);
-            double SunMean = modpi2(EvalPoly(PMSun, 3, T) * TelControl.degtorads);
+            // The series below takes MoonMean as the Sun's mean anomaly and SunMean as the Moon's.
+            double MoonMean = modpi2(EvalPoly(PMSun, 3, T) * TelControl.degtorads);
+            double SunMean = modpi2(EvalPoly(PMMoon, 3, T) * TelControl.degtorads);
             double F = modpi2(EvalPoly(PF, 3, T) * TelControl.degtorads);
             double D = modpi2(EvalPoly(PD, 3, T) * TelControl.degtorads);
             // HrAz carries the nutation in longitude and DecAlt the nutation in obliquity. Both

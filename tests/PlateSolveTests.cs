@@ -119,6 +119,30 @@ public class PlateSolveTests
     }
 
     [Fact]
+    public void HeaderHintsAreReadInRadians()
+    {
+        // RA as a quoted sexagesimal string in hours, Dec as a plain number of degrees.
+        var o = new List<byte>();
+        foreach (string card in new[] { "SIMPLE  =                    T", "OBJCTRA = '05 35 12'", "OBJCTDEC=                 -5.4", "END" })
+            o.AddRange(System.Text.Encoding.ASCII.GetBytes(card.PadRight(80)));
+        while (o.Count % 2880 != 0) o.Add(32);
+        string file = Path.GetTempFileName();
+        File.WriteAllBytes(file, o.ToArray());
+        try
+        {
+            var ps = new PlateSolve3.FitsHeader();
+            var astrometry = new FitsHeader();
+            Assert.True(ps.GetValuesFromHeader(file) && astrometry.GetValuesFromHeader(file));
+            foreach (double[] radec in new[] { new[] { ps.FitsRA, ps.FitsDec }, new[] { astrometry.FitsRA, astrometry.FitsDec } })
+            {
+                Assert.Equal(83.8 * D2R, radec[0], 6);
+                Assert.Equal(-5.4 * D2R, radec[1], 6);
+            }
+        }
+        finally { File.Delete(file); }
+    }
+
+    [Fact]
     public void ImageWithoutStarsFails()
     {
         string file = Render(new List<double[]>(), 83.8, -5.4, 7.2, 0.0);

@@ -563,6 +563,8 @@ namespace Cymera
             {
               if (hms)
                 d = d / 24 * 2 * Math.PI;
+              else
+                d = d / 360 * 2 * Math.PI;
             }
           }
           else

@@ -129,7 +129,7 @@ namespace Cymera {
 
           //now check for wrong RA / Dec: which would be unusual cause the hint piece 
           // should have easily gotten it right. 
-          if (psDec>(-PD2) && psDec<PD2 && psRa>0.0 && psRa<PT2) {
+          if (CoorStart.DecAlt>(-PD2) && CoorStart.DecAlt<PD2 && CoorStart.HrAz>0.0 && CoorStart.HrAz<PT2) {
             // SolveDiff comes from UpdateTextBoxesWithPlateMatchInfo, so that method must run
             // before this check.
             if (SolveDiff > (5.0*D2R)) PossibleFalseSolve |= 2;
@@ -2203,7 +2203,7 @@ namespace Cymera {
       }
       /// <summary>
       /// A quote within 9 characters after '=' marks a sexagesimal string. Without one, the value
-      /// is read as decimal, in hours when hms is set, and converted to radians.
+      /// is read as decimal, in hours when hms is set and else in degrees, and converted to radians.
       /// </summary>
       double GetAngleOrDoubleFromHeader(string namStr, bool hms) {
         int sLoc = sFitsHeader.IndexOf(namStr, 0);
@@ -2222,6 +2222,7 @@ namespace Cymera {
               if (RetVal > -9999.0) {
                 // Example: 6 hours becomes 6/24 × 2π = 1.5708 rad.
                 if (hms) RetVal = (RetVal/24.0)*PT2;
+                else RetVal = (RetVal/360.0)*PT2;
               }
             }
             else {

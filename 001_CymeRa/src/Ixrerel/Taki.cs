@@ -3494,9 +3494,9 @@ namespace Ixrerel
             else
             {
                 TicksPer = this.AzMotorTicksPerRev;
-                aSpeed = this.AlSlewRate;
-                if (CntrlrMode == 2) aSpeed = AlPanRate;
-                else if (CntrlrMode == 3) aSpeed = AlGuideRate;
+                aSpeed = this.AzSlewRate;
+                if (CntrlrMode == 2) aSpeed = AzPanRate;
+                else if (CntrlrMode == 3) aSpeed = AzGuideRate;
             }
             aSpeed = MyUtils.MyUtil.MotorSpeed2DegsPerSec(aSpeed, TicksPer);
             aSpeed = aSpeed * .01745329251994;

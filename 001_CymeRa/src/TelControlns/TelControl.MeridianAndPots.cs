@@ -315,11 +315,11 @@ namespace TelControlns
                 {
                 secsToCalOffs = MyUtils.MyUtil.ServoLoopFreqPri;
                 ispd = AzMotorTicksPerRev;
-                isps = AlSlewRate;
+                isps = AzSlewRate;
                 if (CntrlrMode == (int)MyUtils.CNST.CntrlrModes.DEC_AXIS_PAN)
-                    isps = AlPanRate;
+                    isps = AzPanRate;
                 else if (CntrlrMode == (int)MyUtils.CNST.CntrlrModes.DEC_AXIS_GUIDE)
-                    isps = AlGuideRate;
+                    isps = AzGuideRate;
                 }
             // MotorSpeed2DegsPerSec takes the rate, ticks per rev and loop frequency; the result
             // is converted to rad/s, then scaled by scCommTime given in milliseconds.

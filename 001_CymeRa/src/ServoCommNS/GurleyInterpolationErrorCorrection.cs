@@ -230,22 +230,22 @@ namespace ServoCommNS
                 double GurleyIntErrorSumOritinalSeg, GurleyIntErrorSumAfterSeg, Extra;
                 int ScopeTickFraction;
 
-                // This is the uncorrected position, which is returned as it is whenever correction
-                // is off or the table size is unknown.
+                // This is the uncorrected position, which is returned with the offset, in range,
+                // whenever correction is off or the table size is unknown.
                 double AyGurleyAdj = ((double)ScopeEncLoc / AzScopeTicksPerRev) * TwoPi;
                 AyGurleyAdj = AyGurleyAdj + (((MotEncLoc - MotEncLocAtLastScpTick) / AzMotorTicksPerRev) * TwoPi);
                 stat = 1;
                 if ((OptionBits & 0x400000) == 0)
                 {
                     stat = 2;
-                    return AyGurleyAdj;
+                    return ((AyGurleyAdj + Offset) % TwoPi + TwoPi) % TwoPi;
                 }
 
                 if ((Option2Bits & 0x400) != 0) ScopeTickCount = 100;
                 else if ((Option2Bits & 0x200) != 0) ScopeTickCount = 64;
                 else
                 {
-                    return AyGurleyAdj;
+                    return ((AyGurleyAdj + Offset) % TwoPi + TwoPi) % TwoPi;
                 }
 
                 stat = 3;
@@ -379,14 +379,14 @@ namespace ServoCommNS
                 if ((OptionBits & 0x800000) == 0)
                 {
                     stat = 2;
-                    return AyGurleyAdj;
+                    return ((AyGurleyAdj + Offset) % TwoPi + TwoPi) % TwoPi;
                 }
 
                 if ((Option2Bits & 0x1000) != 0) ScopeTickCount = 100;
                 else if ((Option2Bits & 0x800) != 0) ScopeTickCount = 64;
                 else
                 {
-                    return AyGurleyAdj;
+                    return ((AyGurleyAdj + Offset) % TwoPi + TwoPi) % TwoPi;
                 }
 
                 stat = 3;

@@ -22,8 +22,9 @@ public class HPGLToScriptTests
         Directory.CreateDirectory(dir);
         HCNST.HomeDir = dir + Path.DirectorySeparatorChar;
         string file = Path.Combine(dir, "two.hpgl");
-        // Pen 1 draws from (0,0) to (1000,0); pen 2 draws from (0,500) to (1000,500).
-        File.WriteAllLines(file, new[] { "IN;", "SP1;", "PU 0,0;", "PD 1000,0;", "PU;", "SP2;", "PU 0,500;", "PD 1000,500;", "PU;" });
+        // Pen 1 draws from (0,0) to (1000,0); pen 2 draws from (0,500) to (1000,500), its numbers
+        // right after the command letters.
+        File.WriteAllLines(file, new[] { "IN;", "SP1;", "PU 0,0;", "PD 1000,0;", "PU;", "SP2;", "PU0,500;", "PD1000,500;", "PU;" });
         using (var form = new HForm())
         {
             Field<TextBox>(form, "TBSourceHPGLFile").Text = file;

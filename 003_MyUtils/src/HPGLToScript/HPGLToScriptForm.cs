@@ -443,6 +443,8 @@ namespace HPGLToScript
 				// pair is used.
 				if ((InputLine.IndexOf("PU")==0) || (InputLine.IndexOf("PD")==0) || (InputLine.IndexOf("PA")==0))
 				{
+					// "PD100,200;" carries its number right after the letters: split them off.
+					if (fpArray[0].Length>2) fpArray=InputLine.Insert(2," ").Split(" ,;".ToCharArray());
 
 					if (fpArray.Length>2) // need both elements
 					{
@@ -505,6 +507,7 @@ namespace HPGLToScript
 					
 					if ((InputLine.IndexOf("PD")==0) || (InputLine.IndexOf("PU")==0) || (InputLine.IndexOf("PA")==0))
 					{
+						if (fpArray[0].Length>2) fpArray=InputLine.Insert(2," ").Split(" ,;".ToCharArray());
 
 						if (fpArray.Length>2) // need both elements
 						{

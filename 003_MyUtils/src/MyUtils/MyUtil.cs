@@ -134,12 +134,19 @@ namespace MyUtils
 				TheFile = File.OpenText(TFileName);
 				while ((strLine = TheFile.ReadLine()) != null)
 				{
-					if (string.Compare(strLine, 0, IntName, 0, IntName.Length, false) == 0)
+					if (string.Compare(strLine, 0, IntName + "=", 0, IntName.Length + 1, false) == 0)
 					{
 						TheFile.Close();
-						// Skips the name plus one separator character, e.g. name "Port" on
-						// "Port=8000" gives 8000.
-						return Convert.ToInt32(strLine.Substring(IntName.Length + 1));
+						// Skips the name and its '=', e.g. name "Port" on "Port=8000" gives 8000;
+						// a value that is not a number gives -1, as a missing name does.
+						try
+						{
+							return Convert.ToInt32(strLine.Substring(IntName.Length + 1));
+						}
+						catch
+						{
+							return -1;
+						}
 					}
 				}
 				TheFile.Close();

@@ -67,8 +67,9 @@ namespace CymeRa
 						(typeof(STelescopeDef.ISTelescope), "tcp://localhost:8000/STelescope");
 					OldRemoteScope = remoteScope;// keep for later in case connection is lost
 				}
-				catch
+				catch (Exception ex)
 				{
+					System.Windows.Forms.MessageBox.Show("Couldn't reach CymeRa: " + ex.Message);
 					remoteScope = null;
 				}
 			}

@@ -51,5 +51,7 @@ public class ConfigTests : IDisposable
         Assert.False(cfg.CreateDefault());
         cfg.ReadConfig();
         Assert.Equal(6060, cfg.LX200PortNum);
+        // The absent option words keep their defaults (bit 17 copied up from bit 0).
+        Assert.Equal(131073, cfg.OptionBits);
     }
 }

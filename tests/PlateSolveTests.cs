@@ -143,6 +143,27 @@ public class PlateSolveTests
     }
 
     [Fact]
+    public void HelpOpensWithoutATelescopeControl()
+    {
+        string old = MyUtils.CNST.HelpFilePath, dir = Path.Combine(Path.GetTempPath(), "help" + Guid.NewGuid().ToString("N")) + "/";
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(dir + "HelpPS3.rtf", @"{\rtf1 PlateSolve3}");
+        MyUtils.CNST.HelpFilePath = dir;
+        PlateSolve3 ps = Ui.Run(() => new PlateSolve3(null, null, null, 3));
+        try
+        {
+            Ui.Run(() => { ps.Show(); ps.BTHelp.PerformClick(); });
+            Ui.Run(() => Application.OpenForms.OfType<DisplayHelp>().Single().Close());
+        }
+        finally
+        {
+            Ui.Run(() => ps.Close());
+            MyUtils.CNST.HelpFilePath = old;
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
     public void ImageWithoutStarsFails()
     {
         string file = Render(new List<double[]>(), 83.8, -5.4, 7.2, 0.0);

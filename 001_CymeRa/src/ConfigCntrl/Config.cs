@@ -953,15 +953,15 @@ namespace ConfigCntrl
             MyFile.WriteLine("Option2Bits={0}", Option2Bits);
             MyFile.WriteLine("Option3Bits={0}", Option3Bits);
             MyFile.WriteLine("Option4Bits={0}", Option4Bits);
-            if (MyUtils.MyUtil.IsLinux)
+            // A port name without digits is saved as it stands, as ReadConfig takes it back.
+            if (MyUtils.MyUtil.IsLinux || MyUtils.MyUtil.NoNumsInString(ComPort))
             {
                 MyFile.WriteLine("ComPort={0}", ComPort);
             }
             else
             {
                 // On Windows only the digits of ComPort are saved, for example "COM3" is written
-                // as 3. ReadConfig restores the "COM" prefix. Convert.ToInt32 throws if ComPort
-                // holds no digits.
+                // as 3. ReadConfig restores the "COM" prefix.
                 string TCP_PortStr_Only_Nums = MyUtils.MyUtil.TrimStringToNumber(ComPort);
                 int FRComPort = Convert.ToInt32(TCP_PortStr_Only_Nums);
                 MyFile.WriteLine("ComPort={0}", FRComPort);
@@ -1230,8 +1230,9 @@ namespace ConfigCntrl
             else
                 Option2Bits = 0x40000001;
             itemp = GetIntFromFile("OptionBits");
-            // OptionBits is taken without a range check, unlike the other option words.
-            OptionBits = itemp;
+            // A missing or negative entry keeps the current value, 1 from the constructor.
+            if (itemp >= 0)
+                OptionBits = itemp;
 
             // Bits 0x10 and 0x20 are cleared both here and before saving. They therefore only ever
             // live in memory during a session, and never come back from the file.

@@ -1697,7 +1697,7 @@ namespace Cymera {
     }
     
     private void BTHelp_Click_1(object sender, System.EventArgs e) {
-      DisplayHelp dh = new DisplayHelp(MyUtils.CNST.HelpFilePath+"HelpPS3.rtf", "CymeRa Telescope Driver PlateSolve3 Help...", TelCon.AllRed);
+      DisplayHelp dh = new DisplayHelp(MyUtils.CNST.HelpFilePath+"HelpPS3.rtf", "CymeRa Telescope Driver PlateSolve3 Help...", TelCon != null && TelCon.AllRed);
       if (dh.ValidFile) dh.Show();
     }
     /// <summary>

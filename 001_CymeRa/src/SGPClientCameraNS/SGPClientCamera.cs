@@ -124,9 +124,9 @@ namespace SGPClientCameraNS
                         int StartofArrayIndex = response.Content.IndexOf("[") + 1;
                         int EndofArrayIndex = response.Content.IndexOf("]");
                         int EndLength = EndofArrayIndex - StartofArrayIndex;
-                        // Requires the list to be longer than its start offset and to end inside
-                        // the content. A short or empty list leaves CameraDevices unchanged.
-                        if (EndLength > StartofArrayIndex && EndLength + StartofArrayIndex < response.Content.Length)
+                        // Requires a list that is not empty and ends inside the content. An empty
+                        // list leaves CameraDevices unchanged.
+                        if (EndLength > 0 && EndLength + StartofArrayIndex < response.Content.Length)
                         {
                             string DeviceNames = response.Content.Substring(StartofArrayIndex, EndLength);
                             DeviceNames = DeviceNames.Replace("\"", "");
@@ -178,7 +178,8 @@ namespace SGPClientCameraNS
                 try
                 {
                     response = client.Execute(request);
-                    if (response == null)
+                    // As for the properties, "true" near the start of the reply is the success flag.
+                    if (response == null || response.Content == null || response.Content.IndexOf("Success") < 0 || response.Content.IndexOf("true") < 5 || response.Content.IndexOf("true") >= 15)
                         return false;
                 }
                 catch (Exception ex)

@@ -1294,9 +1294,9 @@ namespace ServoCommNS
                 while (SPort2.BytesToWrite > 0)
                 {
                     Thread.Sleep(1);
-                    // 10000 ticks is 1 ms of DateTime time, so this waits at most about 1 ms for
+                    // 10000 ticks is 1 ms of DateTime time, so this waits at most about 100 ms for
                     // the output to drain. TOut set to 0 marks the timeout.
-                    if ((System.DateTime.Now.Ticks - TOut) > 10000L)
+                    if ((System.DateTime.Now.Ticks - TOut) > 1000000L)
                     {
                         TOut = 0;
                         break;
